@@ -1,0 +1,9 @@
+using UnityEngine;
+using XmlParser;
+
+/// <summary>
+/// Singleton with no members of its own.
+/// </summary>
+public class GameRecordRepositories : Singleton<GameRecordRepositories>
+{
+}

@@ -1,0 +1,58 @@
+using System.Collections;
+using System.Collections.Generic;
+
+
+namespace LitJson
+{
+    internal class OrderedDictionaryEnumerator : IDictionaryEnumerator
+    {
+        IEnumerator<KeyValuePair<string, JsonData>> list_enumerator;
+
+
+        public object Current
+        {
+            // Boxes a fresh DictionaryEntry on every read.
+            get { return Entry; }
+        }
+
+        public DictionaryEntry Entry
+        {
+            get
+            {
+                KeyValuePair<string, JsonData> curr = list_enumerator.Current;
+                return new DictionaryEntry(curr.Key, curr.Value);
+            }
+        }
+
+        public object Key
+        {
+            // Key and Value read the wrapped enumerator directly, so they are only meaningful
+            // after MoveNext has returned true.
+            get { return list_enumerator.Current.Key; }
+        }
+
+        public object Value
+        {
+            get { return list_enumerator.Current.Value; }
+        }
+
+
+        public OrderedDictionaryEnumerator(
+            IEnumerator<KeyValuePair<string, JsonData>> enumerator)
+        {
+            list_enumerator = enumerator;
+        }
+
+
+        public bool MoveNext()
+        {
+            return list_enumerator.MoveNext();
+        }
+
+        public void Reset()
+        {
+            // Resetting is delegated entirely to the wrapped enumerator.
+            list_enumerator.Reset();
+        }
+    }
+}

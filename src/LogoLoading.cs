@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// ロゴ読み込みシーン
+
+public class LogoLoading : MonoBehaviour {
+	
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}
