@@ -819,7 +819,7 @@ public sealed class BattleManager : MonoBehaviour
 
         if (ChargeFlag)
         {
-            ChargeDamage = battlePlayer.ChargePower;
+            ChargeDamage = (float)battlePlayer.ChargePower;
         }
 
         // The 1.5x affinity bonus applies when both sides share an attribute other than 5, or
@@ -871,7 +871,7 @@ public sealed class BattleManager : MonoBehaviour
 
         if (ChargeFlag)
         {
-            ChargeDamage = battlePlayer.ChargePower;
+            ChargeDamage = (float)battlePlayer.ChargePower;
         }
 
         // The player-side breakdown is shown only when at least one non-charge piece was cleared.
@@ -1195,6 +1195,7 @@ public sealed class BattleManager : MonoBehaviour
 
     public enum CaptureProcessEndState
     {
+        None = 0,
         Success = 1,
         Failure = 2,
         ReversalSuccess = 3,

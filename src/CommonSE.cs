@@ -12,6 +12,7 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 	public const int SE_STAR3 = 3;
 	public const int SE_BTNPUSH = 4;
 	public const int SE_BTNRELEASE = 5;
+	public enum Kind { BACK = SE_BTNRELEASE }
 	public const int SE_TOUCHPIECE = 6;
 	public const int SE_MOVEPIECE = 7;
 	public const int SE_COMB1 = 8;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Text;
 using System;
-using LibUniZip;
-using XmlParser;
 
 /// <summary>
 /// Singleton wrapper around the native download plugin; parses its status text and feeds unpacked

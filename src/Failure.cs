@@ -1,4 +1,5 @@
 using UnityEngine;
+using pumpkin.display;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XmlParser;
 
 /// <summary>
 /// Persistent holder for digit sprites and their resource names, shared through static arrays.

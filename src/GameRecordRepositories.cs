@@ -1,5 +1,4 @@
 using UnityEngine;
-using XmlParser;
 
 /// <summary>
 /// Singleton with no members of its own.

@@ -189,7 +189,7 @@ public class HeaderEventHandler : MonoBehaviour {
 		// value is the time to the next life.
 		int life = Singleton<LifeRepositories>.Instance.GetSecondsToFull();
 		
-		if (Singleton<LifeRepositories>.Instance.GetStatus() == LifeRepositories.DownloadStatus.None)
+		if (Singleton<LifeRepositories>.Instance.GetStatus() == LifeRepositories.DownloadStatus.InLoading)
 		{
 			SetOneValue(minute10, "-");
 			SetOneValue(minute1, "-");

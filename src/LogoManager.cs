@@ -127,7 +127,7 @@ public class LogoManager : MonoBehaviour
 		bool IDFlag = false;
 		while (true) {
 			
-			if (MainteController.GetStatus () != MaintenanceRepositories.CurrentStatus.WAITING) {
+			if (MainteController.GetStatus () != MaintenanceRepositories.CurrentStatus.IN_CONNECTING) {
 				if (MainteController.GetStatus () == MaintenanceRepositories.CurrentStatus.ERROR) {
 					break;
 				}
@@ -135,7 +135,7 @@ public class LogoManager : MonoBehaviour
 				if (MainteController.IsMaintenance () == true) {
 					//メンテナンス中です
 					// ユーザIDのチェック
-					foreach (int IDdata in MainteController.GetUserIdList()) {
+					foreach (string IDdata in MainteController.GetUserIdList()) {
 						// Only user IDs on the list may continue during maintenance.
 						if (IDdata == BonusManager.Instance.GetUserId()) {
 							IDFlag = true;

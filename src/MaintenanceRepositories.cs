@@ -1,7 +1,6 @@
 #define DEBUG_LOG_OVERWRAP
 
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using System.Collections; 
 using System.Collections.Generic;
 

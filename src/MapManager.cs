@@ -560,7 +560,7 @@ public class MapManager : MonoBehaviour
 		//オリキャラ情報が読み終わったら、そこにいるオリキャラ情報を更新する
 		for (int i = 0; i < worldPrefab.Length; i++)
 		{
-			if (Singleton<YurushitoRepositories>.Instance.GetUserYurushitoPlayerDataList()[i+1].YurushitoCapturedType == YurushitoData.YurushitoCapturedType.Meet)
+			if (Singleton<YurushitoRepositories>.Instance.GetUserYurushitoPlayerDataList()[i+1].YurushitoCapturedType == YurushitoData.YurushitoCapturedType.Meeted)
 			{
 				Singleton<YurushitoRepositories>.Instance.MeetedYurushitoPlayerData(i + 1);
 			}

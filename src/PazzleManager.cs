@@ -1045,7 +1045,7 @@ public partial class PazzleManager : MonoBehaviour
 		clearResult.transform.position = GameObject.Find("SceneLoadMan").transform.position;
         clearResult.GetComponent<ClearResult>().PrepareDialog(stageInfo.StageID, scoreManager.Score, questProgressManager.GetQuestClearList(), () => OnChangeMap(), () => OnRetry(), this, resultDestroyObjects);
 
-		StartCoroutine(SetResultBackgroundSprite(stageInfo.StageBackgroundSpriteIDList[worldClearFlag], clearResult.transform.FindChild("Camera/Root/Background").GetComponent<UI2DSprite>()));
+		StartCoroutine(SetResultBackgroundSprite(int.Parse(stageInfo.StageBackgroundSpriteIDList[worldClearFlag]), clearResult.transform.FindChild("Camera/Root/Background").GetComponent<UI2DSprite>()));
 	}
 
 	private IEnumerator SetResultBackgroundSprite(int stageBackgroundSpriteID, UI2DSprite resultBackgroundSprite)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LibPGL;
 
 public class ScroungeDialog : DialogBase
 {

@@ -1,0 +1,66 @@
+// The scenes and prefabs of the game, built from just the objects that the code looks up or
+// binds. These builders stand in for the engine's scene and prefab files: names, tags,
+// components, the serialized fields set to those objects and the NGUI delegates that the scene
+// would wire; all else stays a blank placeholder.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		/// <summary>Registers every scene in build order (CommonBGM maps build index 1 to the title
+		/// music, 2-7 to the normal music, 8 to the puzzle and 9 to the boss music).</summary>
+		public static void Register()
+		{
+			Engine.Scenes.Clear();
+			Engine.Prefabs.Clear();
+			Engine.AddScene("Boot", Boot);
+			foreach (string name in new[] { "Title", "Map", "Menu", "Yurushito", "Shop", "Item", "OpeningMovie", "Pazzle", "Pazzle_Boss", "Logo", "Debugroom", "SoundTest" })
+				Engine.AddScene(name, () => { });
+			Replace("Logo", Logo);
+		}
+
+		static void Replace(string name, Action build) { Engine.Scenes[Engine.SceneIndex(name)].Build = build; }
+
+		// The first scene: GameStart hands over to the logo scene; SetFramerate sets 30 fps.
+		static void Boot()
+		{
+			GameObject go = Make("GameStart", null, typeof(GameStart), typeof(SetFramerate));
+			Set(go.GetComponent<GameStart>(), "nextScene", "Logo");
+		}
+
+		static void Logo()
+		{
+			Make("LogoLoading", null, typeof(LogoLoading));
+			GameObject manager = Make("LogoManager", null, typeof(VersionRepositories), typeof(MaintenanceRepositories));
+			GameObject anim = Make("LogoAnim", manager, typeof(MovieClipBehaviour));
+			Set(anim.GetComponent<MovieClipBehaviour>(), "swf", "Logo");
+		}
+
+		// --- building helpers -------------------------------------------------------------------
+
+		/// <summary>Makes an object under a parent with the given components.</summary>
+		public static GameObject Make(string name, GameObject parent, params Type[] components)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null) go.transform.parent = parent.transform;
+			foreach (Type t in components) go.AddComponent(t);
+			return go;
+		}
+
+		/// <summary>Sets a serialized field, private ones included, as the scene file would.</summary>
+		public static void Set(object target, string field, object value)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f == null) continue;
+				f.SetValue(target, value);
+				return;
+			}
+			throw new MissingFieldException(target.GetType().Name, field);
+		}
+	}
+}

@@ -1,0 +1,166 @@
+// The player's part of the engine: starts the game server stand-in and the first scene, runs
+// frames on the game clock, and carries out the typed commands (taps, drags, typed text, waits)
+// and the screen stand-in (`show`).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Session
+	{
+		/// <summary>Frames run after each input, for the game to answer it.</summary>
+		public const float Settle = 0.5f;
+
+		public static void Start()
+		{
+			Stubs.GameServer.Start();
+			Scenes.Register();
+			Engine.Reset();
+			Engine.LoadNow(0);
+		}
+
+		/// <summary>Runs one command line; false for quit.</summary>
+		public static bool Run(string line, TextWriter output)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) return true;
+			string arg = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+				case "quit":
+					return false;
+				case "wait":
+					Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+					break;
+				case "tap":
+					Tap(arg, output);
+					break;
+				case "touch":
+					Press(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+					Release();
+					Engine.Run(Settle);
+					break;
+				case "drag":
+					Drag(arg);
+					break;
+				case "type":
+					TouchScreenKeyboard.Type(arg);
+					Engine.Run(Settle);
+					break;
+				case "set":
+					SetText(arg, output);
+					break;
+				case "show":
+					Show(output);
+					break;
+				default:
+					output.WriteLine("unknown command: " + words[0] + " (tap, touch, drag, type, set, wait, show, quit)");
+					break;
+			}
+			return true;
+		}
+
+		static void Press(Vector3 at)
+		{
+			Input.SetMouse(true, at);
+			Engine.Step();
+		}
+
+		static void Release()
+		{
+			Input.SetMouse(false, Input.mousePosition);
+			Engine.Step();
+		}
+
+		// NGUI's press, release and click on the object: its UIButton and UIEventTrigger delegates
+		// and the OnPress and OnClick messages, with the mouse button set for code that polls Input.
+		static void Tap(string name, TextWriter output)
+		{
+			GameObject go = GameObject.Find(name);
+			if (go == null)
+			{
+				output.WriteLine("no active object " + name);
+				return;
+			}
+			Vector3 at = go.transform.position;
+			Input.SetMouse(true, at);
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			foreach (UIEventTrigger t in go.GetComponents<UIEventTrigger>()) EventDelegate.Execute(t.onPress);
+			Engine.Step();
+			Input.SetMouse(false, at);
+			if (go == null) { Engine.Run(Settle); return; }
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			foreach (UIEventTrigger t in go.GetComponents<UIEventTrigger>()) EventDelegate.Execute(t.onRelease);
+			foreach (UIButton b in go.GetComponents<UIButton>()) if (b.enabled) EventDelegate.Execute(b.onClick);
+			foreach (UIEventTrigger t in go.GetComponents<UIEventTrigger>()) EventDelegate.Execute(t.onClick);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Engine.Step();
+			Engine.Run(Settle);
+		}
+
+		static void Drag(string arg)
+		{
+			float[] p = Array.ConvertAll(arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), s => float.Parse(s, CultureInfo.InvariantCulture));
+			const int steps = 10;
+			for (int i = 0; i <= steps; i++)
+			{
+				float k = i / (float)steps;
+				Input.SetMouse(true, new Vector3(p[0] + (p[2] - p[0]) * k, p[1] + (p[3] - p[1]) * k, 0));
+				Engine.Step();
+			}
+			Release();
+			Engine.Run(Settle);
+		}
+
+		static void SetText(string arg, TextWriter output)
+		{
+			string[] parts = arg.Split(new[] { ' ' }, 2);
+			GameObject go = GameObject.Find(parts[0]);
+			UILabel label = go == null ? null : go.GetComponentInChildren<UILabel>();
+			if (label == null)
+			{
+				output.WriteLine("no active label " + parts[0]);
+				return;
+			}
+			label.text = parts.Length > 1 ? parts[1] : "";
+			Engine.Run(Settle);
+		}
+
+		/// <summary>The screen stand-in: the active objects that take taps and the text of every
+		/// active label.</summary>
+		public static void Show(TextWriter output)
+		{
+			output.WriteLine("scene: " + Application.loadedLevelName);
+			List<string> taps = new List<string>();
+			List<string> labels = new List<string>();
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+			{
+				if (TakesTaps(go)) taps.Add(Path(go));
+				foreach (UILabel l in go.GetComponents<UILabel>())
+					if (l.enabled) labels.Add(Path(go) + ": " + l.text.Replace("\n", "\\n"));
+			}
+			output.WriteLine("taps: " + string.Join(", ", taps));
+			foreach (string l in labels) output.WriteLine("label " + l);
+		}
+
+		static bool TakesTaps(GameObject go)
+		{
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				if (c is UIButton || c is UIEventTrigger || c is Collider || c is Collider2D) return true;
+				if (c is MonoBehaviour && (Engine.HasMethod(c, "OnClick", 0) || Engine.HasMethod(c, "OnPress", 1))) return true;
+			}
+			return false;
+		}
+
+		static string Path(GameObject go)
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+			return path;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+// Stand-in settings: where the stand-ins keep their state and which address they call.
+// Each value comes from an environment variable of the same name (upper case, GAME_ prefix)
+// or its default; tests set the properties directly.
+using System;
+using System.IO;
+
+namespace Stubs
+{
+	public static class Settings
+	{
+		static string Env(string name, string fallback)
+		{
+			string v = Environment.GetEnvironmentVariable("GAME_" + name);
+			return string.IsNullOrEmpty(v) ? fallback : v;
+		}
+
+		/// <summary>File that keeps PlayerPrefs.</summary>
+		public static string PrefsPath = Env("PREFS", Path.Combine(Directory.GetCurrentDirectory(), "player.prefs"));
+
+		/// <summary>Base address ("http://127.0.0.1:port") that every host named by the game is sent to.</summary>
+		public static string ServerAddress = Env("SERVER", "");
+
+		/// <summary>Version name the Android package reports (PackageInfo.versionName).</summary>
+		public static string AppVersion = Env("APPVERSION", "1.0");
+	}
+}
