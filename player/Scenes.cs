@@ -8,31 +8,46 @@ using UnityEngine;
 
 namespace Player
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		/// <summary>Registers every scene in build order (CommonBGM maps build index 1 to the title
-		/// music, 2-7 to the normal music, 8 to the puzzle and 9 to the boss music).</summary>
+		/// music, 2-7 to the normal music, 8 to the puzzle and 9 to the boss music) and the
+		/// prefabs. A scene whose own part is not built yet holds the shared parts only.</summary>
 		public static void Register()
 		{
 			Engine.Scenes.Clear();
 			Engine.Prefabs.Clear();
 			Engine.AddScene("Boot", Boot);
-			foreach (string name in new[] { "Title", "Map", "Menu", "Yurushito", "Shop", "Item", "OpeningMovie", "Pazzle", "Pazzle_Boss", "Logo", "Debugroom", "SoundTest" })
-				Engine.AddScene(name, () => { });
-			Replace("Logo", Logo);
+			Engine.AddScene("Title", Sounds);
+			Engine.AddScene("Map", MenuScene(null));
+			Engine.AddScene("Menu", MenuScene(null));
+			Engine.AddScene("Yurushito", MenuScene(null));
+			Engine.AddScene("Shop", MenuScene(null));
+			Engine.AddScene("Item", MenuScene(null));
+			Engine.AddScene("OpeningMovie", MenuScene(null));
+			Engine.AddScene("Pazzle", Sounds);
+			Engine.AddScene("Pazzle_Boss", Sounds);
+			Engine.AddScene("Logo", Logo);
+			Engine.AddScene("Debugroom", MenuScene(null));
+			Engine.AddScene("SoundTest", MenuScene(null));
+			RegisterLoading();
+			RegisterAlert();
 		}
 
-		static void Replace(string name, Action build) { Engine.Scenes[Engine.SceneIndex(name)].Build = build; }
-
-		// The first scene: GameStart hands over to the logo scene; SetFramerate sets 30 fps.
+		// The first scene: GameStart hands over to the logo scene; SetFramerate sets 30 fps. The
+		// tutorial controller and the banner manager live on from here.
 		static void Boot()
 		{
+			Sounds();
+			Make("TutorialController", null, typeof(TutorialController));
+			Make("AdvertisementManager", null, typeof(AdvertisementManager));
 			GameObject go = Make("GameStart", null, typeof(GameStart), typeof(SetFramerate));
 			Set(go.GetComponent<GameStart>(), "nextScene", "Logo");
 		}
 
 		static void Logo()
 		{
+			Sounds();
 			Make("LogoLoading", null, typeof(LogoLoading));
 			GameObject manager = Make("LogoManager", null, typeof(VersionRepositories), typeof(MaintenanceRepositories));
 			GameObject anim = Make("LogoAnim", manager, typeof(MovieClipBehaviour));

@@ -75,8 +75,9 @@ namespace Player
 			Engine.Step();
 		}
 
-		// NGUI's press, release and click on the object: its UIButton and UIEventTrigger delegates
-		// and the OnPress and OnClick messages, with the mouse button set for code that polls Input.
+		// NGUI's press, release and click on the object: the OnPress and OnClick messages, which its
+		// UIButton and UIEventTrigger answer with their delegates, with the mouse button set for
+		// code that polls Input.
 		static void Tap(string name, TextWriter output)
 		{
 			GameObject go = GameObject.Find(name);
@@ -88,15 +89,13 @@ namespace Player
 			Vector3 at = go.transform.position;
 			Input.SetMouse(true, at);
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			foreach (UIEventTrigger t in go.GetComponents<UIEventTrigger>()) EventDelegate.Execute(t.onPress);
 			Engine.Step();
 			Input.SetMouse(false, at);
-			if (go == null) { Engine.Run(Settle); return; }
-			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			foreach (UIEventTrigger t in go.GetComponents<UIEventTrigger>()) EventDelegate.Execute(t.onRelease);
-			foreach (UIButton b in go.GetComponents<UIButton>()) if (b.enabled) EventDelegate.Execute(b.onClick);
-			foreach (UIEventTrigger t in go.GetComponents<UIEventTrigger>()) EventDelegate.Execute(t.onClick);
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			if (go != null)
+			{
+				go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			}
 			Engine.Step();
 			Engine.Run(Settle);
 		}

@@ -193,9 +193,8 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 			yield break;
 		}
 
-		// Numbers 1-7 and 36-48 use source 0, combos 8-20 use source 1 and 21-30 use source 2;
-		// 31-35 stop source 2 but set the clip on source 0; 49-51 have no case and keep the
-		// previous clip.
+		// Numbers 1-7 and 36-48 use source 0, combos 8-20 use source 1 and 21-35 use source 2;
+		// 49-51 have no case and keep the previous clip.
 		switch(_currentSENo)
 		{
 			case SE_STAR1:	
@@ -323,23 +322,23 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 			
 			case SE_DAMAGEGLASS:	
 				_audioSources[2].Stop();
-				_audioSources[0].clip = _clip31;
+				_audioSources[2].clip = _clip31;
 				break;
 			case SE_BREAKGLASS:	
 				_audioSources[2].Stop();
-				_audioSources[0].clip = _clip32;
+				_audioSources[2].clip = _clip32;
 				break;
 			case SE_DAMAGEBLOCK:	
 				_audioSources[2].Stop();
-				_audioSources[0].clip = _clip33;
+				_audioSources[2].clip = _clip33;
 				break;
 			case SE_BREAKBLOCK:	
 				_audioSources[2].Stop();
-				_audioSources[0].clip = _clip34;
+				_audioSources[2].clip = _clip34;
 				break;
 			case SE_BREAKAMBER:	
 				_audioSources[2].Stop();
-				_audioSources[0].clip = _clip35;
+				_audioSources[2].clip = _clip35;
 				break;
 			case SE_YRSTLVUP:	
 				_audioSources[0].Stop();
@@ -400,8 +399,7 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 		
 		if(_isPlaying)
 		{
-			// Range checks pick the source to play: 31-35 fall in the 21-35 range and play source
-			// 2's clip, not the clip set on source 0.
+			// Range checks pick the source to play.
 			if(_currentSENo <= SE_MOVEPIECE || _currentSENo >= SE_YRSTLVUP)
 			{
 				_audioSources[0].PlayOneShot (_audioSources[0].clip);
@@ -597,6 +595,7 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 		if (clip == null) {
 			yield break;
 		}
+		_currentSENo = seNo;
 
 		// Sourceを作成
 		if (_soundPlayerObj == null) 
@@ -664,6 +663,7 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 		if (clip == null) {
 			return;
 		}
+		_currentSENo = seNo;
 		
 		// Sourceを作成
 		if (_soundPlayerObj == null) 

@@ -84,8 +84,8 @@ public class LogoManager : MonoBehaviour
 		// 特定コールバック用
 		// 市場（GooglePlay）か非認証プロモーションに遷移するロジックとしています。
 		PluginManager.Instance.MoveToStore();
-		// Returning false closes the dialog.
-		return false;//戻り値をfalseにすればダイアログは閉じる
+		// Returning false keeps the dialog open, so every tap leads to the store again.
+		return false;//戻り値をfalseにすればダイアログは閉じない
 		
 	}
 

@@ -237,15 +237,20 @@ namespace UnityEngine
 			EndOfFrame = true;
 			RunCoroutines();
 			EndOfFrame = false;
+			DestroyDue();
+			if (pendingLoad >= 0) LoadNow(pendingLoad);
+			Input.EndFrame();
+			Time.Advance();
+		}
+
+		static void DestroyDue()
+		{
 			foreach (KeyValuePair<Object, float> d in doomed.ToArray())
 				if (d.Value <= Time.time + 0.0001f)
 				{
 					doomed.Remove(d);
 					DestroyNow(d.Key);
 				}
-			if (pendingLoad >= 0) LoadNow(pendingLoad);
-			Input.EndFrame();
-			Time.Advance();
 		}
 
 		static void RunCoroutines()
@@ -298,6 +303,7 @@ namespace UnityEngine
 			WithDeferredWake(() => { Scenes[index].Build(); return 0; });
 			foreach (GameObject go in Live())
 				if (!before.Contains(go) && go.transform.parent == null) go.Wake();
+			DestroyDue();
 			foreach (GameObject root in survivors)
 				foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>())
 					if (HasMethod(mb, "OnLevelWasLoaded", 1)) Call(mb, "OnLevelWasLoaded", new object[] { index });

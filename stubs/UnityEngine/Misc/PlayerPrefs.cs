@@ -31,7 +31,7 @@ namespace UnityEngine
 				string path = Stubs.Settings.PrefsPath;
 				if (store == null || path != loadedPath)
 				{
-					store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path), options) : new Store();
+					store = File.Exists(path) && new FileInfo(path).Length > 0 ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path), options) : new Store();
 					loadedPath = path;
 				}
 				return store;

@@ -1,0 +1,9 @@
+using Scaleform;
+
+public class NoLifeDialog : ScaleformMovie<NoLifeDialog>
+{
+	public NoLifeDialog(SFManager sfmgr, SFMovieCreationParams cp)
+		: base(sfmgr, cp)
+	{
+	}
+}

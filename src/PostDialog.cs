@@ -1,0 +1,9 @@
+using Scaleform;
+
+public class PostDialog : ScaleformMovie<PostDialog>
+{
+	public PostDialog(SFManager sfmgr, SFMovieCreationParams cp)
+		: base(sfmgr, cp)
+	{
+	}
+}
