@@ -49,9 +49,12 @@ namespace Player
 		{
 			Sounds();
 			Make("LogoLoading", null, typeof(LogoLoading));
-			GameObject manager = Make("LogoManager", null, typeof(VersionRepositories), typeof(MaintenanceRepositories));
+			GameObject manager = Make("LogoManager", null, typeof(LogoManager), typeof(VersionRepositories), typeof(MaintenanceRepositories));
 			GameObject anim = Make("LogoAnim", manager, typeof(MovieClipBehaviour));
 			Set(anim.GetComponent<MovieClipBehaviour>(), "swf", "Logo");
+			LogoManager logo = manager.GetComponent<LogoManager>();
+			logo.LogoAnim = anim;
+			logo.MainteController = manager.GetComponent<MaintenanceRepositories>();
 		}
 
 		// --- building helpers -------------------------------------------------------------------

@@ -81,9 +81,9 @@ namespace Player
 		static void Tap(string name, TextWriter output)
 		{
 			GameObject go = GameObject.Find(name);
-			if (go == null)
+			if (go == null || !TakesTaps(go))
 			{
-				output.WriteLine("no active object " + name);
+				output.WriteLine("no object that takes taps: " + name);
 				return;
 			}
 			Vector3 at = go.transform.position;
@@ -145,14 +145,23 @@ namespace Player
 			foreach (string l in labels) output.WriteLine("label " + l);
 		}
 
+		// An active object takes taps through a button, a trigger, a collider or a press or click
+		// handler, unless its widget is hidden or its colliders are all switched off.
 		static bool TakesTaps(GameObject go)
 		{
+			bool takes = false, colliders = false, colliderOn = false;
 			foreach (Component c in go.GetComponents<Component>())
 			{
-				if (c is UIButton || c is UIEventTrigger || c is Collider || c is Collider2D) return true;
-				if (c is MonoBehaviour && (Engine.HasMethod(c, "OnClick", 0) || Engine.HasMethod(c, "OnPress", 1))) return true;
+				if (c is UIWidget w && !w.enabled) return false;
+				if (c is Collider || c is Collider2D)
+				{
+					colliders = true;
+					colliderOn |= c is Collider ? ((Collider)c).enabled : ((Collider2D)c).enabled;
+				}
+				takes |= c is UIButton || c is UIEventTrigger || c is Collider || c is Collider2D
+					|| (c is MonoBehaviour && (Engine.HasMethod(c, "OnClick", 0) || Engine.HasMethod(c, "OnPress", 1)));
 			}
-			return false;
+			return takes && (!colliders || colliderOn);
 		}
 
 		static string Path(GameObject go)

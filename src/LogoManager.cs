@@ -26,8 +26,8 @@ public class LogoManager : MonoBehaviour
 		versioncontroller = GetComponent<VersionRepositories>();
 		versioncheckflag = false;
 
-		// Expansion data is checked and unpacked before the version check, which obbcheck starts
-		// when it finishes.
+		// Expansion data is checked and unpacked before the maintenance and version checks, which
+		// obbcheck starts when it finishes.
 		StartCoroutine (obbcheck ());
 
 		downloadShopItemData = false;
@@ -98,9 +98,8 @@ public class LogoManager : MonoBehaviour
 					new AlertDialog.AlertDialogCallback(AlertDialogCloseCallback),
 					AlertDialog.ButtonType.OK,
 					"再ダウンロードしてください。", 0);
-				// Stopping here means the version check never runs and the scene never leaves the
-				// logo.
-				break;
+				// Ends the check here: the version check never runs and the scene stays at the logo.
+				yield break;
 			}
 			Debug.Log ("PluginManager.Instance.IsExtractedObb ():" + PluginManager.Instance.IsExtractedObb ());
 
@@ -118,13 +117,15 @@ public class LogoManager : MonoBehaviour
 			break;
 		}
 		Debug.Log ("obbチェック終了");	
-		yield return StartCoroutine(versioncheck ());
+		// メンテナンスのチェックの後にバージョンのチェック
+		yield return StartCoroutine(mentecheck ());
 	}
 
 	public IEnumerator mentecheck ()
 	{	//	メンテナンスのチェック
 
 		bool IDFlag = false;
+		MainteController.CheckMaintenance ();
 		while (true) {
 			
 			if (MainteController.GetStatus () != MaintenanceRepositories.CurrentStatus.IN_CONNECTING) {

@@ -12,6 +12,7 @@ public class AndroidJavaObject : IDisposable
 {
 	const string StandInNamespace = "Stubs.Android.";
 
+	static readonly System.Collections.Generic.Dictionary<string, string> lastAnswers = new System.Collections.Generic.Dictionary<string, string>();
 	readonly Type type;
 	readonly object instance;
 
@@ -90,8 +91,13 @@ public class AndroidJavaObject : IDisposable
 			if (parameters.Length != values.Length || !Fits(parameters, values))
 				continue;
 			object result = method.Invoke(isStatic ? null : instance, Coerce(parameters, values));
-			Debug.Log("Android: " + type.Name + "." + methodName + "(" + string.Join(", ", values.Select(Show)) + ")"
-				+ (method.ReturnType == typeof(void) ? "" : " -> " + Show(result)));
+			string call = type.Name + "." + methodName + "(" + string.Join(", ", values.Select(Show)) + ")";
+			string answer = method.ReturnType == typeof(void) ? "" : " -> " + Show(result);
+			// A call polled every frame is logged only when its answer changes.
+			string last;
+			if (!lastAnswers.TryGetValue(call, out last) || last != answer)
+				Debug.Log("Android: " + call + answer);
+			lastAnswers[call] = answer;
 			return result;
 		}
 		throw new Exception("Java method not found: " + type.Name + "." + methodName + " with " + values.Length + " argument(s)");

@@ -1,16 +1,12 @@
-// Stand-in for the game's Java DataDownloader (expansion file and game data download): a device
-// where nothing has been downloaded yet. Status "state.total.current" stays "0.0.0".
+// Stand-in for the game's Java DataDownloader, game data download part: a device where nothing
+// has been downloaded yet. Status "state.total.current" stays "0.0.0".
 using System;
 
 namespace Stubs.Android
 {
-	public static class DataDownloader
+	public static partial class DataDownloader
 	{
-		public static bool isDownloadedObb(Activity activity, string dataPath) { return false; }
-		public static bool isExtractedObb(Activity activity) { return false; }
-		public static bool unzipObb(Activity activity, string folder, string file) { return false; }
 		public static string getSwfFilePath(Activity activity) { return null; }
-		public static void moveToGooglePlay(Activity activity) { }
 
 		/// <summary>Bytes held by the managed heap.</summary>
 		public static string getHeapInfo(Activity activity) { return GC.GetTotalMemory(false).ToString(); }

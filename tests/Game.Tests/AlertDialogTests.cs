@@ -20,6 +20,7 @@ namespace Game.Tests
 		{
 			Stubs.Settings.PrefsPath = Path.GetTempFileName();
 			Player.Session.Start();
+			Engine.LoadNow(Engine.SceneIndex("Menu"));
 			Engine.Run(1f);
 			AlertDialog.Instance.OpenDialog(Record, AlertDialog.ButtonType.YES_NO, "よろしいですか？", 0);
 			Engine.Run(0.5f);
