@@ -22,5 +22,17 @@ namespace Stubs
 
 		/// <summary>Version name the Android package reports (PackageInfo.versionName).</summary>
 		public static string AppVersion = Env("APPVERSION", "1.0");
+
+		/// <summary>Version the game server's /version.txt answers; null answers AppVersion.</summary>
+		public static string ServerVersion = Env("SERVERVERSION", null);
+
+		/// <summary>Whether the game server's /maintenance.txt reports maintenance ("1" in GAME_MAINTENANCE).</summary>
+		public static bool Maintenance = Env("MAINTENANCE", "0") == "1";
+
+		/// <summary>User IDs let in during maintenance, comma separated ("" for none).</summary>
+		public static string MaintenanceUserIds = Env("MAINTENANCE_USERS", "");
+
+		/// <summary>The expansion file (OBB) the Android package finds; default the blank one shipped beside the program.</summary>
+		public static string ObbPath = Env("OBB", Path.Combine(AppContext.BaseDirectory, "Android", "main.obb"));
 	}
 }

@@ -14,7 +14,7 @@ namespace Game.Tests
 			Stubs.Settings.PrefsPath = Path.GetTempFileName();
 			Player.Session.Start();
 			Assert.Equal("Boot", Application.loadedLevelName);
-			Engine.Run(1f);
+			Engine.Run(0.1f);
 			Assert.Equal("Logo", Application.loadedLevelName);
 			Assert.NotNull(GameObject.Find("LogoManager"));
 		}
