@@ -32,6 +32,7 @@ namespace Player
 			Engine.AddScene("SoundTest", MenuScene(null));
 			RegisterLoading();
 			RegisterAlert();
+			RegisterOption();
 		}
 
 		// The first scene: GameStart hands over to the logo scene; SetFramerate sets 30 fps. The

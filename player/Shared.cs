@@ -26,11 +26,12 @@ namespace Player
 			}
 		}
 
-		// The sound objects that CommonBGM and CommonSE look up by name; CommonSE plays on three
-		// sources. Every clip is a blank placeholder.
+		// The sound objects that CommonBGM and CommonSE look up by name; the music loops, and
+		// CommonSE plays on three sources. Every clip is a blank placeholder.
 		static void Sounds()
 		{
 			GameObject bgm = Make("CommonBGM", null, typeof(CommonBGM), typeof(AudioSource));
+			bgm.GetComponent<AudioSource>().loop = true;
 			BlankClips(bgm.GetComponent<CommonBGM>());
 			GameObject se = Make("CommonSE", null, typeof(CommonSE), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource));
 			BlankClips(se.GetComponent<CommonSE>());

@@ -1,0 +1,49 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class OptionTests
+	{
+		static string Show()
+		{
+			StringWriter w = new StringWriter();
+			Player.Session.Show(w);
+			return w.ToString();
+		}
+
+		[Fact]
+		public void BgmSwitchIsSavedAndStopsAndRestartsTheTrack()
+		{
+			Stubs.Settings.PrefsPath = Path.GetTempFileName();
+			Player.Session.Start();
+			Engine.LoadNow(Engine.SceneIndex("Menu"));
+			Engine.Run(1f);
+			AudioSource bgm = GameObject.Find("CommonBGM").GetComponent<AudioSource>();
+			Assert.True(bgm.isPlaying);
+
+			OptionDialog.Instance.OpenDialog(null);
+			Engine.Run(1f);
+			Assert.Contains("option_dialog_bgm: ON", Show());
+			Player.Session.Run("tap option_dialog_bgm", TextWriter.Null);
+			Assert.Contains("option_dialog_bgm: OFF", Show());
+			Player.Session.Run("tap option_dialog_close", TextWriter.Null);
+
+			Assert.False(Singleton<OptionRepositories>.Instance.GetBGMOption());
+			Assert.Equal(0, PlayerPrefs.GetInt("__OptionRepositories__BGM__", 1));
+			Assert.Contains("\"__OptionRepositories__BGM__\":0", File.ReadAllText(Stubs.Settings.PrefsPath));
+			Assert.Null(GameObject.Find("OptionDialog(Clone)"));
+			Assert.False(bgm.isPlaying);
+
+			OptionDialog.Instance.OpenDialog(null);
+			Engine.Run(1f);
+			Assert.Contains("option_dialog_bgm: OFF", Show());
+			Player.Session.Run("tap option_dialog_bgm", TextWriter.Null);
+			Player.Session.Run("tap option_dialog_close", TextWriter.Null);
+			Assert.True(bgm.isPlaying);
+			Assert.Equal("CommonBGM_clip2", bgm.clip.name);
+			Assert.Equal(1, PlayerPrefs.GetInt("__OptionRepositories__BGM__", 0));
+		}
+	}
+}
