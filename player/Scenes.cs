@@ -18,7 +18,7 @@ namespace Player
 			Engine.Scenes.Clear();
 			Engine.Prefabs.Clear();
 			Engine.AddScene("Boot", Boot);
-			Engine.AddScene("Title", Sounds);
+			Engine.AddScene("Title", Title);
 			Engine.AddScene("Map", MenuScene(null));
 			Engine.AddScene("Menu", MenuScene(null));
 			Engine.AddScene("Yurushito", MenuScene(null));

@@ -163,7 +163,7 @@ public class AndroidJavaObject : IDisposable
 		if (value == null)
 			return "null";
 		if (value is string s)
-			return "\"" + s + "\"";
+			return "\"" + (s.Length > 60 ? s.Substring(0, 60).Replace("\n", " ") + "..." : s) + "\"";
 		return value.ToString();
 	}
 }
