@@ -20,7 +20,7 @@ namespace Player
 			Engine.AddScene("Boot", Boot);
 			Engine.AddScene("Title", Title);
 			Engine.AddScene("Map", MenuScene(null));
-			Engine.AddScene("Menu", MenuScene(null));
+			Engine.AddScene("Menu", MenuScene(() => { BonusSceneParts(); Make("SFCamera", null, typeof(Scaleform.SFCamera)); }));
 			Engine.AddScene("Yurushito", MenuScene(null));
 			Engine.AddScene("Shop", MenuScene(null));
 			Engine.AddScene("Item", MenuScene(null));
@@ -33,6 +33,7 @@ namespace Player
 			RegisterLoading();
 			RegisterAlert();
 			RegisterOption();
+			RegisterBonus();
 		}
 
 		// The first scene: GameStart hands over to the logo scene; SetFramerate sets 30 fps. The

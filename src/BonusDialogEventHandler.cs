@@ -461,7 +461,7 @@ public class BonusDialogEventHandler : MonoBehaviour
 	{
 		string userId = BonusManager.Instance.GetUserId();
 		Debug.LogWarning(">>>>>>>>>"+userId);
-		if (userId.Length < 9)
+		if (userId.Length < 12)
 		{
 			return userId;
 		}
@@ -870,6 +870,7 @@ public class BonusDialogEventHandler : MonoBehaviour
 		case _statusSuccessFriend:
 			_alertMessage = "友達紹介ボーナス！！ \n\n" + ItemDataBase.ReturnItemName(_presentType, false)+"が "+_presentCount+"個\n増えました";
 			ItemDataRepositories.Instance.AddItems(_presentType, _presentCount, false);
+			BonusManager.Instance.AddIntroduceFriendCount();
 			break;
 			
 		case _statusSuccessIntroduce:
@@ -990,7 +991,7 @@ public class BonusDialogEventHandler : MonoBehaviour
 	{
 
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		if (BonusManager.Instance.GetUserId().Length <= 9)
+		if (BonusManager.Instance.GetUserId().Length < 12)
 		{
 			PluginManager.Instance.ClipboradCopy(BonusManager.Instance.GetUserId());
 		}

@@ -39,4 +39,11 @@ public class BonusManager : Singleton<BonusManager>
 	{
 		return PlayerPrefs.GetInt(INTRODUCE_FRIEND_COUNT_KEY, 0);
 	}
+
+	// フレンド紹介ボーナスを受け取ったら1つ数える
+	public void AddIntroduceFriendCount()
+	{
+		PlayerPrefs.SetInt(INTRODUCE_FRIEND_COUNT_KEY, GetIntroduceFriendCount() + 1);
+		PlayerPrefs.Save();
+	}
 }

@@ -6,4 +6,10 @@ public class MenuDialogs : ScaleformMovie<MenuDialogs>
 		: base(sfmgr, cp)
 	{
 	}
+
+	// ボーナスダイアログの着地アニメーション
+	public void BonusLanding()
+	{
+		theMovie.Invoke("bonusLanding", new object[0]);
+	}
 }

@@ -23,6 +23,10 @@ namespace Stubs
 		/// <summary>Version name the Android package reports (PackageInfo.versionName).</summary>
 		public static string AppVersion = Env("APPVERSION", "1.0");
 
+		/// <summary>Password that the bonus server expects in the `pw` field; by default the
+		/// placeholder that the game sends.</summary>
+		public static string BonusPassword = Env("BONUS_PASSWORD", "<API_PASSWORD>");
+
 		/// <summary>Version the game server's /version.txt answers; null answers AppVersion.</summary>
 		public static string ServerVersion = Env("SERVERVERSION", null);
 

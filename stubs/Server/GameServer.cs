@@ -67,6 +67,7 @@ namespace Stubs
 				if (listener != null)
 					return address;
 				AppRoutes.Register();
+				BonusServer.Register();
 				listener = new TcpListener(IPAddress.Loopback, 0);
 				listener.Start();
 				address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
