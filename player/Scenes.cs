@@ -20,11 +20,11 @@ namespace Player
 			Engine.AddScene("Boot", Boot);
 			Engine.AddScene("Title", Title);
 			Engine.AddScene("Map", MenuScene(null));
-			Engine.AddScene("Menu", MenuScene(() => { BonusSceneParts(); Make("SFCamera", null, typeof(Scaleform.SFCamera)); }));
+			Engine.AddScene("Menu", MenuScene(Menu));
 			Engine.AddScene("Yurushito", MenuScene(null));
 			Engine.AddScene("Shop", MenuScene(null));
 			Engine.AddScene("Item", MenuScene(null));
-			Engine.AddScene("OpeningMovie", MenuScene(null));
+			Engine.AddScene("OpeningMovie", MenuScene(OpeningMovie));
 			Engine.AddScene("Pazzle", Sounds);
 			Engine.AddScene("Pazzle_Boss", Sounds);
 			Engine.AddScene("Logo", Logo);

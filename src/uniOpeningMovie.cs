@@ -265,9 +265,7 @@ public class uniOpeningMovie : MonoBehaviour
 
 	public bool OPS_Inst9()
 	{
-		// Tests for the "OPS_Inst10" label, so this step and OPS_Inst10 succeed on the same
-		// frames.
-		if (OP_StartMC.currentLabel == "OPS_Inst10") 
+		if (OP_StartMC.currentLabel == "OPS_Inst9") 
 		{	
 			return true;
 		}
@@ -514,13 +512,11 @@ public class uniOpeningMovie : MonoBehaviour
 			return false;
 		}
 		Map_himawari 			= OP_MiddleMC.getChildByName("Map_himawari") 		as MovieClip;
-			Map_himawari.stop();
 		Yurushito01 			= OP_MiddleMC.getChildByName("Yurushito01") 		as MovieClip;
-		Yurushito01.gotoAndPlay("taiki");
 
-		// Map_himawari and Yurushito01 are already used above, so this test comes after they have
-		// been touched.
 		if (Yurushito01 != null && Map_himawari != null) {
+			Map_himawari.stop();
+			Yurushito01.gotoAndPlay("taiki");
 			return true;
 		}
 		return false;

@@ -1,6 +1,6 @@
 // Stand-in for uniSWF's MovieClip: a blank movie whose labels are read from a placeholder text
-// asset (one label a line, in timeline order). A child clip's placeholder is found under its
-// parent's path: "<parent path>/<child name>".
+// asset (one label a line, in timeline order; "label >" for a label the timeline plays through).
+// A child clip's placeholder is found under its parent's path: "<parent path>/<child name>".
 using System;
 using pumpkin.swf;
 using UnityEngine;
