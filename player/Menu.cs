@@ -20,7 +20,6 @@ namespace Player
 		static void Menu()
 		{
 			BonusSceneParts();
-			Make("SFCamera", null, typeof(Scaleform.SFCamera));
 			GameObject menu = Make("MenuController", null, typeof(global::Menu), typeof(MenuEventHandler));
 			MenuEventHandler handler = menu.GetComponent<MenuEventHandler>();
 

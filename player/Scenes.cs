@@ -34,6 +34,7 @@ namespace Player
 			RegisterAlert();
 			RegisterOption();
 			RegisterBonus();
+			RegisterShopDialog();
 		}
 
 		// The first scene: GameStart hands over to the logo scene; SetFramerate sets 30 fps. The
@@ -43,6 +44,7 @@ namespace Player
 			Sounds();
 			Make("TutorialController", null, typeof(TutorialController));
 			Make("AdvertisementManager", null, typeof(AdvertisementManager));
+			Make("FontManager", null, typeof(FontManager));
 			GameObject go = Make("GameStart", null, typeof(GameStart), typeof(SetFramerate));
 			Set(go.GetComponent<GameStart>(), "nextScene", "Logo");
 		}

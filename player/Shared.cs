@@ -71,13 +71,15 @@ namespace Player
 			Set(root.GetComponent<HeaderFooterManager>(), "footerObject", footer);
 		}
 
-		/// <summary>A menu scene: header, footer and sounds, then what the scene adds.</summary>
+		/// <summary>A menu scene: header, footer, sounds and the camera that Scaleform movies need, then
+		/// what the scene adds.</summary>
 		static Action MenuScene(Action build)
 		{
 			return () =>
 			{
 				Sounds();
 				HeaderFooter();
+				Make("SFCamera", null, typeof(Scaleform.SFCamera));
 				build?.Invoke();
 			};
 		}

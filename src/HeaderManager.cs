@@ -38,8 +38,7 @@ public class HeaderManager : SingletonMonoBehaviour<HeaderManager>
 		if (isUpdate)
 		{
 			Debug.Log("Lifeianfpoiasop:" + life);
-			// Only the star label is written; the life value is logged and never drawn on
-			// lifeLabel.
+			lifeLabel.text = life.ToString();
 			starLabel.text = star.ToString();
 
 			//一回の書き換えが済んだので書き換えが不可能な状態に変更

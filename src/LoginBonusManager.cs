@@ -354,8 +354,8 @@ public class LoginBonusManager : MonoBehaviour
                 if (selectedBonus.transform.Find("Picture").GetComponent<LoginBonusItemBag>().CheckGetAnim("Dialog_Calendar"))
                 {
                     Debug.Log(bonusList.sp_item );
-                    // For example, with ContinuityLoginDay 3 this gives (5-3+1)%5 = 3.
-                    LoginBonusBack.instance.Calendar((5 - (Singleton<TestGlobalData>.Instance.ContinuityLoginDay) + 1) % 5, bonusList.sp_item.itemtype);
+                    // For example, with ContinuityLoginDay 3 this gives 3, and with 7 it gives 4.
+                    LoginBonusBack.instance.Calendar(((5 - (Singleton<TestGlobalData>.Instance.ContinuityLoginDay) + 1) % 5 + 5) % 5, bonusList.sp_item.itemtype);
                     SetCalendar();
 
                     //カレンダーの配置する場所に移動させる
@@ -416,10 +416,10 @@ public class LoginBonusManager : MonoBehaviour
             // This is a 5x3 grid, 104 apart across and 100 apart down, pushed back 5 on z.
             CalContent.transform.localPosition = new Vector3(-207 + 104 * (i % 5), 141 - 100 * (i / 5), 0);
             CalContent.transform.localPosition += new Vector3(0, 0, 5f);
-            // The label counts in blocks of 30 while DayContent counts in blocks of 15. For
-            // example, day 17 gives labels 1..15 and DayContent 16..30.
-            CalContent.transform.Find("Label").GetComponent<UILabel>().text = (30 * ((Singleton<TestGlobalData>.Instance.ContinuityLoginDay / 30)) + (i + 1)).ToString();
-            string DayContent = ((15 * ((Singleton<TestGlobalData>.Instance.ContinuityLoginDay / 15)) + (i + 1))).ToString();
+            // The label and DayContent count in the same 15-day blocks as the slot index. For
+            // example, day 17 gives 16..30.
+            CalContent.transform.Find("Label").GetComponent<UILabel>().text = (15 * (((Singleton<TestGlobalData>.Instance.ContinuityLoginDay - 2) / 15)) + (i + 1)).ToString();
+            string DayContent = ((15 * (((Singleton<TestGlobalData>.Instance.ContinuityLoginDay - 2) / 15)) + (i + 1))).ToString();
             
 
             // Slots from today's slot onward are shown as silhouettes. Earlier slots are read from
@@ -494,8 +494,8 @@ public class LoginBonusManager : MonoBehaviour
     private List<Dictionary<string, int>> getitem;
     private void TouchBonus(GameObject obj)
     {
-        // The roll is 0..RateMax-1, and the first entry whose running total is at least the roll
-        // wins. For example, rates 50, 30 and 20 give 0..50, 51..80 and 81..99.
+        // The roll is 0..RateMax-1, and the first entry whose running total is above the roll
+        // wins. For example, rates 50, 30 and 20 give 0..49, 50..79 and 80..99.
         int randomRange = UnityEngine.Random.Range(0, RateMax);
         // After the first pick the state is no longer SELECT, so further taps are ignored.
         if (MyStatus != CurrentStatus.SELECT)
@@ -513,7 +513,7 @@ public class LoginBonusManager : MonoBehaviour
                     // Items are granted and the history is added before anything is saved.
                     UnitBonusOverMath += (int)itemstzuct.itemrate;
 
-                    if (randomRange <= UnitBonusOverMath)
+                    if (randomRange < UnitBonusOverMath)
                     {
                         getitem = itemstzuct.itemtype;
                         selectedBonus.transform.Find("Picture").GetComponent<LoginBonusItemBag>().GetAnim(getitem,getitem.Count);

@@ -608,8 +608,8 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	/// <summary>
 	/// Tints the two ad-removal labels with an NGUI color tag, black or gray. Passing false also
-	/// disables the button's collider so it can no longer be tapped. Each call prepends another tag
-	/// to the existing text.
+	/// disables the button's collider so it can no longer be tapped. Each call replaces the tag of
+	/// the existing text.
 	/// </summary>
 	public void EnableDeleteBanner(bool isEnable)
 	{
@@ -617,19 +617,19 @@ public class ShopDialogEventHandler : MonoBehaviour
 		{
 			GameObject gameObject = GameObject.Find("shop_dialog_label7_1");
 			UILabel component = gameObject.GetComponent<UILabel>();
-			component.text = "[000000]" + component.text;
+			component.text = "[000000]" + NGUIText.StripSymbols(component.text);
 			gameObject = GameObject.Find("shop_dialog_label7_2");
 			component = gameObject.GetComponent<UILabel>();
-			component.text = "[000000]" + component.text;
+			component.text = "[000000]" + NGUIText.StripSymbols(component.text);
 		}
 		else
 		{
 			GameObject gameObject2 = GameObject.Find("shop_dialog_label7_1");
 			UILabel component2 = gameObject2.GetComponent<UILabel>();
-			component2.text = "[afafaf]" + component2.text;
+			component2.text = "[afafaf]" + NGUIText.StripSymbols(component2.text);
 			gameObject2 = GameObject.Find("shop_dialog_label7_2");
 			component2 = gameObject2.GetComponent<UILabel>();
-			component2.text = "[afafaf]" + component2.text;
+			component2.text = "[afafaf]" + NGUIText.StripSymbols(component2.text);
 			gameObject2 = GameObject.Find("shop_dialog_button7");
 			Collider component3 = gameObject2.GetComponent<Collider>();
 			component3.enabled = false;
@@ -1070,7 +1070,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog(null, AlertDialog.ButtonType.OK, "広告除去の購入を確認できませんでした。", 0);
 				this._currentItemID = string.Empty;
 			}
-			else if (status == PurchaseSupport.Status.RestoreSuccess && this._currentItemID.Length > 0)
+			else if (status == PurchaseSupport.Status.RestoreFailure && this._currentItemID.Length > 0)
 			{
 				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog(null, AlertDialog.ButtonType.OK, "広告除去の復元に失敗しました。", 0);
 				this._currentItemID = string.Empty;

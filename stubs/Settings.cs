@@ -27,6 +27,9 @@ namespace Stubs
 		/// placeholder that the game sends.</summary>
 		public static string BonusPassword = Env("BONUS_PASSWORD", "<API_PASSWORD>");
 
+		/// <summary>Seconds added to this machine's clock by the time server (mode=CheckDate); may be negative.</summary>
+		public static double TimeOffsetSeconds = double.Parse(Env("TIME_OFFSET", "0"), System.Globalization.CultureInfo.InvariantCulture);
+
 		/// <summary>Version the game server's /version.txt answers; null answers AppVersion.</summary>
 		public static string ServerVersion = Env("SERVERVERSION", null);
 

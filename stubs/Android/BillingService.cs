@@ -1,11 +1,33 @@
-// Stand-in for the activity's in-app billing service: a device where billing is unavailable.
-// Setup finishes when started, with a failed result; purchase and consume finish with
-// BILLING_UNAVAILABLE (3); nothing is owned.
+// Stand-in for the activity's in-app billing service: billing is set up and supported, every
+// purchase comes back as cancelled by the user (-1005) and no product is owned. Setup finishes
+// when started and fetches the inventory with it; consuming succeeds. Only a test's own call to
+// AnswerPaid or AnswerOwned changes those answers.
+using System.Collections.Generic;
+
 namespace Stubs.Android
 {
 	public class BillingService
 	{
-		const int BillingUnavailable = 3;
+		const int ResultOk = 0;
+		const int ItemAlreadyOwned = 7;
+		const int UserCancelled = -1005;
+
+		static bool paid;
+		static readonly HashSet<string> owned = new HashSet<string>();
+
+		/// <summary>For tests only: purchases from now on are paid (true) or cancelled (false).</summary>
+		public static void AnswerPaid(bool isPaid)
+		{
+			paid = isPaid;
+		}
+
+		/// <summary>For tests only: the store owns this product (true) or not (false); an owned
+		/// product is found by the inventory and its purchase answers "already owned".</summary>
+		public static void AnswerOwned(string sku, bool isOwned)
+		{
+			if (isOwned) owned.Add(sku);
+			else owned.Remove(sku);
+		}
 
 		bool setupFinished;
 		bool inventoryFinished;
@@ -26,6 +48,7 @@ namespace Stubs.Android
 		public void startSetup()
 		{
 			setupFinished = true;
+			inventoryFinished = true;
 		}
 
 		public void startInventorySetup()
@@ -36,13 +59,13 @@ namespace Stubs.Android
 		public void startPurchaseFlow(Activity activity, string sku, int requestCode, string payload)
 		{
 			purchaseFinished = true;
-			purchaseResult = BillingUnavailable;
+			purchaseResult = owned.Contains(sku) ? ItemAlreadyOwned : paid ? ResultOk : UserCancelled;
 		}
 
 		public void startConsume()
 		{
 			consumeFinished = true;
-			consumeResult = BillingUnavailable;
+			consumeResult = ResultOk;
 		}
 
 		public void startConsumeById(string productId)
@@ -51,7 +74,7 @@ namespace Stubs.Android
 		}
 
 		public bool checkPurchase() { return false; }
-		public bool checkInventoryPurchase(string sku) { return false; }
+		public bool checkInventoryPurchase(string sku) { return owned.Contains(sku); }
 
 		public string getPurchaseString() { return null; }
 		public string getPurchaseOrderId() { return null; }
@@ -59,10 +82,10 @@ namespace Stubs.Android
 		public string getConsumePurchaseString() { return null; }
 		public string getConsumePurchaseOrderId() { return null; }
 
-		public bool getInAppSupported() { return false; }
+		public bool getInAppSupported() { return true; }
 		public bool getSubscriptionsSupported() { return false; }
 		public bool getSetupFinished() { return setupFinished; }
-		public bool getSetupResult() { return false; }
+		public bool getSetupResult() { return true; }
 		public bool getInventoryFinished() { return inventoryFinished; }
 		public bool getPurchaseFinished() { return purchaseFinished; }
 		public bool getConsumeFinished() { return consumeFinished; }

@@ -68,6 +68,7 @@ namespace Stubs
 					return address;
 				AppRoutes.Register();
 				BonusServer.Register();
+				TimeServer.Register();
 				listener = new TcpListener(IPAddress.Loopback, 0);
 				listener.Start();
 				address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;

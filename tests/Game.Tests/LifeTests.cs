@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Stands for the header's HeaderEventHandler, which loads the lives when it starts and
+	/// updates them every frame (src/HeaderEventHandler.cs:287, 300) and waits for ItemBuyDialog.</summary>
+	public class HeaderLives : MonoBehaviour
+	{
+		void Awake() { DontDestroyOnLoad(gameObject); }
+		void Start() { Singleton<LifeRepositories>.Instance.LoadData(); }
+		void Update() { Singleton<LifeRepositories>.Instance.Update(); }
+	}
+
+	public class LifeTests : IDisposable
+	{
+		readonly string prefs = Stubs.Settings.PrefsPath;
+		readonly double offset = Stubs.Settings.TimeOffsetSeconds;
+		readonly string address;
+
+		public LifeTests()
+		{
+			Stubs.GameServer.Start();
+			address = Stubs.Settings.ServerAddress;
+		}
+
+		public void Dispose()
+		{
+			Stubs.Settings.PrefsPath = prefs;
+			Stubs.Settings.ServerAddress = address;
+			Stubs.Settings.TimeOffsetSeconds = offset;
+		}
+
+		static LifeRepositories Lives { get { return Singleton<LifeRepositories>.Instance; } }
+
+		// A launch: boot and logo (LogoManager.Start calls LifeRepositories.init), then the header
+		// asks the time server and recovers the lives from the saved server time.
+		static void Launch()
+		{
+			Player.Session.Start();
+			Engine.Run(0.5f);
+			new GameObject("Header").AddComponent<HeaderLives>();
+			Engine.Run(0.2f);
+		}
+
+		[Fact]
+		public void ALifeComesBackPer600SecondsOfServerTimeUpToFive()
+		{
+			Stubs.Settings.PrefsPath = Path.GetTempFileName();
+			Launch();
+			Assert.Equal(LifeRepositories.DownloadStatus.Success, Lives.GetStatus());
+			Assert.Equal(5, Lives.GetAvailableLifeCount());
+			Lives.ConsumeLifeCount();
+			// The second life is spent a moment later, so the timer saved with it is under 600 s.
+			Engine.Run(0.2f);
+			Lives.ConsumeLifeCount();
+			Assert.Equal(3, Lives.GetAvailableLifeCount());
+
+			Stubs.Settings.TimeOffsetSeconds = 600;
+			Launch();
+			Assert.Equal(4, Lives.GetAvailableLifeCount());
+			int next = Lives.GetSecondsToNext();
+			Assert.InRange(next, 590, 599);
+			Engine.Run(2f);
+			Assert.InRange(Lives.GetSecondsToNext(), next - 3, next - 1);
+
+			Stubs.Settings.TimeOffsetSeconds = 1200;
+			Launch();
+			Assert.Equal(5, Lives.GetAvailableLifeCount());
+			Engine.Run(2f);
+			Assert.Equal(5, Lives.GetAvailableLifeCount());
+			Assert.Equal(0, Lives.GetSecondsToFull());
+			Assert.Equal(0, Lives.GetSecondsToNext());
+		}
+
+		[Fact]
+		public void WithoutTheTimeServerTheCountIsKeptAndNoTimerRuns()
+		{
+			Stubs.Settings.PrefsPath = Path.GetTempFileName();
+			Launch();
+			Lives.ConsumeLifeCount();
+			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			Stubs.Settings.ServerAddress = "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+
+			Launch();
+			Assert.Equal(LifeRepositories.DownloadStatus.Failure, Lives.GetStatus());
+			Assert.Equal(4, Lives.GetAvailableLifeCount());
+			float toFull = Lives.GetSecondsToFull();
+			Engine.Run(2f);
+			Assert.Equal(4, Lives.GetAvailableLifeCount());
+			Assert.Equal(toFull, Lives.GetSecondsToFull());
+		}
+	}
+}
