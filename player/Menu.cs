@@ -32,6 +32,10 @@ namespace Player
 				MenuButton(Make(b[0], menu, typeof(UI2DSprite), typeof(UIEventTrigger)), handler, b[1]);
 			MenuButton(Make("OpeningButton", menu, typeof(MeshRenderer), typeof(BoxCollider2D), typeof(MovieClipBehaviour), typeof(UniBtn), typeof(UIEventTrigger)), handler, "Opening");
 
+			// The debug room's button: Menu.GoDebug is its public target.
+			GameObject debug = Make("DebugButton", menu, typeof(UIButton));
+			debug.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu.GetComponent<global::Menu>(), "GoDebug"));
+
 			GameObject post = Make("PostDialog", menu, typeof(Post));
 			post.SetActive(false);
 			Set(handler, "PostDialog", post);

@@ -28,8 +28,8 @@ namespace Player
 			Engine.AddScene("Pazzle", Sounds);
 			Engine.AddScene("Pazzle_Boss", Sounds);
 			Engine.AddScene("Logo", Logo);
-			Engine.AddScene("Debugroom", MenuScene(null));
-			Engine.AddScene("SoundTest", MenuScene(null));
+			Engine.AddScene("Debugroom", MenuScene(Debugroom));
+			Engine.AddScene("SoundTest", MenuScene(SoundTest));
 			RegisterLoading();
 			RegisterAlert();
 			RegisterOption();
