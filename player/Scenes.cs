@@ -21,12 +21,12 @@ namespace Player
 			Engine.AddScene("Title", Title);
 			Engine.AddScene("Map", MenuScene(null));
 			Engine.AddScene("Menu", MenuScene(Menu));
-			Engine.AddScene("Yurushito", MenuScene(null));
-			Engine.AddScene("Shop", MenuScene(null));
-			Engine.AddScene("Item", MenuScene(null));
+			Engine.AddScene("Yurushito", MenuScene(Yurushito));
+			Engine.AddScene("Shop", MenuScene(Shop));
+			Engine.AddScene("Item", MenuScene(Item));
 			Engine.AddScene("OpeningMovie", MenuScene(OpeningMovie));
-			Engine.AddScene("Pazzle", Sounds);
-			Engine.AddScene("Pazzle_Boss", Sounds);
+			Engine.AddScene("Pazzle", Pazzle);
+			Engine.AddScene("Pazzle_Boss", PazzleBoss);
 			Engine.AddScene("Logo", Logo);
 			Engine.AddScene("Debugroom", MenuScene(Debugroom));
 			Engine.AddScene("SoundTest", MenuScene(SoundTest));
@@ -35,6 +35,10 @@ namespace Player
 			RegisterOption();
 			RegisterBonus();
 			RegisterShopDialog();
+			RegisterShopItemSprites();
+			RegisterYurushito();
+			RegisterPazzle();
+			RegisterBattle();
 		}
 
 		// The first scene: GameStart hands over to the logo scene; SetFramerate sets 30 fps. The
@@ -44,7 +48,9 @@ namespace Player
 			Sounds();
 			Make("TutorialController", null, typeof(TutorialController));
 			Make("AdvertisementManager", null, typeof(AdvertisementManager));
-			Make("FontManager", null, typeof(FontManager));
+			GameObject fonts = Make("FontManager", null, typeof(FontManager));
+			Set(fonts.GetComponent<FontManager>(), "numberBase", Engine.BuildAsset(() => Make("Number", null, typeof(MeshRenderer), typeof(UISprite))));
+			Set(fonts.GetComponent<FontManager>(), "PostItemGrid", Engine.BuildAsset(NumberGrid));
 			GameObject go = Make("GameStart", null, typeof(GameStart), typeof(SetFramerate));
 			Set(go.GetComponent<GameStart>(), "nextScene", "Logo");
 		}

@@ -128,21 +128,28 @@ namespace Player
 			Engine.Run(Settle);
 		}
 
-		/// <summary>The screen stand-in: the active objects that take taps and the text of every
-		/// active label.</summary>
+		/// <summary>The screen stand-in: the active objects that take taps, the text of every
+		/// active label, and numbers drawn with sprites: the row that a centring scroll view shows
+		/// ("centred"), and a gauge's fill when it is not full ("fill").</summary>
 		public static void Show(TextWriter output)
 		{
 			output.WriteLine("scene: " + Application.loadedLevelName);
 			List<string> taps = new List<string>();
 			List<string> labels = new List<string>();
+			List<string> numbers = new List<string>();
 			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 			{
 				if (TakesTaps(go)) taps.Add(Path(go));
 				foreach (UILabel l in go.GetComponents<UILabel>())
 					if (l.enabled) labels.Add(Path(go) + ": " + l.text.Replace("\n", "\\n"));
+				foreach (UICenterOnChild c in go.GetComponents<UICenterOnChild>())
+					if (c.enabled && c.centeredObject != null) numbers.Add("centred " + Path(go) + ": " + c.centeredObject.name);
+				foreach (UI2DSprite g in go.GetComponents<UI2DSprite>())
+					if (g.enabled && g.fillAmount < 1f) numbers.Add("fill " + Path(go) + ": " + g.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
 			}
 			output.WriteLine("taps: " + string.Join(", ", taps));
 			foreach (string l in labels) output.WriteLine("label " + l);
+			foreach (string n in numbers) output.WriteLine(n);
 		}
 
 		// An active object takes taps through a button, a trigger, a collider or a press or click

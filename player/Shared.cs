@@ -43,8 +43,10 @@ namespace Player
 				if (f.FieldType == typeof(AudioClip)) f.SetValue(owner, new AudioClip { name = owner.GetType().Name + f.Name });
 		}
 
-		// The header (life and star labels) and the footer (one button per scene, and the two
-		// tutorial hints) under HeaderFooterManager.
+		// The header (life and star labels; HeaderEventHandler with its life and star icons, which
+		// open the item purchase dialog, and the digits of the star and life counts and of the
+		// countdown) and the footer (one button per scene, and the two tutorial hints) under
+		// HeaderFooterManager.
 		static void HeaderFooter()
 		{
 			GameObject root = Make("HeaderFooter", null, typeof(HeaderFooterManager));
@@ -52,6 +54,17 @@ namespace Player
 			HeaderManager headerManager = header.GetComponent<HeaderManager>();
 			Set(headerManager, "lifeLabel", Make("LifeLabel", header, typeof(UILabel)).GetComponent<UILabel>());
 			Set(headerManager, "starLabel", Make("StarLabel", header, typeof(UILabel)).GetComponent<UILabel>());
+			HeaderEventHandler headerHandler = header.AddComponent<HeaderEventHandler>();
+			Set(headerHandler, "itemObject", ItemBuyDialogPrefab());
+			foreach (string word in new[] { "Life", "Star" })
+			{
+				UIEventTrigger trigger = Make("Add" + word, header, typeof(UI2DSprite), typeof(UIEventTrigger)).GetComponent<UIEventTrigger>();
+				trigger.onPress.Add(new EventDelegate(headerHandler, "onTouchDown" + word));
+				trigger.onRelease.Add(new EventDelegate(headerHandler, "onTouchUp" + word));
+				trigger.onClick.Add(new EventDelegate(headerHandler, "onTap" + word));
+			}
+			foreach (string digit in new[] { "Star1000", "Star100", "Star10", "Star1", "LifeMinute10", "LifeMinute1", "LifeSecond10", "LifeSecond1", "NumLabel_10", "NumLabel_1", "NumLabel_Single" })
+				Make(digit, header, typeof(UISprite));
 
 			GameObject footer = Make("Footer", root, typeof(FooterManager));
 			FooterManager footerManager = footer.GetComponent<FooterManager>();

@@ -45,8 +45,10 @@ public class AngelDropCut_in : DialogBase
         phaseEventList = new phaseEventDelegate[] {
             Phase_None,
             Phase_ShowBefore,
+            Phase_None,
             Phase_Showing,
             Phase_ShowAfter,
+            Phase_None,
             Phse_Exit
         };
     }

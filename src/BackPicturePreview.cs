@@ -47,7 +47,6 @@ public class BackPicturePreview : MonoBehaviour {
 		}
 		
 		
-		SaveForAndroid("01_main_stageclear_memorialphoto.png");
 		
 	}
 	
@@ -154,7 +153,7 @@ public class BackPicturePreview : MonoBehaviour {
 		if( !www.isDone )
 		{
 			www.Dispose();
-			SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog(SingletonMonoBehaviour<AlertDialog>.Instance.AlertDialogCloseCallback,AlertDialog.ButtonType.OK,"通信に失敗しました。",0);
+			SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog(this.AlertDialogCloseCallback,AlertDialog.ButtonType.OK,"通信に失敗しました。",0);
 			_currentSaveStatus = WallPaperSaveStatus._Failure;
 			yield break;
 		}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 /// <summary>
@@ -328,6 +329,7 @@ public sealed class BattleManager : MonoBehaviour
         if (Tutorial10Flag)
         {
             totalDamage = 0;
+            totaldamagepre = 0;
         }
 
         deletePiacesSet.Clear();
@@ -337,11 +339,15 @@ public sealed class BattleManager : MonoBehaviour
         if (TutorialController.nowStage == TutorialController.TutorialStage.STAGE1 && TutorialController.Tutorial1EndFlag == 0 && battleEnemy.CheckDead(totalDamage))
         {
             totalDamage = (int)(battleEnemy.GetMaxHP() / 2);
+            totaldamagepre = totalDamage;
+            weekflag = false;
         }
         // The same half-HP cap applies in the capture tutorial stage until that tutorial ends.
         if (TutorialController.nowStage == TutorialController.TutorialStage.STAGE10 && TutorialController.Tutorial10EndFlag == 0 && battleEnemy.CheckDead(totalDamage))
         {
             totalDamage = (int)(battleEnemy.GetMaxHP() / 2);
+            totaldamagepre = totalDamage;
+            weekflag = false;
         }
         // The defeat check uses the damage after the tutorial caps. The phase change takes effect
         // on the next Update, which runs PhaseEjection.
@@ -879,7 +885,7 @@ public sealed class BattleManager : MonoBehaviour
         {
             // The combo-times-charge rate is rounded to two decimals so its text can be drawn
             // digit by digit. For example, 1.1 * 1.5 = 1.65.
-            float calcrate = float.Parse((normalDamage * ChargeDamage).ToString("f2"));
+            float calcrate = float.Parse((normalDamage * ChargeDamage).ToString("f2", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
             StartCoroutine(DispPlayerMath(deleteTotalCount, calcrate, deletePiacesSet.Count));
         }
 
@@ -937,7 +943,7 @@ public sealed class BattleManager : MonoBehaviour
 
         // The rate's text is drawn from right to left. A "." character gets sprite index 10 and
         // sits 10 units lower; every other character is a digit index.
-        for (int i = 0; i < AttackRate.ToString().Length; i++)
+        for (int i = 0; i < AttackRate.ToString(CultureInfo.InvariantCulture).Length; i++)
         {
             AttackRatenums[i] = NGUITools.AddChild(numGrid_AttackRate, pazzleManager.numberBase);
             AttackRatenums[i].name = "AttackRate";
@@ -945,14 +951,14 @@ public sealed class BattleManager : MonoBehaviour
             AttackRatenums[i].renderer.material.renderQueue = 40000;
             
             //ピリオドだけしずくに変換
-            if (AttackRate.ToString().Substring(AttackRate.ToString().Length - i - 1, 1) == ".")
+            if (AttackRate.ToString(CultureInfo.InvariantCulture).Substring(AttackRate.ToString(CultureInfo.InvariantCulture).Length - i - 1, 1) == ".")
             {
                 AttackRatenums[i].GetComponent<UISprite>().spriteName = FontManager.AttackRateFontsName[10];
                 AttackRatenums[i].transform.localPosition = new Vector3(24 - 24 * i, -10, 5);
             }
             else
             {
-                AttackRatenums[i].GetComponent<UISprite>().spriteName = FontManager.AttackRateFontsName[int.Parse(AttackRate.ToString().Substring(AttackRate.ToString().Length - i - 1, 1))];
+                AttackRatenums[i].GetComponent<UISprite>().spriteName = FontManager.AttackRateFontsName[int.Parse(AttackRate.ToString(CultureInfo.InvariantCulture).Substring(AttackRate.ToString(CultureInfo.InvariantCulture).Length - i - 1, 1))];
                 AttackRatenums[i].transform.localPosition = new Vector3(24 - 24 * i, 0, 5);
             }
             AttackRatenums[i].GetComponent<UISprite>().MakePixelPerfect();

@@ -115,7 +115,7 @@ public class BringDialog : DialogBase {
 						PowerAddHint.SetActive (true);
 				}
 		} else {
-				if (PowerAddHint.activeSelf && PowerAddHint != null) {
+				if (PowerAddHint != null && PowerAddHint.activeSelf) {
 						PowerAddHint.SetActive (false);
 				}
 		}
@@ -125,7 +125,7 @@ public class BringDialog : DialogBase {
 							BringButtonHint.SetActive(true);
 						}
 		} else {
-			if(BringButtonHint.activeSelf&&BringButtonHint!=null){
+			if(BringButtonHint!=null&&BringButtonHint.activeSelf){
 				BringButtonHint.SetActive(false);
 				}
 		}

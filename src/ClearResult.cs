@@ -478,6 +478,7 @@ public class ClearResult : DialogBase
 	            Result.instance.Rotation (i+1);
             }
         }
+        endCallback();
 
 
     }

@@ -95,6 +95,7 @@ public class CounterManager : MonoBehaviour {
 		
 		singleGrid.GetComponent<UIGrid>().Reposition();
 
+		SetInitTrigger(stageType);
 		SetSprites(count);
 	}
 
@@ -114,17 +115,15 @@ public class CounterManager : MonoBehaviour {
 	/// when the value lands exactly on the target.
 	/// </summary>
 	public IEnumerator AddCount(int count, PazzleManager pManager = null) {
-		int plusCount = count;
-		if(pManager != null) {
-			plusCount = pManager.GetCount() - count;
-		}
+		int target = pManager != null ? pManager.GetCount() : count;
+		int plusCount = target - count;
 
 		while(true) {
-			plusCount += count/5;
+			plusCount = System.Math.Min(plusCount + System.Math.Max(count/5, 1), target);
 		    SetSprites(plusCount);
 			
-			prevCount = count;
-			if(plusCount == pManager.GetCount()) {
+			prevCount = plusCount;
+			if(plusCount == target) {
 				break;
 			}
 			yield return new WaitForSeconds(0.1f);

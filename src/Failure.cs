@@ -29,6 +29,9 @@ public class Failure : DialogBase
 	private PazzleManager pazzleManager;
 	private Vector3 BeforeScale;
 	private Vector3 BeforePos;
+	private Transform questGaugeParent;
+	private Vector3 questGaugePos;
+	private int questGaugeLayer;
 
 	/// <summary>
 	/// Prepares the dialog.
@@ -74,6 +77,19 @@ public class Failure : DialogBase
 			return true;
 		}
 		return false;
+	}
+
+	// ゆるコインショップからの通知（ShopDialog が SendMessage で送る）
+	public void OnNotifyBuyItem(string itemName)
+	{
+	}
+
+	public void OnNotifyShopDialogClose()
+	{
+	}
+
+	public void OnNotifyCloseEffectIsFin()
+	{
 	}
 
 	/// <summary>
@@ -313,6 +329,9 @@ public class Failure : DialogBase
 
 		// パズルルートのクエストゲージを失敗ダイアログに配置
 		GameObject questGauge = GameObject.Find("QuestGauges");
+		questGaugeParent = questGauge.transform.parent;
+		questGaugePos = questGauge.transform.localPosition;
+		questGaugeLayer = questGauge.layer;
 		questGauge.layer = 14;
 		questGauge.transform.parent = failureDialog.transform.FindChild("Camera/Score");
 		questGauge.transform.localPosition = new Vector3(-50, -40, 0);
@@ -521,6 +540,23 @@ public class Failure : DialogBase
 					coll.enabled = true;
 				}
 
+				// 失敗ダイアログに移したゲージ、クエストゲージ、顔素材をパズルに戻す（ダイアログと一緒に消さない）
+				GameObject gauge = GameObject.Find("HitPointBar");
+				gauge.layer = 9;
+				gauge.GetComponent<UIPanel>().depth = 8;
+				gauge.transform.parent = GameObject.Find("BattleManager/Camera").transform;
+				gauge.transform.localPosition = new Vector3(255, 318, 0);
+				gauge.transform.localScale = new Vector3(1, 1, 1);
+				GameObject questGauge = GameObject.Find("QuestGauges");
+				questGauge.layer = questGaugeLayer;
+				questGauge.transform.parent = questGaugeParent;
+				questGauge.transform.localPosition = questGaugePos;
+				GameObject posialog = this.pazzleManager.GetFlashDict("Dialogs");
+				posialog.transform.parent = GameObject.Find("Flash Root/Camera").transform;
+				posialog.transform.localPosition = new Vector3(0, -900, 0);
+				posialog.SetActive(false);
+				this.pazzleManager.GetFlashDict("DialogBack").SetActive(false);
+
 				// アイテムを使う処理
 				onUseItem(cacheUseItemID);
 
@@ -589,7 +625,7 @@ public class Failure : DialogBase
 				else
 				{
 					// データ管理用ゲームオブジェクト作成
-					GameObject data = new GameObject();
+					GameObject data = GameObject.Find("NoLifeRetry") ?? new GameObject();
 					data.name = "NoLifeRetry";
 					DontDestroyOnLoad(data);
 

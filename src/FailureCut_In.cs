@@ -57,8 +57,10 @@ public class FailureCut_In : DialogBase
 		// together with the enum.
 		phaseEventList = new phaseEventDelegate[] { Phase_None 
 			, Phase_ShowBefore
+			, Phase_None
 			, Phase_Showing 
 			, Phase_ShowAfter 
+			, Phase_None
 			, Phse_Exit 
 		}; // 対象メソッド登録。登録順番に注意
 	}

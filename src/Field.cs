@@ -230,6 +230,7 @@ public class Field : MonoBehaviour
 					}
 				}
 				fieldDurabilityDic.Remove(type);
+				if (type == StageData.FieldType.Erosion) manager.DeleteErosionPieceIndex(int.Parse(name.Split('_')[0]));
 			}
 		}
 		SetNormalField();
@@ -274,6 +275,10 @@ public class Field : MonoBehaviour
                             Destroy(hindranceFieldObj_Sub);
                             hindranceFieldObj_Sub = null;
                             FieldParameter = 1 << 2;
+                            // The dropped second layer is the erosion of a glass-plus-erosion cell.
+                            fieldDurabilityDic.Remove(StageData.FieldType.Erosion);
+                            manager.SendDeleteHindranceFieldToQuestProgress(StageData.FieldType.Erosion);
+                            manager.DeleteErosionPieceIndex(int.Parse(name.Split('_')[0]));
                         }
                     }
                     isConcreteBreak = true;
@@ -353,6 +358,8 @@ public class Field : MonoBehaviour
 		{
 			FieldParameter = GetInternalFieldParameter(StageData.FieldType.Erosion);
 		}
+		fieldDurabilityDic[StageData.FieldType.Erosion] = 1;
+		manager.AddErosionPieceIndex(int.Parse(name.Split('_')[0]));
 	}
 
 		#endregion
@@ -695,7 +702,7 @@ public class Field : MonoBehaviour
     {
         while (true)
         {
-            if (obj == null ||
+            if (obj != null &&
                 (obj.GetComponent<MovieClipBehaviour>().movieClip.currentLabel != "Concrete_break_end" &&
                  obj.GetComponent<MovieClipBehaviour>().movieClip.currentLabel != "Glass_break_end" &&
                  obj.GetComponent<MovieClipBehaviour>().movieClip.currentLabel != "Break_end"))

@@ -374,6 +374,13 @@ public class HeaderEventHandler : MonoBehaviour {
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
+	/// <summary>
+	/// ItemBuyDialog が購入後に送ってくる通知。星とライフの数は毎フレーム描き直しているので、ここですることはない。
+	/// </summary>
+	public void OnNotifyCloseItemDialog()
+	{
+	}
+
 	public void addlife(){
 		// Adds a LIFE_MAX item and then pushes the new LIFE_MAX and STAR counts to HeaderManager,
 		// which draws them on its next frame.

@@ -105,6 +105,27 @@ public class ItemBuyDialog : DialogBase {
         return false;
     }
 
+    /// <summary>
+    /// ShopCallback hands this dialog to the coin shop as its opener, and ShopDialog reports back
+    /// here. A coin purchase redraws the balance: this dialog's label on its next Showing frame,
+    /// and the Item scene's sprites at once.
+    /// </summary>
+    public void OnNotifyBuyItem(string item)
+    {
+        isUpdate = true;
+        if (Application.loadedLevelName == "Item")
+        {
+            SingletonMonoBehaviour<ItemManager>.Instance.SetHaveCoin("coin", Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN));
+        }
+    }
+
+    public void OnNotifyShopDialogClose()
+    {
+    }
+
+    public void OnNotifyCloseEffectIsFin()
+    {
+    }
 
     /// <summary>
     /// CloseAnim runs before CloseDialog so the exit tweens start while the phase moves toward
@@ -128,11 +149,14 @@ public class ItemBuyDialog : DialogBase {
     {
         if (buttonIndex == 1)
         {
-			int a = int.Parse(GetReturnItemPrice(itemIndex));
+			// In the header layout the entries repeat life and star, so entry itemIndex sells item
+			// itemIndex%2, as the names, sprites and price shown (UpdateValue).
+			int index = headereventhandler != null ? itemIndex % 2 : itemIndex;
+			int a = int.Parse(GetReturnItemPrice(index));
 			int b = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN);
 			// The coin balance is checked before anything is granted. If it is short, the alert
 			// becomes the coin-shop prompt and no item or coin changes happen.
-			if (Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN) < int.Parse(this.GetReturnItemPrice(this.itemIndex)))
+			if (Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN) < int.Parse(this.GetReturnItemPrice(index)))
             {
                 SingletonMonoBehaviour<AlertDialog>.Instance.ChangeDialog(
                                 new AlertDialog.AlertDialogCallback(this.ShopCallback),
@@ -145,7 +169,7 @@ public class ItemBuyDialog : DialogBase {
             // through BuyItemNames below.
             if (SceneType == BackAnimetionType.Shop)
             {
-                switch (itemIndex)
+                switch (index)
                 {
                     case 0: Singleton<ItemDataRepositories>.Instance.AddItem(ItemDataRepositories.LIFE_MAX,true);
                         break;
@@ -211,8 +235,8 @@ public class ItemBuyDialog : DialogBase {
             }
 
             // Coins are consumed only after all items have been added, at the price for the same
-            // itemIndex that was checked above.
-            Singleton<ItemDataRepositories>.Instance.ConsumeItems(ItemDataRepositories.COIN, int.Parse(GetReturnItemPrice(itemIndex)));
+            // index that was checked above.
+            Singleton<ItemDataRepositories>.Instance.ConsumeItems(ItemDataRepositories.COIN, int.Parse(GetReturnItemPrice(index)));
             // ItemManager is only looked up when the loaded level is "Item", so its coin display
             // is refreshed only in that scene.
             if (Application.loadedLevelName == "Item")

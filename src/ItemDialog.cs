@@ -113,6 +113,18 @@ public class ItemDialog : DialogBase {
 
     }
 
+    // ゆるコインショップからの通知（ShopDialog が SendMessage で送る）
+    public void OnNotifyBuyItem(string itemName) {
+    }
+
+    public void OnNotifyShopDialogClose() {
+        // TouchBuy で隠した背景を戻す
+        GameObject.Find("ItemDialog(Clone)/Camera/DialogBack/Sprite").GetComponent<UI2DSprite>().enabled = true;
+    }
+
+    public void OnNotifyCloseEffectIsFin() {
+    }
+
     public void EndDrag() {
         // Runs every Showing frame but acts only once dragging has stopped. It then syncs
         // itemIndex with whichever item the centering snapped to, matching items by their unique
@@ -223,7 +235,7 @@ public class ItemDialog : DialogBase {
         // the backdrop sprite.
         if (buttonIndex == 1) {
             // ゆるコインを所持してないとき
-            if (Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN) < ItemDataBase.ReturnItemPrice(itemIndex)) {
+            if (Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN) < ItemDataBase.ReturnItemPrice(itemIndex == 0 ? (pazzleManager.GetStageType() ? 4 : 0) : (itemIndex == 1 ? 6 : 3))) {
                 SingletonMonoBehaviour<AlertDialog>.Instance.ChangeDialog(new AlertDialog.AlertDialogCallback(ShopCallback), AlertDialog.ButtonType.YES_NO, "ゆるコインが不足しています。\n購入しますか？");
                 return false;
             }

@@ -1026,7 +1026,7 @@ public partial class PazzleManager : MonoBehaviour
 	{
 		// タップ中にクリアしても処理が走らないようにする
 		// 二回通らないようにする
-		if (GameObject.Find(clearResultPrefab + "(Clone)") != null)
+		if (GameObject.Find(clearResultPrefab.name + "(Clone)") != null)
 		{
 			return;
 		}

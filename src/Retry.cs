@@ -51,7 +51,7 @@ public class Retry : DialogBase {
 			onRetry();
 		} else {
 			// ライフじゅうぶん回復が終わってからあらためて戦う
-			DontDestroyOnLoad(new GameObject(){ name = "NoLifeRetry" });
+			if (GameObject.Find("NoLifeRetry") == null) DontDestroyOnLoad(new GameObject(){ name = "NoLifeRetry" });
             // Same movie clearing as in ChangeMap; keep the two in step.
             if (Dialogs.instance != null) Dialogs.instance.ClearMovie();
             Index.instance.ClearMovie();

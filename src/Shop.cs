@@ -197,11 +197,12 @@ public class Shop : MonoBehaviour {
                 return spriteTurnBig;
             }
             else if(data.item_type.Equals(ItemDataRepositories.ANGEL_BALL)) {
-                // ANGEL_BALL maps to the ball sprites and CAPTURE_BALL to the super-ball sprites;
-                // the angel-ball sprites are not used here.
-                return spriteBallBig;
+                return spriteAngelBallBig;
             }
             else if(data.item_type.Equals(ItemDataRepositories.CAPTURE_BALL)) {
+                return spriteBallBig;
+            }
+            else if(data.item_type.Equals(ItemDataRepositories.SUPER_CAPTURE_BALL)) {
                 return spriteSuperBallBig;
             }
             else if(data.item_type.Equals(ItemDataRepositories.DELETE_ONE_PIECE)) {
@@ -225,9 +226,12 @@ public class Shop : MonoBehaviour {
                  return spriteTurn;
             }
             else if(data.item_type.Equals(ItemDataRepositories.ANGEL_BALL)) {
-                return spriteBall;
+                return spriteAngelBall;
             }
             else if(data.item_type.Equals(ItemDataRepositories.CAPTURE_BALL)) {
+                return spriteBall;
+            }
+            else if(data.item_type.Equals(ItemDataRepositories.SUPER_CAPTURE_BALL)) {
                 return spriteSuperBall;
             }
             else if(data.item_type.Equals(ItemDataRepositories.DELETE_ONE_PIECE)) {
@@ -258,9 +262,12 @@ public class Shop : MonoBehaviour {
              return spriteTurnBig;
         }
         else if(data.item_type.Equals(ItemDataRepositories.ANGEL_BALL)) {
-            return spriteBallBig;
+            return spriteAngelBallBig;
         }
         else if(data.item_type.Equals(ItemDataRepositories.CAPTURE_BALL)) {
+            return spriteBallBig;
+        }
+        else if(data.item_type.Equals(ItemDataRepositories.SUPER_CAPTURE_BALL)) {
             return spriteSuperBallBig;
         }
         else if(data.item_type.Equals(ItemDataRepositories.DELETE_ONE_PIECE)) {

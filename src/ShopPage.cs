@@ -789,7 +789,7 @@ public class ShopPage : MonoBehaviour
 		_currentResultString = "このアイテムを購入しますか？";
 		ShopItemData result = _shopItemDataList[0];
 		_currentPrice = int.Parse(result.price);
-		StartBuyItem( 9 );
+		StartBuyItem( 17 );
 	}
 	
 	public void onTouchDown2_9(){

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -122,6 +123,7 @@ public class YurushitoBringManager : MonoBehaviour
 			return;
 		}
 		isPush = true;
+		CloseFlag = true;
 			
 		fareWellDialogObject.GetComponent<FarewellDialog>().ShowDialog();
 
@@ -168,7 +170,7 @@ public class YurushitoBringManager : MonoBehaviour
 		if( farewellbutton != null  ){
 			// Companion ID 0 dims the release button to half alpha; any other ID restores full
 			// alpha.
-			if (Singleton<YurushitoRepositories>.Instance.GetCurrentYurushitoPlayerData().YurushitoID == 0) {
+			if (selectDialogObject.GetComponent<ShitoSelectDialog>().SelectYurushito.YurushitoID == 0) {
 				farewellbutton.GetComponent<UISprite> ().alpha = 0.5f;
 			} else {
 				farewellbutton.GetComponent<UISprite> ().alpha = 1;
@@ -210,20 +212,26 @@ public class YurushitoBringManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Blocks the main thread in a busy loop until the download reports Success or Error; an Error
-	/// skips UpdateData but the world data is still requested.
+	/// Polls once a frame until the download reports Success, Error or NoNeedDownloads; only
+	/// Success runs UpdateData, and the world data is requested in every case.
 	/// </summary>
 	void Awake()
 	{
 		UpdateGlobalData();
 
 		Singleton<DataDownloader>.Instance.StartDownload ();
+		StartCoroutine(WaitDownload());
+	}
+
+	IEnumerator WaitDownload()
+	{
 		DataDownloadInfo downloadInfo;
 		while (true) {
 			downloadInfo = Singleton<DataDownloader> .Instance.GetDownloaderStatus ();
-			if( downloadInfo._currentStatus == DataDownloader.DownloadStatus.Success || downloadInfo._currentStatus == DataDownloader.DownloadStatus.Error ){
+			if( downloadInfo._currentStatus == DataDownloader.DownloadStatus.Success || downloadInfo._currentStatus == DataDownloader.DownloadStatus.Error || downloadInfo._currentStatus == DataDownloader.DownloadStatus.NoNeedDownloads ){
 				break;
 			}
+			yield return null;
 		}
 		if (downloadInfo._currentStatus == DataDownloader.DownloadStatus.Success) {
 			Singleton<DataDownloader>.Instance.UpdateData ();
@@ -288,7 +296,7 @@ public class YurushitoBringManager : MonoBehaviour
 			switchOpenDialog();
 		}
 		
-		if (CloseFlag && !selectDialogObject.activeSelf && !bringDialogObject.activeSelf && !BackpictureDialogObject.activeSelf) {
+		if (CloseFlag && !selectDialogObject.activeSelf && !bringDialogObject.activeSelf && !BackpictureDialogObject.activeSelf && !fareWellDialogObject.activeSelf) {
 			PushManager.GetComponent<YurushitoPushManager> ().RestartAnim ();
 			isPush = false;
 			CloseFlag = false;

@@ -20,8 +20,17 @@ namespace Stubs.Android
 		/// <summary>Bytes held by the managed heap.</summary>
 		public static string getHeapInfo(Activity activity) { return GC.GetTotalMemory(false).ToString(); }
 
-		public static string getOutputPath() { return null; }
-		public static void setGallery(Activity activity, string fileName) { }
+		/// <summary>Folder that saved pictures go to: "Gallery" under the working folder, made when
+		/// missing, ending with a separator.</summary>
+		public static string getOutputPath()
+		{
+			string folder = Path.Combine(Directory.GetCurrentDirectory(), "Gallery");
+			Directory.CreateDirectory(folder);
+			return folder + Path.DirectorySeparatorChar;
+		}
+
+		/// <summary>Registers a saved picture with the gallery; nothing to show, so it is logged.</summary>
+		public static void setGallery(Activity activity, string fileName) { UnityEngine.Debug.Log("setGallery: " + fileName); }
 
 		public static void clearCache(Activity activity)
 		{

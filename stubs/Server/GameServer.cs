@@ -69,6 +69,7 @@ namespace Stubs
 				AppRoutes.Register();
 				BonusServer.Register();
 				TimeServer.Register();
+				WallpaperServer.Register();
 				listener = new TcpListener(IPAddress.Loopback, 0);
 				listener.Start();
 				address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;

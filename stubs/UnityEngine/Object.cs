@@ -48,11 +48,13 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
+		/// <summary>Keeps a root object, with what is under it, over scene loads; for an object under
+		/// a parent it does nothing, as in the engine (the parent still goes with its scene).</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go == null) return;
-			go.transform.root.gameObject.persistent = true;
+			if (go == null || go.transform.parent != null) return;
+			go.persistent = true;
 		}
 
 		public static Object FindObjectOfType(Type type)
@@ -147,8 +149,10 @@ namespace UnityEngine
 
 			public void CopyFields(object from, object to)
 			{
-				for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform); t = t.BaseType)
+				for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
 				{
+					// A behaviour's switch is copied; a MonoBehaviour's running state is not.
+					if (t == typeof(MonoBehaviour)) continue;
 					bool stub = t.Assembly == typeof(Object).Assembly;
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{

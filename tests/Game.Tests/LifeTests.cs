@@ -7,15 +7,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Stands for the header's HeaderEventHandler, which loads the lives when it starts and
-	/// updates them every frame (src/HeaderEventHandler.cs:287, 300) and waits for ItemBuyDialog.</summary>
-	public class HeaderLives : MonoBehaviour
-	{
-		void Awake() { DontDestroyOnLoad(gameObject); }
-		void Start() { Singleton<LifeRepositories>.Instance.LoadData(); }
-		void Update() { Singleton<LifeRepositories>.Instance.Update(); }
-	}
-
 	public class LifeTests : IDisposable
 	{
 		readonly string prefs = Stubs.Settings.PrefsPath;
@@ -37,13 +28,14 @@ namespace Game.Tests
 
 		static LifeRepositories Lives { get { return Singleton<LifeRepositories>.Instance; } }
 
-		// A launch: boot and logo (LogoManager.Start calls LifeRepositories.init), then the header
-		// asks the time server and recovers the lives from the saved server time.
+		// A launch: boot and logo (LogoManager.Start calls LifeRepositories.init), then a menu
+		// scene, whose header (HeaderEventHandler) asks the time server when it starts, recovers
+		// the lives from the saved server time and counts down every frame.
 		static void Launch()
 		{
 			Player.Session.Start();
 			Engine.Run(0.5f);
-			new GameObject("Header").AddComponent<HeaderLives>();
+			Engine.LoadNow(Engine.SceneIndex("Menu"));
 			Engine.Run(0.2f);
 		}
 

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PuzzleTests
+	{
+		readonly List<string> log = new List<string>();
+
+		// Title with the master data stored, and the game's log collected.
+		void StartGame()
+		{
+			Stubs.Settings.PrefsPath = Path.GetTempFileName();
+			Player.Session.Start();
+			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
+			Engine.Run(3f);
+			Assert.Equal("Title", Application.loadedLevelName);
+		}
+
+		// Rewrites stage 2 of the stored stage table, as the downloaded master data would be.
+		static void EditStage2(string from, string to)
+		{
+			string key = "__StageSelectRepositories__StageData__1";
+			string stages = PlayerPrefs.GetString(key);
+			string stage2 = "{ \"StageID\": 2, \"StageBackgroundSpriteIDList\": [\"1\", \"2\"], ";
+			int at = stages.IndexOf(stage2) + stage2.Length;
+			Assert.StartsWith(from, stages.Substring(at));
+			Singleton<StageSelectRepositories>.Instance.SetStageData(stages.Substring(0, at) + to + stages.Substring(at + from.Length), 1);
+		}
+
+		// What the stage dialog's start button does for a stage of world 1 (the map's stage
+		// dialog is not in the build yet): the stage, the player's and the enemy's data passed to
+		// the puzzle scene, the tutorial stage and the stage played, then the scene loaded.
+		void StartStage(int stageID)
+		{
+			StageData.StageInformation stage = null;
+			Singleton<StageSelectRepositories>.Instance.GetStageData(stages => stage = stages.First(s => s.StageID == stageID), 1);
+			TutorialController.nowStage = stageID == 1 ? TutorialController.TutorialStage.STAGE1 : TutorialController.TutorialStage.NONE;
+			SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.SetData(stage, 0,
+				Singleton<YurushitoRepositories>.Instance.GetCurrentYurushitoPlayerData(),
+				Singleton<YurushitoRepositories>.Instance.GetYurushitoEnemyData(stage.EnemyID));
+			Singleton<TestGlobalData>.Instance.StageID = stageID;
+			SingletonMonoBehaviour<SceneLoadManager>.Instance.LoadStart("Pazzle");
+			Engine.Run(3f);
+			Assert.Equal("Pazzle", Application.loadedLevelName);
+		}
+
+		// The board set through the pieces' own attributes: Spring, Summer and Autumn in a pattern
+		// with no three alike in a line, then the given cells (col, row, attribute).
+		static void SetBoard(params (int col, int row, StageData.PieceAttribute attribute)[] cells)
+		{
+			StageData.PieceAttribute[] cycle = { StageData.PieceAttribute.Spring, StageData.PieceAttribute.Summer, StageData.PieceAttribute.Autumn };
+			foreach (PieceBase piece in GameObject.Find("Origin").GetComponentsInChildren<PieceBase>())
+			{
+				int col = (int)Math.Round((piece.transform.localPosition.x - 44) / 80);
+				int row = (int)Math.Round((piece.transform.localPosition.y - 45) / 80);
+				StageData.PieceAttribute attribute = cycle[(col + 2 * row) % 3];
+				foreach (var cell in cells)
+					if (cell.col == col && cell.row == row) attribute = cell.attribute;
+				piece.Initialize(attribute, SpecialPieceType.Normal);
+			}
+		}
+
+		// Moon in (0,0), (1,0) and (2,1): dragging (2,1) down makes a line of three in row 0.
+		static void SetLineOfThree()
+		{
+			SetBoard((0, 0, StageData.PieceAttribute.Moon), (1, 0, StageData.PieceAttribute.Moon), (2, 1, StageData.PieceAttribute.Moon));
+		}
+
+		// The screen point of a board cell: the lower-left cell is at (40, 345), cells 80 apart.
+		static string Drag(int col1, int row1, int col2, int row2)
+		{
+			return "drag " + (40 + 80 * col1) + " " + (345 + 80 * row1) + " " + (40 + 80 * col2) + " " + (345 + 80 * row2);
+		}
+
+		static string Show()
+		{
+			StringWriter output = new StringWriter();
+			Player.Session.Run("show", output);
+			return output.ToString();
+		}
+
+		static void Run(string command)
+		{
+			Player.Session.Run(command, TextWriter.Null);
+		}
+
+		[Fact]
+		public void Stage1IsClearedByLinesAndTheLeftoverMovesTurnIntoBeamsBeforeTheStars()
+		{
+			StartGame();
+			int stars = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR);
+			StartStage(1);
+			Assert.Contains("label TopicDialog(Clone)/Topic/TopicText: 20\\nMoveLimit", Show());
+			Run("tap TopicDialog(Clone)");
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 20_Parent", Show());
+
+			SetLineOfThree();
+			Run(Drag(2, 1, 2, 0));
+			Run("wait 2");
+			Assert.Contains("消去: 1ライン 3個 連鎖1 スコア300", log);
+			Assert.Contains("残りムーブ: 19", log);
+			string screen = Show();
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 19_Parent", screen);
+			Assert.Contains("label Pazzle Root/ScoreCount: ", screen);
+			Assert.Contains("fill Pazzle Root/BattleManager/Camera/HitPointBar/HitPoint: ", screen);
+			Assert.Contains(log, l => l.StartsWith("敵HP: "));
+
+			// The stage 1 tutorial explains the hit; then the second line beats the enemy.
+			Run("tap OkButton");
+			SetLineOfThree();
+			Run(Drag(2, 1, 2, 0));
+			Run("wait 3");
+			Assert.Contains("撃破: ステージクリア", log);
+
+			// After the tutorial's note on the turn bonus, the clear cut-in; the leftover moves
+			// become beam pieces that go off before the clear result shows the stars.
+			Run("tap OkButton");
+			Run("wait 20");
+			int cutIn = log.IndexOf("Scaleform: Dialogs.AD_Telop_UP()");
+			Assert.True(cutIn > 0);
+			Assert.Contains(log.Skip(cutIn), l => l.StartsWith("消去: 0ライン"));
+			Assert.Contains("Scaleform: Result.IntoStar(1)", log);
+			Assert.DoesNotContain(log, l => l.Contains("Exception"));
+			bool[] cleared = Singleton<TestGlobalData>.Instance.IsQuestClear["1"];
+			Assert.True(cleared[0]);
+			Assert.Equal(stars + cleared.Count(c => c), Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR));
+
+			Run("tap ClearResultDialog(Clone)/Camera/Root/MapButton");
+			Run("wait 3");
+			Assert.Equal("Map", Application.loadedLevelName);
+			Assert.True(Singleton<TestGlobalData>.Instance.IsQuestClear["1"][0]);
+		}
+
+		[Fact]
+		public void TimeLimitStageCountsDownOnTheGameClockAndEndsAtZero()
+		{
+			StartGame();
+			EditStage2("\"StageType\": 1, \"StageParameter\": 20, \"EnemyID\": 1", "\"StageType\": 2, \"StageParameter\": 10, \"EnemyID\": 2");
+			StartStage(2);
+			Run("wait 2");
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 10_Parent", Show());
+
+			Run("tap TopicDialog(Clone)");
+			Run("wait 3");
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 7_Parent", Show());
+			Assert.DoesNotContain("Scaleform: Dialogs.TimeUp()", log);
+			Run("wait 7");
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 0_Parent", Show());
+			Run("wait 3");
+			Assert.Contains("Scaleform: Dialogs.TimeUp()", log);
+			Assert.Contains("Flash Root/Camera/DialogBack/Back", Show());
+		}
+
+		[Fact]
+		public void DragWithoutLineSwapsBackFreeAndRunningOutOfMovesShowsFailure()
+		{
+			StartGame();
+			EditStage2("\"StageType\": 1, \"StageParameter\": 20, \"EnemyID\": 1", "\"StageType\": 1, \"StageParameter\": 1, \"EnemyID\": 2");
+			StartStage(2);
+			Run("tap TopicDialog(Clone)");
+
+			SetLineOfThree();
+			Run(Drag(4, 4, 5, 4));
+			Run("wait 1");
+			Assert.Contains("ラインなし: 元に戻す", log);
+			string screen = Show();
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 1_Parent", screen);
+			Assert.Contains("label Pazzle Root/ScoreCount: 0", screen);
+			Assert.DoesNotContain("Flash Root/Camera/DialogBack/Back", screen);
+
+			SetLineOfThree();
+			Run(Drag(2, 1, 2, 0));
+			Run("wait 4");
+			Assert.Contains("残りムーブ: 0", log);
+			Assert.Contains("Scaleform: Dialogs.TurnEnd()", log);
+			Assert.Contains("Flash Root/Camera/DialogBack/Back", Show());
+			Assert.DoesNotContain("撃破: ステージクリア", log);
+		}
+	
+		[Fact]
+		public void BoardWithoutMovesIsShuffledAndPlayGoesOn()
+		{
+			StartGame();
+			StartStage(2);
+			Run("tap TopicDialog(Clone)");
+
+			SetBoard();
+			Run(Drag(0, 0, 1, 0));
+			Run("wait 2");
+			Assert.Contains("消せる組がないのでシャッフル", log);
+
+			SetLineOfThree();
+			Run(Drag(2, 1, 2, 0));
+			Assert.Contains("消去: 1ライン 3個 連鎖1 スコア300", log);
+		}
+	}
+}
