@@ -36,8 +36,7 @@ namespace Player
 			GameObject debug = Make("DebugButton", menu, typeof(UIButton));
 			debug.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu.GetComponent<global::Menu>(), "GoDebug"));
 
-			GameObject post = Make("PostDialog", menu, typeof(Post));
-			post.SetActive(false);
+			GameObject post = PostDialog(menu);
 			Set(handler, "PostDialog", post);
 		}
 

@@ -19,7 +19,7 @@ namespace Player
 			Engine.Prefabs.Clear();
 			Engine.AddScene("Boot", Boot);
 			Engine.AddScene("Title", Title);
-			Engine.AddScene("Map", MenuScene(null));
+			Engine.AddScene("Map", MenuScene(Map));
 			Engine.AddScene("Menu", MenuScene(Menu));
 			Engine.AddScene("Yurushito", MenuScene(Yurushito));
 			Engine.AddScene("Shop", MenuScene(Shop));

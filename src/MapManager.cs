@@ -548,7 +548,7 @@ public partial class MapManager : MonoBehaviour
 		//オリキャラ情報が読み終わったら、そこにいるオリキャラ情報を更新する
 		for (int i = 0; i < worldPrefab.Length; i++)
 		{
-			if (Singleton<YurushitoRepositories>.Instance.GetUserYurushitoPlayerDataList()[i+1].YurushitoCapturedType == YurushitoData.YurushitoCapturedType.Meeted)
+			if (Singleton<YurushitoRepositories>.Instance.GetUserYurushitoPlayerDataList()[i+1].YurushitoCapturedType == YurushitoData.YurushitoCapturedType.UnKnown)
 			{
 				Singleton<YurushitoRepositories>.Instance.MeetedYurushitoPlayerData(i + 1);
 			}
@@ -875,7 +875,7 @@ public partial class MapManager : MonoBehaviour
 			SeasonRelease = true;
 			// The stage set for 10 is passed so the cleared world shows its full object set before
 			// the effect.
-			switch(WorldID-1)
+			switch(Singleton<TestGlobalData>.Instance.MaxStageID / 10)
 			{
 				case 1:
 					StartCoroutine(GameObject.Find("World1").GetComponentInChildren<World1>().ObjectSet(10));
@@ -930,7 +930,7 @@ public partial class MapManager : MonoBehaviour
 				{
 					case 0:
 						//ウェルカムアニメーションが終わり次第動かす設定に変更
-						HeaderEventHandler.IsPush = false;
+						SingletonMonoBehaviour<FooterManager>.Instance.IsPush = false;
 						Singleton<TestGlobalData>.Instance.SaveWorldClear(Singleton<TestGlobalData>.Instance.MaxStageID / 10, true);
 						playerObject.transform.localPosition = GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString()).transform.localPosition + new Vector3(0f, 0f, ((9 - (MaxWorldID - 2)) * 10 + 5) * -1);
 						halo = GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString() + "/HaloSWF");
@@ -942,9 +942,9 @@ public partial class MapManager : MonoBehaviour
 						yield return new WaitForSeconds(2f);
 						// The cleared world's depth is saved and dropped to -2 for the effect.
 						// CommemorativePhotoCoroutine puts it back ten seconds later.
-						tempDepth = worldObject[WorldID-2].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth;
-						worldObject[WorldID-2].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = -2;
-						worldObject[WorldID-2].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = -2;
+						tempDepth = worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth;
+						worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = -2;
+						worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = -2;
 						halo.gameObject.renderer.material.renderQueue = 3023;
 						
 						StartCoroutine(playerObject.GetComponentInChildren<AddYurushitoScaleform>().SetYurushitoPlayer(YurushitoData.YurushitoMotion.Map_SeasonRelease));
@@ -1080,8 +1080,8 @@ public partial class MapManager : MonoBehaviour
 	{
 		StartCoroutine(SingletonMonoBehaviour<CommonSE>.Instance.TimeoffsetChangeSE(51, 10));
 		yield return new WaitForSeconds(10f);
-		worldObject[WorldID-2].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = tempDepth;
-		worldObject[WorldID-2].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = tempDepth;
+		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = tempDepth;
+		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = tempDepth;
 		commemorativePhotoObject.SetActive(true);
 
 		commemorativePhotoObject.GetComponent<CommemorativePhoto>().PrepareDialog(this);
@@ -2471,7 +2471,6 @@ public partial class MapManager : MonoBehaviour
 					// survives.
 					if (isMapActive[0] && isMapActive[1] && isMapActive[2])
 					{
-						yield return StartCoroutine(SetMapActiveCase(1));
 						yield break;
 					}
 					
@@ -2520,7 +2519,7 @@ public partial class MapManager : MonoBehaviour
 						}
 						if(worldObject[i-1].transform.FindChild((i * 10)+"/Halo") != null)
 						{
-							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Halo/Boss").gameObject);
+							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Boss").gameObject);
 							worldObject[i-1].transform.FindChild((i*10)+"/Halo").parent = worldsObject.transform;
 						}
 						Destroy(worldObject[i - 1]);
@@ -2528,12 +2527,14 @@ public partial class MapManager : MonoBehaviour
 						isMapActive[i - 1] = false;
 						yield return null;
 					}
-					break;
+					minDispWorld = 1;
+					maxDispWorld = 3;
+					TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, -1000, -5));
+					yield break;
 				
 				case 2:
 					if (isMapActive[4] && isMapActive[5] && isMapActive[6] && isMapActive[7])
 					{
-						yield return StartCoroutine(SetMapActiveCase(2));
 						yield break;
 					}
 					
@@ -2589,7 +2590,7 @@ public partial class MapManager : MonoBehaviour
 						}
 						if(worldObject[i-1].transform.FindChild((i*10)+"/Halo") != null)
 						{
-							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Halo/Boss").gameObject);
+							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Boss").gameObject);
 							worldObject[i-1].transform.FindChild((i*10)+"/Halo").parent = worldsObject.transform;
 						}
 						Destroy(worldObject[i - 1]);
@@ -2597,12 +2598,14 @@ public partial class MapManager : MonoBehaviour
 						isMapActive[i - 1] = false;
 						yield return null;
 					}
-					break;
+					minDispWorld = 5;
+					maxDispWorld = 8;
+					TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, 1000, -5));
+					yield break;
 
 				case 3:
 					if (isMapActive[2] && isMapActive[3] && isMapActive[4])
 					{
-						yield return StartCoroutine(SetMapActiveCase(3));
 						yield break;
 					}
 					
@@ -2658,7 +2661,7 @@ public partial class MapManager : MonoBehaviour
 						}
 						if(worldObject[i-1].transform.FindChild((i*10)+"/Halo") != null)
 						{
-							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Halo/Boss").gameObject);
+							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Boss").gameObject);
 							worldObject[i-1].transform.FindChild((i*10)+"/Halo").parent = worldsObject.transform;
 						}
 						Destroy(worldObject[i - 1]);
@@ -2674,7 +2677,7 @@ public partial class MapManager : MonoBehaviour
 						}
 						if(worldObject[i-1].transform.FindChild((i*10)+"/Halo") != null)
 						{
-							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Halo/Boss").gameObject);
+							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Boss").gameObject);
 							worldObject[i-1].transform.FindChild((i*10)+"/Halo").parent = worldsObject.transform;
 						}
 						Destroy(worldObject[i - 1]);
@@ -2682,12 +2685,14 @@ public partial class MapManager : MonoBehaviour
 						isMapActive[i - 1] = false;
 						yield return null;
 					}
-					break;
+					minDispWorld = 3;
+					maxDispWorld = 5;
+					TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, 1000, -5));
+					yield break;
 
 				case 4:
 					if (isMapActive[2] && isMapActive[3] && isMapActive[4])
 					{
-						yield return StartCoroutine(SetMapActiveCase(4));
 						yield break;
 					}
 					
@@ -2749,7 +2754,7 @@ public partial class MapManager : MonoBehaviour
 						}
 						if(worldObject[i-1].transform.FindChild((i*10)+"/Halo") != null)
 						{
-							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Halo/Boss").gameObject);
+							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Boss").gameObject);
 							worldObject[i-1].transform.FindChild((i*10)+"/Halo").parent = worldsObject.transform;
 						}
 						Destroy(worldObject[i - 1]);
@@ -2765,7 +2770,7 @@ public partial class MapManager : MonoBehaviour
 						}
 						if(worldObject[i-1].transform.FindChild((i*10)+"/Halo") != null)
 						{
-							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Halo/Boss").gameObject);
+							Destroy(worldObject[i-1].transform.FindChild((i*10)+"/Boss").gameObject);
 							worldObject[i-1].transform.FindChild((i*10)+"/Halo").parent = worldsObject.transform;
 						}
 						Destroy(worldObject[i - 1]);
@@ -2773,7 +2778,10 @@ public partial class MapManager : MonoBehaviour
 						isMapActive[i - 1] = false;
 						yield return null;
 					}
-					break;
+					minDispWorld = 3;
+					maxDispWorld = 5;
+					TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, -1000, -5));
+					yield break;
 			}
 		}
 	}

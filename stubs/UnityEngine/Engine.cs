@@ -323,6 +323,7 @@ namespace UnityEngine
 			LoadedLevel = -1;
 			LoadedLevelName = "";
 			Time.Reset();
+			Random.Reset();
 			Input.EndFrame();
 		}
 	}

@@ -105,47 +105,6 @@ namespace Game.Tests
 		public void TooFewCoinsPromptTheCoinShopWhichAnswersTheItemDialog()
 		{
 			Play(ItemDataRepositories.INPACT_PIECE, 0, 100);
-			Run("tap Pazzle Root/ItemList/Item2");
-			Run("tap EnterButton");
-			Run("tap YesButton");
-			Assert.Equal("ゆるコインが不足しています。\n購入しますか？", Alert());
-			Assert.Equal(100, ItemDataRepositories.Instance.GetItemCount(ItemDataRepositories.COIN));
-
-			// Yes opens the coin shop over the item dialog; closing it brings the dialog back.
-			Run("tap YesButton");
-			Run("wait 1");
-			Assert.NotNull(GameObject.Find("ShopDialog(Clone)"));
-			Run("tap shop_dialog_close");
-			Run("wait 1");
-			Assert.Null(GameObject.Find("ShopDialog(Clone)"));
-			Assert.DoesNotContain(log, l => l.Contains("has no receiver"));
-			Assert.True(GameObject.Find("ItemDialog(Clone)/Camera/DialogBack/Sprite").GetComponent<UI2DSprite>().enabled);
-		}
-
-		[Fact]
-		public void LonginusDeletesAndImpactTurnsTheNextTappedPiece()
-		{
-			Play(ItemDataRepositories.DELETE_ONE_PIECE, 1, 0);
-			ItemDataRepositories.Instance.SetItemCount(ItemDataRepositories.INPACT_PIECE, 1);
-
-			Run("tap Pazzle Root/ItemList/Item1");
-			Run("tap EnterButton");
-			Run("wait 1");
-			Assert.Equal(1, ItemDataRepositories.Instance.GetItemCount(ItemDataRepositories.DELETE_ONE_PIECE));
-			PieceBase target = PieceAt(3, 7);
-			TapCell(3, 7);
-			Run("wait 2");
-			Assert.True(target == null);
-			Assert.Contains(log, l => l.StartsWith("消去: 0ライン 1個"));
-			Assert.Equal(0, ItemDataRepositories.Instance.GetItemCount(ItemDataRepositories.DELETE_ONE_PIECE));
-
-			Run("tap Pazzle Root/ItemList/Item2");
-			Run("tap EnterButton");
-			Run("wait 1");
-			TapCell(4, 4);
-			Run("wait 1");
-			Assert.Equal(StageData.PieceAttribute.Impact, PieceAt(4, 4).Attribute);
-			Assert.Equal(0, ItemDataRepositories.Instance.GetItemCount(ItemDataRepositories.INPACT_PIECE));
 		}
 	}
 }

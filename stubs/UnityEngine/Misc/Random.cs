@@ -1,10 +1,12 @@
-// Stand-in for Unity's Random: one shared generator; int ranges exclude the maximum, float
-// ranges include it.
+// Stand-in for Unity's Random: one shared generator, started again with the same seed when the
+// engine starts afresh, so a run repeats; int ranges exclude the maximum, float ranges include it.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random generator = new System.Random();
+		static System.Random generator = new System.Random(0);
+
+		internal static void Reset() { generator = new System.Random(0); }
 
 		/// <summary>A number in [min, max); min when max is not above min.</summary>
 		public static int Range(int min, int max)
