@@ -64,6 +64,12 @@ public partial class PazzleManager
 	/// </summary>
 	private void OnChangeMap()
 	{
+		// クリアせずに戻るときは進めない（マップは StageID が MaxStageID を超えていると次へ進む）
+		TestGlobalData globalData = Singleton<TestGlobalData>.Instance;
+		if (gameEndCallback != GameProgressManagementEvent_ShowAngelDropCut_in && globalData.StageID > globalData.MaxStageID)
+		{
+			globalData.StageID = globalData.MaxStageID;
+		}
 		SingletonMonoBehaviour<SceneLoadManager>.Instance.LoadStart("Map");
 	}
 

@@ -146,10 +146,13 @@ namespace Game.Tests
 		public void BackToMapLoadsMap()
 		{
 			Fail(0, 5);
+			Singleton<TestGlobalData>.Instance.StageID = 2;
+			Singleton<TestGlobalData>.Instance.MaxStageID = 1;
 			Run("tap FailureDialog(Clone)/Camera/RetryDialogButton");
 			Run("tap ChangeMapButton");
 			Run("wait 3");
 			Assert.Equal("Map", Application.loadedLevelName);
+			Assert.Equal(1, Singleton<TestGlobalData>.Instance.MaxStageID);
 		}
 	}
 }
