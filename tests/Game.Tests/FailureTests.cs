@@ -4,6 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Commands;
+
 namespace Game.Tests
 {
 	public class FailureTests
@@ -60,18 +62,6 @@ namespace Game.Tests
 			}
 			Run("drag 200 425 200 345");
 			Run("wait 4");
-		}
-
-		static void Run(string command)
-		{
-			Player.Session.Run(command, TextWriter.Null);
-		}
-
-		static string Show()
-		{
-			StringWriter output = new StringWriter();
-			Player.Session.Run("show", output);
-			return output.ToString();
 		}
 
 		[Fact]

@@ -5,6 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Commands;
+
 namespace Game.Tests
 {
 	public class ItemTests
@@ -30,18 +32,6 @@ namespace Game.Tests
 			SingletonMonoBehaviour<SceneLoadManager>.Instance.LoadStart("Pazzle");
 			Engine.Run(3f);
 			Run("tap TopicDialog(Clone)");
-		}
-
-		static void Run(string command)
-		{
-			Player.Session.Run(command, TextWriter.Null);
-		}
-
-		static string Show()
-		{
-			StringWriter output = new StringWriter();
-			Player.Session.Run("show", output);
-			return output.ToString();
 		}
 
 		static string Alert()

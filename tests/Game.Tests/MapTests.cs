@@ -3,6 +3,8 @@ using pumpkin.display;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Commands;
+
 namespace Game.Tests
 {
 	public class MapTests
@@ -26,13 +28,6 @@ namespace Game.Tests
 			float y = 0f;
 			for (Transform t = go.transform; t.name != "Worlds"; t = t.parent) y += t.localPosition.y;
 			return y;
-		}
-
-		static string Show()
-		{
-			var screen = new StringWriter();
-			Player.Session.Show(screen);
-			return screen.ToString();
 		}
 
 		[Fact]

@@ -2,17 +2,12 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Commands;
+
 namespace Game.Tests
 {
 	public class OptionTests
 	{
-		static string Show()
-		{
-			StringWriter w = new StringWriter();
-			Player.Session.Show(w);
-			return w.ToString();
-		}
-
 		[Fact]
 		public void BgmSwitchIsSavedAndStopsAndRestartsTheTrack()
 		{

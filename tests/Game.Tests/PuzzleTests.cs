@@ -5,6 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Commands;
+
 namespace Game.Tests
 {
 	public class PuzzleTests
@@ -75,18 +77,6 @@ namespace Game.Tests
 		static string Drag(int col1, int row1, int col2, int row2)
 		{
 			return "drag " + (40 + 80 * col1) + " " + (345 + 80 * row1) + " " + (40 + 80 * col2) + " " + (345 + 80 * row2);
-		}
-
-		static string Show()
-		{
-			StringWriter output = new StringWriter();
-			Player.Session.Run("show", output);
-			return output.ToString();
-		}
-
-		static void Run(string command)
-		{
-			Player.Session.Run(command, TextWriter.Null);
 		}
 
 		[Fact]

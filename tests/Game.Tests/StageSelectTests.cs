@@ -2,6 +2,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Commands;
+
 namespace Game.Tests
 {
 	public class StageSelectTests : System.IDisposable
@@ -11,13 +13,6 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			TutorialController.nowStage = TutorialController.TutorialStage.NONE;
-		}
-
-		static string Show()
-		{
-			StringWriter w = new StringWriter();
-			Player.Session.Show(w);
-			return w.ToString();
 		}
 
 		// Reaches the title (the master data is stored there), sets the progress the map is entered
