@@ -46,10 +46,14 @@ namespace UnityEngine
 			else objects.Add(go);
 		}
 
-		internal static List<GameObject> Live()
+		/// <summary>A copy of the live objects, for loops that may create or destroy objects.</summary>
+		internal static List<GameObject> Live() { return new List<GameObject>(Alive()); }
+
+		/// <summary>The live objects themselves, for look-ups that change nothing while they run.</summary>
+		internal static List<GameObject> Alive()
 		{
 			objects.RemoveAll(o => o.destroyed);
-			return new List<GameObject>(objects);
+			return objects;
 		}
 
 		internal static T WithDeferredWake<T>(Func<T> build)

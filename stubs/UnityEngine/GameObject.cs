@@ -175,7 +175,7 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-			foreach (GameObject go in Engine.Live())
+			foreach (GameObject go in Engine.Alive())
 			{
 				if (go.name != parts[0] || !go.activeInHierarchy) continue;
 				if (name.StartsWith("/") && go.transform.parent != null) continue;
@@ -195,7 +195,7 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.Live())
+			foreach (GameObject go in Engine.Alive())
 				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
 			return list.ToArray();
 		}
