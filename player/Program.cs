@@ -1,13 +1,14 @@
-// Plays the engine's part: starts the game, then reads one command a line from standard input.
+// Plays the engine's part: starts the game (at the scene named on the command line, if one is),
+// then reads one command a line from standard input.
 using System;
 
 namespace Player
 {
 	public static class Program
 	{
-		public static void Main()
+		public static void Main(string[] args)
 		{
-			Session.Start();
+			Session.Start(args.Length > 0 ? args[0] : null);
 			UnityEngine.Engine.Run(Session.Settle);
 			string line;
 			while ((line = Console.ReadLine()) != null)

@@ -29,7 +29,7 @@ namespace Player
 			Engine.AddScene("Pazzle_Boss", PazzleBoss);
 			Engine.AddScene("Logo", Logo);
 			Engine.AddScene("Debugroom", MenuScene(Debugroom));
-			Engine.AddScene("SoundTest", MenuScene(SoundTest));
+			Engine.AddScene("SoundTest", SoundTest);
 			RegisterLoading();
 			RegisterAlert();
 			RegisterOption();

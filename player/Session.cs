@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Player
@@ -14,12 +15,14 @@ namespace Player
 		/// <summary>Frames run after each input, for the game to answer it.</summary>
 		public const float Settle = 0.5f;
 
-		public static void Start()
+		/// <summary>Starts the game at the first scene, or at the scene named (one not in the
+		/// build is logged, and the first scene loaded).</summary>
+		public static void Start(string scene = null)
 		{
 			Stubs.GameServer.Start();
 			Scenes.Register();
 			Engine.Reset();
-			Engine.LoadNow(0);
+			Engine.LoadNow(scene == null ? 0 : Math.Max(0, Engine.SceneIndex(scene)));
 		}
 
 		/// <summary>Runs one command line; false for quit.</summary>
@@ -128,9 +131,12 @@ namespace Player
 			Engine.Run(Settle);
 		}
 
-		/// <summary>The screen stand-in: the active objects that take taps, the text of every
-		/// active label, and numbers drawn with sprites: the row that a centring scroll view shows
-		/// ("centred"), and a gauge's fill when it is not full ("fill").</summary>
+		/// <summary>The screen stand-in: the active objects that take taps (with the screen point
+		/// of those with a collider, "name@x,y"), the text of every active label; numbers drawn
+		/// with sprites: each digit sprite ("digit"; in a centring scroll view, those of the row it
+		/// centres), the row that such a view centres ("centred"), a gauge's fill when it is not
+		/// full ("fill"); each movie host, with the label its clip is at ("movie"), and the clip
+		/// that each playing source loops ("sound").</summary>
 		public static void Show(TextWriter output)
 		{
 			output.WriteLine("scene: " + Application.loadedLevelName);
@@ -139,9 +145,23 @@ namespace Player
 			List<string> numbers = new List<string>();
 			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 			{
-				if (TakesTaps(go)) taps.Add(Path(go));
+				if (TakesTaps(go)) taps.Add(Path(go) + (go.GetComponent<Collider>() != null || go.GetComponent<Collider2D>() != null
+					? "@" + Math.Round(go.transform.position.x) + "," + Math.Round(go.transform.position.y) : ""));
 				foreach (UILabel l in go.GetComponents<UILabel>())
 					if (l.enabled) labels.Add(Path(go) + ": " + l.text.Replace("\n", "\\n"));
+				UICenterOnChild view = go.GetComponentInParent<UICenterOnChild>();
+				foreach (UIWidget w in go.GetComponents<UIWidget>())
+				{
+					Match digit = Regex.Match((w as UISprite)?.spriteName ?? (w as UI2DSprite)?.sprite2D?.name ?? "", "^00_no_[a-z]+_(.+)$");
+					if (w.enabled && w.alpha > 0f && digit.Success && (view?.centeredObject == null || go.transform.IsChildOf(view.centeredObject.transform)))
+						numbers.Add("digit " + Path(go) + ": " + digit.Groups[1].Value);
+				}
+				foreach (MovieClipBehaviour m in go.GetComponents<MovieClipBehaviour>())
+					if (m.enabled) numbers.Add("movie " + Path(go) + (m.movieClip.currentLabel != null ? ": " + m.movieClip.currentLabel : ""));
+				foreach (Scaleform.SFRTT m in go.GetComponents<Scaleform.SFRTT>())
+					if (m.enabled) numbers.Add("movie " + Path(go));
+				foreach (AudioSource a in go.GetComponents<AudioSource>())
+					if (a.enabled && a.loop && a.isPlaying) numbers.Add("sound " + Path(go) + ": " + a.clip.name);
 				foreach (UICenterOnChild c in go.GetComponents<UICenterOnChild>())
 					if (c.enabled && c.centeredObject != null) numbers.Add("centred " + Path(go) + ": " + c.centeredObject.name);
 				foreach (UI2DSprite g in go.GetComponents<UI2DSprite>())

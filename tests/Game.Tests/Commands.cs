@@ -3,7 +3,7 @@ using System.IO;
 namespace Game.Tests
 {
 	// The player's commands as the tests type them: a command with its output dropped, and the
-	// screen stand-in's text.
+	// screen stand-in's text; and the ways a user reaches a stage.
 	static class Commands
 	{
 		public static void Run(string command)
@@ -16,6 +16,28 @@ namespace Game.Tests
 			StringWriter output = new StringWriter();
 			Player.Session.Show(output);
 			return output.ToString();
+		}
+
+		/// <summary>A device past the tutorial (its prefs file holds the tutorial's last step, as a
+		/// user's does), started and left at the title, where the master data is stored.</summary>
+		public static void LaunchPastTutorial()
+		{
+			Stubs.Settings.PrefsPath = Path.GetTempFileName();
+			File.WriteAllText(Stubs.Settings.PrefsPath, "{\"ints\":{\"__TutorialController__mymode__\":12}}");
+			Player.Session.Start();
+			// The progress that this process kept from an earlier test, as a new device has it.
+			Singleton<TestGlobalData>.Instance.Allinit();
+			Singleton<TestGlobalData>.Instance.preStageID = 0;
+			Run("wait 3");
+		}
+
+		/// <summary>From the title: the Map, the Debug room's stage pad set to the stage before
+		/// this one, back to the Map, and the stage started from its dialog, its topic closed.</summary>
+		public static void PlayStage(int stageID)
+		{
+			foreach (string command in new[] { "touch", "tap HeaderFooter/Footer/Menu", "tap DebugButton", "tap StageButton", "type " + (stageID - 1),
+				"tap MenuButton", "tap HeaderFooter/Footer/Map", "wait 2", "tap " + stageID, "tap stage_dialog_start", "wait 3", "tap TopicDialog(Clone)" })
+				Run(command);
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Game.Tests
 			int stars = Count(ItemDataRepositories.STAR);
 			Tap("StarButton");
 			Assert.Equal(stars + 1, Count(ItemDataRepositories.STAR));
-			Assert.Equal((stars + 1).ToString(), GameObject.Find("Header/StarLabel").GetComponent<UILabel>().text);
+			Assert.Contains("digit HeaderFooter/Header/Star1: " + (stars + 1), Commands.Show());
 		}
 
 		[Fact]

@@ -22,13 +22,11 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("FailureDialog(Clone)"));
 		}
 
-		// Stage 2 with its type, moves or seconds and enemy replaced, started as the stage dialog
-		// starts it, with the given stock and lives, and the topic closed.
+		// Stage 2 with its type, moves or seconds and enemy replaced in the stored master data,
+		// with the given stock and lives, played from the Map.
 		static void StartStage2(string stage2, string item, int count, int lives)
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.Run(3f);
+			LaunchPastTutorial();
 			ItemDataRepositories.Instance.SetItemCount(item, count);
 			LifeRepositories.Instance.ConsumeLifeCounts(LifeRepositories.Instance.GetAvailableLifeCount());
 			LifeRepositories.Instance.NotifyAddLife(lives);
@@ -37,15 +35,7 @@ namespace Game.Tests
 			string from = "{ \"StageID\": 2, \"StageBackgroundSpriteIDList\": [\"1\", \"2\"], \"StageType\": 1, \"StageParameter\": 20, \"EnemyID\": 1,";
 			Assert.Contains(from, PlayerPrefs.GetString(key));
 			Singleton<StageSelectRepositories>.Instance.SetStageData(PlayerPrefs.GetString(key).Replace(from, from.Replace("1, \"StageParameter\": 20, \"EnemyID\": 1,", stage2)), 1);
-			StageData.StageInformation stage = null;
-			Singleton<StageSelectRepositories>.Instance.GetStageData(stages => stage = stages.First(s => s.StageID == 2), 1);
-			TutorialController.nowStage = TutorialController.TutorialStage.NONE;
-			SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.SetData(stage, 0,
-				Singleton<YurushitoRepositories>.Instance.GetCurrentYurushitoPlayerData(),
-				Singleton<YurushitoRepositories>.Instance.GetYurushitoEnemyData(stage.EnemyID));
-			SingletonMonoBehaviour<SceneLoadManager>.Instance.LoadStart("Pazzle");
-			Engine.Run(3f);
-			Run("tap TopicDialog(Clone)");
+			PlayStage(2);
 		}
 
 		// Moon in (0,0), (1,0) and (2,1), the rest in a pattern with no line of three; then (2,1)
@@ -107,7 +97,7 @@ namespace Game.Tests
 		{
 			Fail(0, 5);
 			Run("tap FailureDialog(Clone)/Camera/RetryDialogButton");
-			Assert.Equal(4, LifeRepositories.Instance.GetAvailableLifeCount());
+			Assert.Contains("digit HeaderFooter/Header/NumLabel_Single: 4", Show());
 			Assert.NotNull(GameObject.Find("RetryDialog(Clone)"));
 
 			PazzleManager played = (PazzleManager)UnityEngine.Object.FindObjectOfType(typeof(PazzleManager));
@@ -118,7 +108,9 @@ namespace Game.Tests
 			string screen = Show();
 			Assert.Contains("TopicDialog(Clone)", screen);
 			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 1_Parent", screen);
-			Assert.Equal(4, LifeRepositories.Instance.GetAvailableLifeCount());
+			Assert.Contains("digit HeaderFooter/Header/NumLabel_Single: 4", screen);
+			// The next life's countdown runs: 9:5x.
+			Assert.Contains("digit HeaderFooter/Header/LifeMinute1: 9", screen);
 		}
 
 		[Fact]

@@ -15,8 +15,7 @@ namespace Game.Tests
 			Player.Session.Start();
 			Engine.LoadNow(Engine.SceneIndex("Menu"));
 			Engine.Run(1f);
-			AudioSource bgm = GameObject.Find("CommonBGM").GetComponent<AudioSource>();
-			Assert.True(bgm.isPlaying);
+			Assert.Contains("sound CommonBGM: CommonBGM_clip2", Show());
 
 			OptionDialog.Instance.OpenDialog(null);
 			Engine.Run(1f);
@@ -29,15 +28,14 @@ namespace Game.Tests
 			Assert.Equal(0, PlayerPrefs.GetInt("__OptionRepositories__BGM__", 1));
 			Assert.Contains("\"__OptionRepositories__BGM__\":0", File.ReadAllText(Stubs.Settings.PrefsPath));
 			Assert.Null(GameObject.Find("OptionDialog(Clone)"));
-			Assert.False(bgm.isPlaying);
+			Assert.DoesNotContain("sound CommonBGM", Show());
 
 			OptionDialog.Instance.OpenDialog(null);
 			Engine.Run(1f);
 			Assert.Contains("option_dialog_bgm: OFF", Show());
 			Player.Session.Run("tap option_dialog_bgm", TextWriter.Null);
 			Player.Session.Run("tap option_dialog_close", TextWriter.Null);
-			Assert.True(bgm.isPlaying);
-			Assert.Equal("CommonBGM_clip2", bgm.clip.name);
+			Assert.Contains("sound CommonBGM: CommonBGM_clip2", Show());
 			Assert.Equal(1, PlayerPrefs.GetInt("__OptionRepositories__BGM__", 0));
 		}
 	}

@@ -64,7 +64,7 @@ namespace Game.Tests
 			Assert.Equal(left, Count(ItemDataRepositories.COIN));
 			Assert.Equal("00_no_main_" + left / 100, Sprite("coin_100"));
 			Assert.Equal("00_no_main_" + left / 10 % 10, Sprite("coin_10"));
-			Assert.Equal("00_no_item_3", Sprite("ItemContent0/Picture/ItemMath/Number0"));
+			Assert.Contains("ItemContent0/Picture/ItemMath/Number0: 3", Commands.Show());
 		}
 
 		[Fact]

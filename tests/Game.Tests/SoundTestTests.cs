@@ -1,22 +1,19 @@
 using System.IO;
-using UnityEngine;
 using Xunit;
+
+using static Game.Tests.Commands;
 
 namespace Game.Tests
 {
 	public class SoundTestTests
 	{
 		[Fact]
-		public void SceneLoopsItsClipThroughSoundManager()
+		public void SceneStartedByNameLoopsItsClipThroughSoundManager()
 		{
 			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.LoadNow(Engine.SceneIndex("SoundTest"));
-			Engine.Run(1f);
-			AudioSource source = GameObject.Find("SoundManager/AudioSource").GetComponent<AudioSource>();
-			Assert.Equal("bgm01", source.clip.name);
-			Assert.True(source.loop);
-			Assert.True(source.isPlaying);
+			Player.Session.Start("SoundTest");
+			Run("wait 1");
+			Assert.Contains("sound SoundManager/AudioSource: bgm01", Show());
 		}
 	}
 }

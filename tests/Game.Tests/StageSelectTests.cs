@@ -82,8 +82,9 @@ namespace Game.Tests
 				Player.Session.Run("tap stage_dialog_start", TextWriter.Null);
 				Engine.Run(2f);
 				Assert.Equal("Map", Application.loadedLevelName);
-				Assert.NotNull(GameObject.Find("NoLifeDialog"));
-				Assert.Null(GameObject.Find("StageDialog"));
+				string screen = Commands.Show();
+				Assert.Contains("movie UIRoot/NoLifeDialog", screen);
+				Assert.DoesNotContain("StageDialog", screen);
 			}
 			finally
 			{

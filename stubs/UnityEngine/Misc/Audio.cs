@@ -1,6 +1,7 @@
 // Stand-ins for Unity's AudioSource and AudioClip: a source keeps its clip, volume and loop flag
 // and "plays" on the game clock for the clip's length; no sound is made. Clips are blank
-// (length 0), so a sound ends as soon as game time moves on.
+// (length 0), so a sound ends as soon as game time moves on. A sound that does not loop is
+// logged as "<object> plays <clip>" when it starts.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -39,6 +40,8 @@ namespace UnityEngine
 		{
 			playing = true;
 			playStart = Time.time;
+			if (!loop && clip != null)
+				Debug.Log(gameObject.name + " plays " + clip.name);
 		}
 
 		public void Stop()
@@ -50,8 +53,10 @@ namespace UnityEngine
 		/// <summary>Plays a clip once alongside the source's own clip.</summary>
 		public void PlayOneShot(AudioClip oneShot)
 		{
-			if (oneShot != null)
-				oneShotEnd = System.Math.Max(oneShotEnd, Time.time + oneShot.length);
+			if (oneShot == null)
+				return;
+			oneShotEnd = System.Math.Max(oneShotEnd, Time.time + oneShot.length);
+			Debug.Log(gameObject.name + " plays " + oneShot.name);
 		}
 	}
 }
