@@ -28,6 +28,7 @@ namespace Player
 			// The scroll view: the world grid, the character's holder and the halo of a world clear.
 			GameObject worlds = Make("Worlds", root, typeof(UIScrollView));
 			worlds.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+			worlds.GetComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, Screen.width, 0); // as wide as the screen; MapManager sets the height
 			GameObject grid = Make("WorldGrid", worlds);
 			GameObject holder = Make("Yurushito", worlds);
 			GameObject player = Make("PlayerObject", holder, typeof(PlayerObject));

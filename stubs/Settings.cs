@@ -39,6 +39,12 @@ namespace Stubs
 		/// <summary>User IDs let in during maintenance, comma separated ("" for none).</summary>
 		public static string MaintenanceUserIds = Env("MAINTENANCE_USERS", "");
 
+		/// <summary>Seed of the engine's Random on each fresh start; null seeds it from the clock.</summary>
+		public static int? Seed = Env("SEED", null) is string seed ? int.Parse(seed) : null;
+
+		/// <summary>File that keeps the bonus server's users, tokens, used codes, friend links and owed rewards.</summary>
+		public static string BonusUsersPath = Env("BONUS_USERS", Path.Combine(Directory.GetCurrentDirectory(), "bonus_users.json"));
+
 		/// <summary>The expansion file (OBB) the Android package finds; default the blank one shipped beside the program.</summary>
 		public static string ObbPath = Env("OBB", Path.Combine(AppContext.BaseDirectory, "Android", "main.obb"));
 	}

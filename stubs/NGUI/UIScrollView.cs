@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIScrollView: moves its panel (the content moves, the clip region stays in
-// place) for Scroll and ResetPosition, kept inside the bounds of the widgets it holds. Dragging is
-// not simulated: isDragging is plain state that whoever drives the input sets.
+// place) for Scroll and ResetPosition, kept inside the bounds of the widgets it holds, and for a
+// drag that is pressed inside its clip region, by the drag's distance along the directions it
+// moves in (isDragging while it moves).
 using UnityEngine;
 
 [RequireComponent(typeof(UIPanel))]
@@ -18,10 +19,33 @@ public class UIScrollView : MonoBehaviour
 
 	public bool isDragging { get; set; }
 
+	bool pressed;
+	Vector3 lastPos;
+
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
 	internal bool canMoveHorizontally { get { return movement != Movement.Vertical; } }
 	internal bool canMoveVertically { get { return movement != Movement.Horizontal; } }
+
+	// The drag as NGUI's UICamera hands it on: the press, each move of the held button, the release.
+	void Update()
+	{
+		Vector3 at = Input.mousePosition;
+		if (Input.GetMouseButtonDown(0))
+		{
+			Vector2 c = panel.clipCenter, s = panel.clipSize;
+			Vector3 p = transform.position;
+			pressed = System.Math.Abs(at.x - p.x - c.x) <= s.x * 0.5f && System.Math.Abs(at.y - p.y - c.y) <= s.y * 0.5f;
+		}
+		else if (pressed && Input.GetMouseButton(0) && at != lastPos)
+		{
+			isDragging = true;
+			MoveRelative(new Vector3(canMoveHorizontally ? at.x - lastPos.x : 0f, canMoveVertically ? at.y - lastPos.y : 0f, 0f));
+		}
+		else if (!Input.GetMouseButton(0))
+			pressed = isDragging = false;
+		lastPos = at;
+	}
 
 	/// <summary>Scrolls as a mouse wheel would: delta times scrollWheelFactor views along the
 	/// scroll direction (positive goes right or down), then keeps the content in view.</summary>

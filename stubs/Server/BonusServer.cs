@@ -1,8 +1,9 @@
 // Stand-in for the bonus server, as src/BonusDialogEventHandler.cs asks it: POST /app/index.php
 // with a url-encoded form named by `proc` (user registration, the friend-introduction reward and
 // friend codes) and GET /api/index.php?mode=SpecialPresent (bonus codes). The users it issues,
-// their tokens, the friend codes they used and the rewards owed to them are kept in memory while
-// it runs; bonus codes and the two friend presents come from its data file Server/BonusData.txt.
+// their tokens, the codes and friend codes they used and the rewards owed to them are kept in the
+// file Settings.BonusUsersPath, read when it starts and written on each change; bonus codes and
+// the two friend presents come from its data file Server/BonusData.txt.
 // Form answers are "key=value" lines separated by LF, the only layout the game's parser reads.
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,8 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace Stubs
 {
@@ -46,6 +49,9 @@ namespace Stubs
 
 		static readonly Dictionary<string, User> byId = new Dictionary<string, User>();
 		static readonly Dictionary<string, User> byToken = new Dictionary<string, User>();
+
+		// The users file holds the users' fields as they stand, the read-only sets filled in place.
+		static readonly JsonSerializerOptions usersFormat = new JsonSerializerOptions { IncludeFields = true, PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate };
 
 		/// <summary>Bonus code → the counts it grants, as the answer line.</summary>
 		static Dictionary<string, string> codes;
@@ -108,6 +114,7 @@ namespace Stubs
 			user.Token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
 			byId[user.Id] = user;
 			byToken[user.Token] = user;
+			SaveUsers();
 			return Answer("status", "OK", "app_uid", user.Id, "access_token", user.Token);
 		}
 
@@ -129,6 +136,7 @@ namespace Stubs
 				return Answer("status", "NG", "friends_status", "OK");
 			Present present = NewPresent(friendPresent, friendId);
 			user.Offers[present.Code] = present;
+			SaveUsers();
 			return Offer(present, "status", "OK", "friends_status", "OK");
 		}
 
@@ -151,11 +159,13 @@ namespace Stubs
 			if (friendId == "")
 			{
 				user.Owed.RemoveAt(0);
+				SaveUsers();
 				return Answer("status", "OK", "item_no", present.Item, "item_cnt", present.Count.ToString());
 			}
 			user.Offers.Remove(code);
 			user.Friends.Add(friendId);
 			byId[friendId].Owed.Add(NewPresent(introducePresent, ""));
+			SaveUsers();
 			return Answer("status", "OK", "friends_status", "OK", "item_no", present.Item, "item_cnt", present.Count.ToString());
 		}
 
@@ -192,18 +202,28 @@ namespace Stubs
 			string counts;
 			if (!codes.TryGetValue(code, out counts) || !user.Codes.Add(code))
 				return GameServer.Response.Text("error");
+			SaveUsers();
 			return GameServer.Response.Text(counts);
 		}
 
 		// --- data and formats -----------------------------------------------------------------------
 
-		/// <summary>
-		/// Reads Server/BonusData.txt next to the program: "code &lt;code&gt; &lt;item&gt;=&lt;count&gt;,…"
+		/// <summary>Reads the users file (none, or an empty one, holds no users) and
+		/// Server/BonusData.txt next to the program: "code &lt;code&gt; &lt;item&gt;=&lt;count&gt;,…"
 		/// lines, and "friend &lt;item&gt; &lt;count&gt;" and "introduce &lt;item&gt; &lt;count&gt;" for the
 		/// friend bonus and the introduction reward. '#' starts a comment line.
 		/// </summary>
 		static void Load()
 		{
+			byId.Clear();
+			byToken.Clear();
+			string path = Settings.BonusUsersPath;
+			if (File.Exists(path) && new FileInfo(path).Length > 0)
+				foreach (User user in JsonSerializer.Deserialize<List<User>>(File.ReadAllText(path), usersFormat))
+				{
+					byId[user.Id] = user;
+					byToken[user.Token] = user;
+				}
 			codes = new Dictionary<string, string>(StringComparer.Ordinal);
 			foreach (string raw in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Server", "BonusData.txt")))
 			{
@@ -220,6 +240,11 @@ namespace Stubs
 				else
 					throw new InvalidDataException("BonusData.txt: " + line);
 			}
+		}
+
+		static void SaveUsers()
+		{
+			File.WriteAllText(Settings.BonusUsersPath, JsonSerializer.Serialize(new List<User>(byId.Values), usersFormat));
 		}
 
 		// "star=3,coin=100" → the ten counts in the game's order: "0,0,0,0,0,3,100,0,0,0".

@@ -62,7 +62,11 @@ namespace Game.Tests
 		[Fact]
 		public void KnownBonusCodeGrantsItsItems()
 		{
-			OpenOn(Path.GetTempFileName());
+			// The user signs up; the server restarts before the code is entered.
+			string prefs = Path.GetTempFileName();
+			OpenOn(prefs);
+			Stubs.GameServer.Stop();
+			OpenOn(prefs);
 			int turn = Count("turn"), time = Count("time"), coin = Count("coin");
 			Assert.Equal("ターンの実が 2個\n増えました", Send("bonus_dialog_bonus_code", "SPRING2015", "bonus_dialog_send_bonus"));
 			Assert.Equal(turn + 2, Count("turn"));

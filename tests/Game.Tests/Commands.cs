@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace Game.Tests
 {
@@ -6,6 +7,15 @@ namespace Game.Tests
 	// screen stand-in's text; and the ways a user reaches a stage.
 	static class Commands
 	{
+		// Before any test: every fresh start deals from the same Random, and the bonus server keeps
+		// its users in a file of its own outside the repository.
+		[ModuleInitializer]
+		internal static void FixSettings()
+		{
+			Stubs.Settings.Seed = 0;
+			Stubs.Settings.BonusUsersPath = Path.GetTempFileName();
+		}
+
 		public static void Run(string command)
 		{
 			Player.Session.Run(command, TextWriter.Null);

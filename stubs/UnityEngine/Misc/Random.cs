@@ -1,12 +1,15 @@
-// Stand-in for Unity's Random: one shared generator, started again with the same seed when the
-// engine starts afresh, so a run repeats; int ranges exclude the maximum, float ranges include it.
+// Stand-in for Unity's Random: one shared generator, seeded anew when the engine starts afresh,
+// from the clock unless Stubs.Settings.Seed fixes the seed (then a run repeats); int ranges
+// exclude the maximum, float ranges include it.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random generator = new System.Random(0);
+		static System.Random generator = Seeded();
 
-		internal static void Reset() { generator = new System.Random(0); }
+		internal static void Reset() { generator = Seeded(); }
+
+		static System.Random Seeded() { return Stubs.Settings.Seed.HasValue ? new System.Random(Stubs.Settings.Seed.Value) : new System.Random(); }
 
 		/// <summary>A number in [min, max); min when max is not above min.</summary>
 		public static int Range(int min, int max)
