@@ -85,6 +85,7 @@ public class ItemBuyDialog : DialogBase {
     /// </summary>
     public bool ShopCallback(AlertDialog.CurrentStatus sts, int buttonIndex)
 	{
+            buyflag = false;
             if (buttonIndex == 0) return true;
             if (buttonIndex == 1)
             {
@@ -255,6 +256,7 @@ public class ItemBuyDialog : DialogBase {
 
             return false;
         }
+        buyflag = false;
         if (buttonIndex == 0) return true;
         return true;
     }
@@ -393,7 +395,8 @@ public class ItemBuyDialog : DialogBase {
        
     }
     /// <summary>
-    /// buyflag blocks a second confirmation until StopCallback clears it. The bundle lists are
+    /// buyflag blocks a second confirmation until the purchase ends, bought (StopCallback) or not (a
+    /// No, or either answer to the coin-shop prompt). The bundle lists are
     /// cleared first so a fixed-item purchase never grants leftover bundle contents.
     /// </summary>
     public void TouchBuy()

@@ -5,6 +5,8 @@ using Stubs.Android;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Commands;
+
 namespace Game.Tests
 {
 	// The Item and Shop scenes and the header's purchase dialog, played from a fresh device that
@@ -88,6 +90,18 @@ namespace Game.Tests
 			Tap("shop_dialog_close");
 			Engine.Run(2f);
 			Assert.Empty(log.FindAll(l => l.Contains("no receiver")));
+		}
+
+		[Fact]
+		public void BuyOffersAgainAfterANoAndAfterTheCoinShopPrompt()
+		{
+			LaunchPastTutorial();
+			foreach (string command in new[] { "touch", "wait 2", "tap HeaderFooter/Footer/Item", "wait 2", "tap BuyButton", "tap NoButton", "tap BuyButton", "tap YesButton" })
+				Run(command);
+			Assert.Equal("ゆるコインが不足しています。\n購入しますか？", Alert());
+			Tap("NoButton");
+			Tap("BuyButton");
+			Assert.Equal("ターンの実を\n" + ItemDataRepositories.Instance.GetItemPrice(ItemDataRepositories.ADD_TURN) + "と交換しますか？", Alert());
 		}
 
 		[Fact]
