@@ -35,7 +35,7 @@ public class MaintenanceRepositories: MonoBehaviour {
 	
 	public ArrayList GetUserIdList() {
 		
-		// Null until a response sets the flag to 1 and lists IDs.
+		// Null until a response sets the flag to 1; empty when no IDs follow it.
 		return this._userIdList;
 	}
 
@@ -89,7 +89,7 @@ public class MaintenanceRepositories: MonoBehaviour {
 				if( www.text.Length > 0 )
 				{
 					// Starts as ERROR, so a parse exception swallowed below leaves ERROR; SUCCESS
-					// is set only when the flag is 1 and at least one ID follows.
+					// is set only when the flag is 1, with or without IDs after it.
 					this._currentStatus = CurrentStatus.ERROR;
 					try
 					{
@@ -107,9 +107,10 @@ public class MaintenanceRepositories: MonoBehaviour {
 							{
 								this._isMaintenance = true;
 								Debug.LogError("_isMaintenance = "+this._isMaintenance);
+								this._userIdList = new ArrayList();
+								this._currentStatus = CurrentStatus.SUCCESS;
 								if(stringList.Length > 1)
 								{
-									this._userIdList = new ArrayList();
 									// Entries after the flag are IDs, kept as strings: three
 									// entries give two IDs.
 									int idListCount = stringList.Length - 1;
@@ -118,7 +119,6 @@ public class MaintenanceRepositories: MonoBehaviour {
 										Debug.LogError("UserId = "+stringList[i+1]);
 										_userIdList.Add(stringList[i+1]);
 									}
-									this._currentStatus = CurrentStatus.SUCCESS;
 								}
 							}
 						}

@@ -55,6 +55,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MaintenanceWithNoListStopsEveryUser()
+		{
+			Stubs.Settings.Maintenance = true;
+			Stubs.Settings.MaintenanceUserIds = "";
+			RunLogo();
+			Assert.Equal("メンテナンス中です。", AlertText());
+		}
+
+		[Fact]
 		public void MissingExpansionFileStopsBeforeTheServerChecks()
 		{
 			Stubs.Settings.ObbPath = Path.Combine(Path.GetTempPath(), "no-such-dir", "main.obb");
