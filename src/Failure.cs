@@ -613,10 +613,10 @@ public class Failure : DialogBase
 				score = null;
 
 				// プレイヤーのライフを１減らす
-				Singleton<LifeRepositories>.Instance.ConsumeLifeCount();
+				if (Singleton<TestGlobalData>.Instance.LifeFlag == 0) Singleton<LifeRepositories>.Instance.ConsumeLifeCount();
 
 				// もしライフが残っていれば、もう一度挑戦するか聞くダイアログを表示
-				if(Singleton<LifeRepositories>.Instance.GetAvailableLifeCount() > 0)
+				if(Singleton<LifeRepositories>.Instance.GetAvailableLifeCount() > 0 || Singleton<TestGlobalData>.Instance.LifeFlag == 1)
 				{
 					GameObject retryDialog = (GameObject)Instantiate(retryDialogPrefab);
 					retryDialog.GetComponent<Retry>().PrepareDialog(cacheYurushitoID, onChangeMap, onRetry);

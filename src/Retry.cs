@@ -44,9 +44,10 @@ public class Retry : DialogBase {
 
 	public void ToRetry()
 	{
-        // Retries at once only when at least one life is available. Otherwise it goes to the map
-        // and leaves an empty NoLifeRetry object that survives scene loads.
-        if (Singleton<LifeRepositories>.Instance.GetAvailableLifeCount() > 0) {
+        // Retries at once only when at least one life is available or the Debug room's infinite
+        // lives are on. Otherwise it goes to the map and leaves an empty NoLifeRetry object that
+        // survives scene loads.
+        if (Singleton<LifeRepositories>.Instance.GetAvailableLifeCount() > 0 || Singleton<TestGlobalData>.Instance.LifeFlag == 1) {
 			// もう一度、すぐに戦う
 			onRetry();
 		} else {

@@ -123,7 +123,7 @@ public class StageSelect : DialogBase
 	public void StartButton()
 	{
 		// 命がなければ始めずに、命がないダイアログを出す
-		if (Singleton<LifeRepositories>.Instance.GetAvailableLifeCount() < 1)
+		if (Singleton<LifeRepositories>.Instance.GetAvailableLifeCount() < 1 && Singleton<TestGlobalData>.Instance.LifeFlag == 0)
 		{
 			CloseDialog();
 			noLifeDialog.SetActive(true);

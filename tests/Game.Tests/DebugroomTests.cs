@@ -100,6 +100,7 @@ namespace Game.Tests
 			Tap(LifeRow + "/ButtonOn");
 			Assert.Equal(1, TestGlobalData.Instance.LifeFlag);
 			Assert.Equal(1f, Alpha(LifeRow, "ButtonOn"));
+			Tap(LifeRow + "/ButtonOff");
 		}
 
 		[Fact]

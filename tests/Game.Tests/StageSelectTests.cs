@@ -93,6 +93,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithInfiniteLivesOnAStageStartsWithoutALife()
+		{
+			LaunchPastTutorial();
+			LifeRepositories lives = Singleton<LifeRepositories>.Instance;
+			lives.ConsumeLifeCounts(lives.GetAvailableLifeCount());
+			try
+			{
+				foreach (string command in new[] { "touch", "tap HeaderFooter/Footer/Menu", "tap DebugButton", "tap LifeButton", "tap lifeDialog/Camera/Grid/GameObject0/ButtonOn",
+					"tap MenuButton", "tap HeaderFooter/Footer/Map", "wait 2", "tap 1", "tap stage_dialog_start", "wait 3" })
+					Run(command);
+				Assert.Equal("Pazzle", Application.loadedLevelName);
+			}
+			finally
+			{
+				lives.NotifyAddLife(5);
+				Singleton<TestGlobalData>.Instance.LifeFlag = 0;
+			}
+		}
+
+		[Fact]
 		public void ReceivingAPresentGrantsItsItemsOnce()
 		{
 			EnterMap(0);
