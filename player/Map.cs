@@ -101,7 +101,7 @@ namespace Player
 			Set(map, "worldHalo", worldHalo);
 			Set(map, "yearDialog", year);
 
-			StatusView();
+			StatusView(root);
 		}
 
 		/// <summary>A world prefab: the before and after art (and the sea of World5), the
@@ -152,11 +152,11 @@ namespace Player
 		}
 
 		// The companion's status popup that MapManager opens when the character stands still; it
-		// follows the "PlayerParent" object and starts shrunk to nothing (hidden). A singleton kept
-		// across scenes, so it is a root object of its own.
-		static void StatusView()
+		// follows the "PlayerParent" object and starts shrunk to nothing (hidden). It is under the
+		// UIRoot, so it goes with the Map and the next scene's status view takes its place.
+		static void StatusView(GameObject root)
 		{
-			GameObject view = Make("YurushitoStatusview", null, typeof(YurushitoStatusview), typeof(UIPanel), typeof(TweenPosition), typeof(TweenAlpha), typeof(TweenScale));
+			GameObject view = Make("YurushitoStatusview", root, typeof(YurushitoStatusview), typeof(UIPanel), typeof(TweenPosition), typeof(TweenAlpha), typeof(TweenScale));
 			view.transform.localScale = Vector3.zero;
 			foreach (UITweener tween in view.GetComponents<UITweener>()) tween.enabled = false;
 			YurushitoStatusview status = view.GetComponent<YurushitoStatusview>();
