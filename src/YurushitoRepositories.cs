@@ -204,7 +204,6 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
     	foreach( YurushitoPlayerData data in list ){
 	    	YurushitoBaseData baseData = this.GetYurushitoBaseData( data.YurushitoID );
 	    	if( baseData != null ) {
-	    		data.YurushitoName = baseData.YurushitoName;
 	    		data.YurushitoType = baseData.YurushitoType;
 	    	}
     	}
