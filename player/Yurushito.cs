@@ -217,8 +217,8 @@ namespace Player
 				GameObject card = Make("ShitoCard", null, typeof(UIEventTrigger));
 				foreach (string sprite in new[] { "PowerIcon", "RareIcon", "PlayerObject", "Charge_Icon" }) Make(sprite, card, typeof(UISprite));
 				foreach (string label in new[] { "Name_Label", "Power_Level", "Charge_Level" }) Make(label, card, typeof(UILabel));
-				Make("Power_Math", card, typeof(UIGrid));
-				Make("Charge_Math", card, typeof(UIGrid));
+				Make("Power_Math", card, typeof(UIGrid), typeof(UILabel));
+				Make("Charge_Math", card, typeof(UIGrid), typeof(UILabel));
 				Make("SelectWindow", card).SetActive(false);
 				return card;
 			}));

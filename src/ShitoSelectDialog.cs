@@ -80,6 +80,7 @@ public class ShitoSelectDialog : DialogBase
 	// セレクト情報の取得
 	public void GetSelectData() {
 		SetSelectValue();
+		UpdateSelect();
 	}
 	
 	// ダイアログ準備
