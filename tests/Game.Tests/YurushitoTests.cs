@@ -26,30 +26,24 @@ namespace Game.Tests
 			Stubs.Settings.ServerAddress = address;
 		}
 
-		static YurushitoRepositories Companions { get { return Singleton<YurushitoRepositories>.Instance; } }
-
 		static int Stars { get { return Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR); } }
 
-		// A launch to the title (the master data stored), a fresh user list (companion 0 the lead),
-		// what the test sets up, then the Yurushito scene.
-		void Open(int stars, Action setUp = null)
+		// A device past the tutorial, from the title to the Map, the Debug room's star button tapped
+		// for each star and its capture list turned on for each companion given, then the
+		// Yurushito scene from the footer.
+		void Open(int stars, params int[] captured)
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.Run(3f);
-			TutorialController.mymode = TutorialController.Tutorialmode.TUTORIAL_END;
-			Companions.CheckAllData();
-			Singleton<ItemDataRepositories>.Instance.AddItems(ItemDataRepositories.STAR, stars, true);
-			if (setUp != null) setUp();
-			Companions.SaveUserYurushitoPlayerDataList();
-			Engine.LoadNow(Engine.SceneIndex("Yurushito"));
-			Engine.Run(1f);
+			Commands.LaunchPastTutorial();
+			Do("touch", "tap HeaderFooter/Footer/Menu", "tap DebugButton");
+			for (int i = 0; i < stars; i++) Do("tap StarButton");
+			foreach (int id in captured) Do("tap CaptureButton", "tap GameObject" + id + "/ButtonOn", "tap yurushitocapDialog/CloseButton");
+			Do("tap HeaderFooter/Footer/Yurushito", "wait 3");
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
 		}
 
 		static void Do(params string[] commands)
 		{
-			foreach (string command in commands) Player.Session.Run(command, TextWriter.Null);
+			foreach (string command in commands) Commands.Run(command);
 		}
 
 		static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
@@ -73,30 +67,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RaiseSpendsSixStarsForAPowerLevelAndFewerStarsOnlyShowWhatIsMissing()
+		public void RaiseSpendsSixStarsALevelOnPowerAndChargeAndFewerStarsSpendNothing()
 		{
-			Open(5);
-			Do("tap Raise", "wait 3", "tap PowerAddButton", "tap BringButton");
-			Assert.Equal(0.5f, GameObject.Find("BringButton").GetComponent<UniBtn>().Myclip.alpha);
-			Assert.Equal("00_star_red_kakera03", GameObject.Find("PowerWindow/EmptyStar0/Body/StarPiece6").GetComponent<UISprite>().spriteName);
-			Assert.Equal(5, Stars);
-			Assert.Equal(0, Saved(0).StarCountForPower);
-
-			Singleton<ItemDataRepositories>.Instance.AddItem(ItemDataRepositories.STAR, true);
-			Do("tap BringButton", "tap BringCancelButton", "wait 4");
+			Open(12);
+			Do("tap Raise", "wait 3", "tap PowerAddButton", "tap BringButton", "wait 4");
+			Assert.Equal(6, Stars);
+			Assert.Equal("1", Label("PowerWindow/Power_LvMath"));
+			Do("tap ChargeAddButton", "tap BringButton", "wait 4");
 			Assert.Equal(0, Stars);
+			Assert.Equal("1", Label("ChargeWindow/Charge_LvMath"));
+
+			Do("tap PowerAddButton", "tap BringButton");
+			Assert.Equal(0.5f, GameObject.Find("BringButton").GetComponent<UniBtn>().Myclip.alpha);
+			Do("tap BringCancelButton", "wait 4");
 			Assert.Equal("0", Label("Header/StarLabel"));
 			Assert.Equal(1, Saved(0).StarCountForPower);
+			Assert.Equal(1, Saved(0).StarCountForCharge);
 			Assert.Equal(120, Saved(0).Power);
 			Assert.Equal("1", Label("UIRoot/Status/ShitoPowerLevel"));
+			Assert.Equal("1", Label("UIRoot/Status/ShitoChargeLevel"));
 			Assert.Equal("120", StatusPower());
 		}
 
 		[Fact]
 		public void ChoosingACapturedCompanionMakesItTheSavedLeadOnScreen()
 		{
-			Open(0, () => Companions.CaptureYurushitoPlayerData(2));
-			Do("tap Select", "wait 3", "tap ShitoCard3", "tap ChangeButton");
+			Open(0, 2);
+			Do("tap Select", "wait 3");
+			Assert.Equal("ヒマワリ", Label("ShitoCard2/Name_Label"));
+			Do("tap ShitoCard3", "tap ChangeButton");
 			Assert.True(Saved(0).IsSelected);
 			Assert.NotNull(GameObject.Find("ChangeButton"));
 
@@ -112,20 +111,14 @@ namespace Game.Tests
 		[Fact]
 		public void FarewellRefundsTheStarLevelsAndCompanionZeroLeadsAgain()
 		{
-			Open(0, () =>
-			{
-				Companions.CaptureYurushitoPlayerData(2);
-				YurushitoPlayerData two = Companions.GetUserYurushitoPlayerDataList()[2];
-				two.StarCountForPower = 2;
-				two.StarCountForCharge = 1;
-				Companions.SetCurrentYurushitoPlayerData(two);
-			});
-			Do("tap Farewell");
-			Assert.Equal("3", Label("FarewellDialog/Star_Math"));
+			Open(6, 2);
+			Do("tap Select", "wait 3", "tap ShitoCard2", "tap ChangeButton", "wait 6");
+			Do("tap Raise", "wait 3", "tap PowerAddButton", "tap BringButton", "wait 4", "tap BringCancelButton", "wait 4", "tap Farewell");
+			Assert.Equal("1", Label("FarewellDialog/Star_Math"));
 			Do("tap FarewellButton", "wait 2");
 			Assert.Equal(YurushitoCapturedType.Meeted, Saved(2).YurushitoCapturedType);
 			Assert.Equal(0, Saved(2).StarCountForPower + Saved(2).StarCountForCharge);
-			Assert.Equal(3, Stars);
+			Assert.Equal(1, Stars);
 			Assert.True(Saved(0).IsSelected);
 			Assert.Equal("ツボミ", Label("UIRoot/Status/ShitoName"));
 
@@ -161,12 +154,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RenameTakesTheTypedTextAndSavesIt()
+		public void ANewNameIsKeptAfterLeavingAndAnEmptyNameKeepsTheOldOne()
 		{
 			Open(0);
-			Do("tap NameButton", "type はな");
-			Assert.Equal("はな", Label("UIRoot/Status/ShitoName"));
-			Assert.Equal("はな", Saved(0).YurushitoName);
+			Do("tap NameButton", "type Hana");
+			Assert.Equal("Hana", Label("UIRoot/Status/ShitoName"));
+			Do("tap HeaderFooter/Footer/Map", "wait 3", "tap HeaderFooter/Footer/Yurushito", "wait 3");
+			Assert.Equal("Hana", Label("UIRoot/Status/ShitoName"));
+			Do("tap NameButton", "type ");
+			Assert.Equal("Hana", Label("UIRoot/Status/ShitoName"));
+			Assert.Equal("Hana", Saved(0).YurushitoName);
 		}
 	}
 }
