@@ -966,13 +966,9 @@ public partial class PazzleManager : MonoBehaviour
 		{
 			chain++;
 
-			// 4つ以上並べたらビームピース
-			PieceBase createSource = null;
-			if (createIndex >= 0 && GetLineLength(createIndex) >= 4)
-			{
-				createSource = GetPieceBase(createIndex);
-			}
-			StageData.PieceAttribute createAttribute = createSource != null ? createSource.Attribute : StageData.PieceAttribute.Spring;
+			// 4つ以上並べたらビームピース（消す前に決めておく）
+			bool isCreateBeam = createIndex >= 0 && GetLineLength(createIndex) >= 4;
+			StageData.PieceAttribute createAttribute = isCreateBeam ? GetPieceBase(createIndex).Attribute : StageData.PieceAttribute.Spring;
 
 			// 消えるビームピースの行と列も消す
 			HashSet<int> deleteSet = new HashSet<int>(deleteList);
@@ -1007,7 +1003,7 @@ public partial class PazzleManager : MonoBehaviour
 
 			yield return new WaitForSeconds(pieceDeleteWaitTime);
 
-			if (createSource != null && GetPieceBase(createIndex) == null)
+			if (isCreateBeam && GetPieceBase(createIndex) == null)
 			{
 				PieceBase beam = CreatePiece(createAttribute, SpecialPieceType.Beam, createIndex);
 				SetPiece(createIndex, beam);

@@ -1,10 +1,12 @@
+using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 namespace Game.Tests
 {
 	// The player's commands as the tests type them: a command with its output dropped, and the
-	// screen stand-in's text; and the ways a user reaches a stage.
+	// screen stand-in's text; the ways a user reaches a stage; and the puzzle board as a test sets it.
 	static class Commands
 	{
 		// Before any test: every fresh start deals from the same Random, and the bonus server keeps
@@ -48,6 +50,31 @@ namespace Game.Tests
 			foreach (string command in new[] { "touch", "tap HeaderFooter/Footer/Menu", "tap DebugButton", "tap StageButton", "type " + (stageID - 1),
 				"tap MenuButton", "tap HeaderFooter/Footer/Map", "wait 2", "tap " + stageID, "tap stage_dialog_start", "wait 3", "tap TopicDialog(Clone)" })
 				Run(command);
+		}
+
+		/// <summary>The board set through the pieces' own Initialize: Spring, Summer and Autumn in a
+		/// pattern with no three alike in a line, then the given cells (col, row, attribute); special
+		/// pieces are kept.</summary>
+		public static void SetBoard(params (int col, int row, StageData.PieceAttribute attribute)[] cells)
+		{
+			StageData.PieceAttribute[] cycle = { StageData.PieceAttribute.Spring, StageData.PieceAttribute.Summer, StageData.PieceAttribute.Autumn };
+			foreach (PieceBase piece in GameObject.Find("Origin").GetComponentsInChildren<PieceBase>())
+			{
+				if (piece.SpecialPieceType != SpecialPieceType.Normal) continue;
+				int col = (int)Math.Round((piece.transform.localPosition.x - 44) / 80);
+				int row = (int)Math.Round((piece.transform.localPosition.y - 45) / 80);
+				StageData.PieceAttribute attribute = cycle[(col + 2 * row) % 3];
+				foreach (var cell in cells)
+					if (cell.col == col && cell.row == row) attribute = cell.attribute;
+				piece.Initialize(attribute, SpecialPieceType.Normal);
+			}
+		}
+
+		/// <summary>A drag between two board cells: the lower-left cell is at (40, 345), cells 80
+		/// apart.</summary>
+		public static string Drag(int col1, int row1, int col2, int row2)
+		{
+			return "drag " + (40 + 80 * col1) + " " + (345 + 80 * row1) + " " + (40 + 80 * col2) + " " + (345 + 80 * row2);
 		}
 	}
 }

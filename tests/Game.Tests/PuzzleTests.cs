@@ -51,32 +51,10 @@ namespace Game.Tests
 			Assert.Equal("Pazzle", Application.loadedLevelName);
 		}
 
-		// The board set through the pieces' own attributes: Spring, Summer and Autumn in a pattern
-		// with no three alike in a line, then the given cells (col, row, attribute).
-		static void SetBoard(params (int col, int row, StageData.PieceAttribute attribute)[] cells)
-		{
-			StageData.PieceAttribute[] cycle = { StageData.PieceAttribute.Spring, StageData.PieceAttribute.Summer, StageData.PieceAttribute.Autumn };
-			foreach (PieceBase piece in GameObject.Find("Origin").GetComponentsInChildren<PieceBase>())
-			{
-				int col = (int)Math.Round((piece.transform.localPosition.x - 44) / 80);
-				int row = (int)Math.Round((piece.transform.localPosition.y - 45) / 80);
-				StageData.PieceAttribute attribute = cycle[(col + 2 * row) % 3];
-				foreach (var cell in cells)
-					if (cell.col == col && cell.row == row) attribute = cell.attribute;
-				piece.Initialize(attribute, SpecialPieceType.Normal);
-			}
-		}
-
 		// Moon in (0,0), (1,0) and (2,1): dragging (2,1) down makes a line of three in row 0.
 		static void SetLineOfThree()
 		{
 			SetBoard((0, 0, StageData.PieceAttribute.Moon), (1, 0, StageData.PieceAttribute.Moon), (2, 1, StageData.PieceAttribute.Moon));
-		}
-
-		// The screen point of a board cell: the lower-left cell is at (40, 345), cells 80 apart.
-		static string Drag(int col1, int row1, int col2, int row2)
-		{
-			return "drag " + (40 + 80 * col1) + " " + (345 + 80 * row1) + " " + (40 + 80 * col2) + " " + (345 + 80 * row2);
 		}
 
 		[Fact]
@@ -172,6 +150,27 @@ namespace Game.Tests
 			Assert.DoesNotContain("撃破: ステージクリア", log);
 		}
 	
+		[Fact]
+		public void LineOfFourLeavesABeamPieceThatClearsItsRowAndColumnInALine()
+		{
+			LaunchPastTutorial();
+			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
+			PlayStage(2);
+
+			// Charge pieces deal no damage, so the enemy is still there for the beam.
+			SetBoard((0, 0, StageData.PieceAttribute.Charge), (1, 0, StageData.PieceAttribute.Charge), (3, 0, StageData.PieceAttribute.Charge), (2, 1, StageData.PieceAttribute.Charge));
+			Run(Drag(2, 1, 2, 0));
+			Run("wait 2");
+			Assert.Contains("消去: 1ライン 4個 連鎖1 スコア400", log);
+			Assert.Contains("Pazzle Root/Origin/Charge_Beam@200,345", Show());
+
+			SetBoard((0, 1, StageData.PieceAttribute.Charge), (1, 1, StageData.PieceAttribute.Charge));
+			Run(Drag(2, 0, 2, 1));
+			Run("wait 2");
+			Assert.Contains("消去: 1ライン 15個 連鎖1 スコア1900", log);
+			Assert.DoesNotContain("Charge_Beam", Show());
+		}
+
 		[Fact]
 		public void BoardWithoutMovesIsShuffledAndPlayGoesOn()
 		{
