@@ -3,11 +3,13 @@
 // Origin, where PazzleManager lays the Field cells and the pieces (a cell of 80 with index 0 at
 // the bottom left, so piece (col, row) sits at screen point (40 + 80 col, 345 + 80 row), the
 // point a drag starts from); the turn or time counter (a scroll view of digit rows that
-// CounterManager centres on the count), the score label ScoreCount, the quest gauges with the
-// Index movie, the pause button, SceneLoadMan where the clear result opens; the Flash Root with
-// the Dialogs, DialogBack and Result movies of PazzleManager's flashDict; the battle of the
-// battle builder and the item bar of the items builder; and the topic, clear-result and shuffle
-// prefabs. On Pazzle_Boss the enemy is the boss and a season core moves when it is beaten.
+// CounterManager centres on the count), the score label ScoreCount, the quest gauges (a filled
+// sprite a quest) with the Index movie, the pause button, SceneLoadMan where the clear result
+// opens; the Flash Root with the Dialogs, DialogBack and Result movies of PazzleManager's
+// flashDict; the battle of the battle builder and the item bar of the items builder; and the
+// topic, clear-result and shuffle prefabs. On Pazzle_Boss the enemy is the boss and a season core
+// moves when it is beaten.
+using System.Linq;
 using Scaleform;
 using UnityEngine;
 
@@ -65,7 +67,8 @@ namespace Player
 
 			GameObject quests = Make("QuestGauges", root, typeof(QuestProgressManager));
 			quests.transform.localPosition = new Vector3(320, 980, 0);
-			Make("QuestGaugesAnchor", quests, typeof(UIWidget));
+			GameObject gauges = Make("QuestGaugesAnchor", quests, typeof(UIWidget));
+			Set(quests.GetComponent<QuestProgressManager>(), "gauges", new[] { 1, 2, 3 }.Select(i => Make("Gauge" + i, gauges, typeof(UI2DSprite)).GetComponent<UI2DSprite>()).ToArray());
 			PazzleMovieHost(Make("Index", quests), "Index");
 
 			GameObject pause = Make("PauseButton", root, typeof(UISprite), typeof(UIButton), typeof(Pause));

@@ -325,6 +325,7 @@ public partial class PazzleManager : MonoBehaviour
 	public void DeleteErosionPieceIndex(int index)
 	{
 		erosionPieceIndexList.Remove(index);
+		breakErosion = true;
 	}
 
 	/// <summary>
@@ -701,14 +702,15 @@ public partial class PazzleManager : MonoBehaviour
 
 	/// <summary>
 	/// 空いたマスに上のピースを落とし、上まで空いている列には新しいピースを落とす
+	/// ワープゾーンの出口には入口からピースが落ちてくる（下の行から埋めるので出口が先）
 	/// </summary>
 	private void DropPieces()
 	{
-		for (int col = 0; col < fieldWidth; col++)
+		// 列ごとに盤面の上から出てくる新しいピースの数
+		int[] newCount = new int[fieldWidth];
+		for (int row = 0; row < fieldHeight; row++)
 		{
-			// 列ごとに盤面の上から出てくる新しいピースの数
-			int newCount = 0;
-			for (int index = col; index < pieces.Count; index += fieldWidth)
+			for (int index = row * fieldWidth; index < (row + 1) * fieldWidth; index++)
 			{
 				if (GetPieceBase(index) != null || !GetField(index).IsCanExistPiece())
 				{
@@ -718,8 +720,10 @@ public partial class PazzleManager : MonoBehaviour
 				// 上にある動けるピースを探す（通り抜けられないマスで止まる）
 				int from = -1;
 				bool isBlocked = false;
-				for (int upper = index + fieldWidth; upper < pieces.Count; upper += fieldWidth)
+				int col = index % fieldWidth;
+				for (int upper = GetUpperIndex(index); upper < pieces.Count; upper = GetUpperIndex(upper))
 				{
+					col = upper % fieldWidth;
 					if (GetPieceBase(upper) != null)
 					{
 						if (GetField(upper).IsFlickPossible())
@@ -756,13 +760,28 @@ public partial class PazzleManager : MonoBehaviour
 						attribute = StageData.PieceAttribute.DropPiece;
 					}
 					PieceBase piece = CreatePiece(attribute, SpecialPieceType.Normal, index);
-					piece.transform.localPosition = new Vector3(col * pieceSize + 44, (fieldHeight + newCount) * pieceSize + 45, 0);
-					newCount++;
+					piece.transform.localPosition = new Vector3(col * pieceSize + 44, (fieldHeight + newCount[col]) * pieceSize + 45, 0);
+					newCount[col]++;
 					SetPiece(index, piece);
 					piece.Move(GetPiecePosition(index));
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// ピースが落ちてくる上のマス（ワープゾーンの出口なら入口）
+	/// </summary>
+	private int GetUpperIndex(int index)
+	{
+		foreach (StageData.WarpZoneSet warp in stageInfo.WarpZoneSetList)
+		{
+			if (warp.ExitIndex == index)
+			{
+				return warp.EntranceIndex;
+			}
+		}
+		return index + fieldWidth;
 	}
 
 	/// <summary>
@@ -930,8 +949,10 @@ public partial class PazzleManager : MonoBehaviour
 			Debug.Log("残りムーブ: " + GetCount());
 		}
 
+		breakErosion = false;
 		// 4つ以上並んだほうにビームピースを作る
 		yield return StartCoroutine(DeleteChain(deleteList, lineCount, GetLineLength(to) >= 4 ? to : from));
+		SpreadErosion();
 
 		if (!isForeverLock)
 		{
@@ -1079,6 +1100,29 @@ public partial class PazzleManager : MonoBehaviour
 				field.FieldBreak(field.gameObject);
 			}
 		}
+	}
+
+	/// <summary>
+	/// 侵食を壊さなかったムーブの後、侵食されたマスの隣のピースを1つ侵食する
+	/// </summary>
+	private void SpreadErosion()
+	{
+		if (breakErosion)
+		{
+			return;
+		}
+		List<int> targets = (from index in erosionPieceIndexList
+							 from next in new[] { index % fieldWidth > 0 ? index - 1 : -1, index % fieldWidth < fieldWidth - 1 ? index + 1 : -1, index - fieldWidth, index + fieldWidth }
+							 where next >= 0 && next < pieces.Count && CanFlick(next) && GetPieceBase(next).Attribute != StageData.PieceAttribute.DropPiece
+							 select next).Distinct().ToList();
+		if (targets.Count == 0)
+		{
+			return;
+		}
+		int target = targets[Random.Range(0, targets.Count)];
+		Debug.Log("侵食: " + target);
+		DirectPieceDestroy(GetPieceBase(target), true);
+		GetField(target).SetErosionField();
 	}
 
 	/// <summary>

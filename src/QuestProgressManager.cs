@@ -2,11 +2,17 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// クエストの進み具合。目標スコアとサブクエスト（障害物消去、目的のピース消去、ドロップピース）を数え、
+/// クエストの進み具合。目標スコアとサブクエスト（障害物消去、目的のピース消去、ドロップピース）を数えてゲージに出し、
 /// 達成したクエストを返す。
 /// </summary>
 public class QuestProgressManager : MonoBehaviour
 {
+	/// <summary>
+	/// クエストごとの進み具合のゲージ
+	/// </summary>
+	[SerializeField]
+	private UI2DSprite[] gauges;
+
 	private List<StageData.QuestInfomation> questList = new List<StageData.QuestInfomation>();
 
 	/// <summary>
@@ -37,6 +43,7 @@ public class QuestProgressManager : MonoBehaviour
 		questList = quests;
 		clearedQuest = new bool[quests.Count];
 		achievedQuest = new bool[quests.Count];
+		CheckProgress();
 	}
 
 	/// <summary>
@@ -103,26 +110,35 @@ public class QuestProgressManager : MonoBehaviour
 	/// </summary>
 	private bool IsAchieved(StageData.QuestInfomation quest)
 	{
+		return GetProgress(quest) >= 1f;
+	}
+
+	/// <summary>
+	/// クエストの進み具合（目標ごとの割合のいちばん小さいもの、満たせば1）
+	/// </summary>
+	private float GetProgress(StageData.QuestInfomation quest)
+	{
+		float progress = 1f;
 		foreach (StageData.QuestParameter param in quest.QuestParameterList)
 		{
-			if (param.GoalScore > 0 && score < param.GoalScore)
+			if (param.GoalScore > 0)
 			{
-				return false;
+				progress = System.Math.Min(progress, (float)score / param.GoalScore);
 			}
 			switch (param.SubQuestType)
 			{
 			case StageData.SubQuestType.DeleteHindranceField:
-				if (GetCount(deleteHindranceFieldCount, param.ID) < param.Number) return false;
+				progress = System.Math.Min(progress, (float)GetCount(deleteHindranceFieldCount, param.ID) / param.Number);
 				break;
 			case StageData.SubQuestType.TargetPieceDelete:
-				if (GetCount(deletePieceCount, param.ID) < param.Number) return false;
+				progress = System.Math.Min(progress, (float)GetCount(deletePieceCount, param.ID) / param.Number);
 				break;
 			case StageData.SubQuestType.DropPiece:
-				if (dropPieceCount < param.Number) return false;
+				progress = System.Math.Min(progress, (float)dropPieceCount / param.Number);
 				break;
 			}
 		}
-		return true;
+		return progress;
 	}
 
 	/// <summary>
@@ -132,6 +148,7 @@ public class QuestProgressManager : MonoBehaviour
 	{
 		for (int i = 0; i < questList.Count; i++)
 		{
+			gauges[i].fillAmount = GetProgress(questList[i]);
 			if (!achievedQuest[i] && IsAchieved(questList[i]))
 			{
 				achievedQuest[i] = true;

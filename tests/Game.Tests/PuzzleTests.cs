@@ -105,19 +105,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TimeLimitStageCountsDownOnTheGameClockAndEndsAtZero()
+		public void TimeLimitStageCountsDownOnTheGameClockTakesTheAddTimeItemAndEndsAtZero()
 		{
-			StartGame();
-			EditStage2("\"StageType\": 1, \"StageParameter\": 20, \"EnemyID\": 1", "\"StageType\": 2, \"StageParameter\": 10, \"EnemyID\": 2");
-			StartStage(2);
-			Run("wait 2");
-			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 10_Parent", Show());
-
-			Run("tap TopicDialog(Clone)");
+			LaunchPastTutorial();
+			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
+			ItemDataRepositories.Instance.SetItemCount(ItemDataRepositories.ADD_TIME, 1);
+			PlayStage(3);
 			Run("wait 3");
-			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 7_Parent", Show());
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 57_Parent", Show());
+
+			// The item dialog pauses the clock; the time item adds ten seconds.
+			Run("tap Pazzle Root/ItemList/Item0");
+			Run("tap EnterButton");
+			Run("wait 1");
+			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 66_Parent", Show());
+			Assert.Equal(0, ItemDataRepositories.Instance.GetItemCount(ItemDataRepositories.ADD_TIME));
 			Assert.DoesNotContain("Scaleform: Dialogs.TimeUp()", log);
-			Run("wait 7");
+			Run("wait 66");
 			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 0_Parent", Show());
 			Run("wait 3");
 			Assert.Contains("Scaleform: Dialogs.TimeUp()", log);
@@ -169,6 +173,20 @@ namespace Game.Tests
 			Run("wait 2");
 			Assert.Contains("消去: 1ライン 15個 連鎖1 スコア1900", log);
 			Assert.DoesNotContain("Charge_Beam", Show());
+		}
+
+		[Fact]
+		public void GlassBrokenByALineCountsTowardsTheSubQuestOnItsGauge()
+		{
+			LaunchPastTutorial();
+			PlayStage(4);
+			Assert.Contains("fill Pazzle Root/QuestGauges/QuestGaugesAnchor/Gauge2: 0.00", Show());
+
+			// Stage 4's second quest is four glass cells broken; row 1 holds glass in columns 2 to 5.
+			SetBoard((2, 1, StageData.PieceAttribute.Moon), (3, 1, StageData.PieceAttribute.Moon), (4, 2, StageData.PieceAttribute.Moon));
+			Run(Drag(4, 2, 4, 1));
+			Run("wait 2");
+			Assert.Contains("fill Pazzle Root/QuestGauges/QuestGaugesAnchor/Gauge2: 0.75", Show());
 		}
 
 		[Fact]
