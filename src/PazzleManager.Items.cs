@@ -150,6 +150,7 @@ public partial class PazzleManager
 			Singleton<ItemDataRepositories>.Instance.ConsumeItem(ItemDataRepositories.INPACT_PIECE);
 			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_ADDIMPACT);
 			piece.Initialize(StageData.PieceAttribute.Impact, SpecialPieceType.Normal);
+			existSpecialPieceList.Add(piece);
 			// ヒントを出し直す
 			CheckDeletableHint();
 		}

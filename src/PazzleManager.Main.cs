@@ -289,8 +289,8 @@ public partial class PazzleManager : MonoBehaviour
 	{
 		Debug.Log("撃破: ステージクリア");
 		gameEndCallback = GameProgressManagementEvent_ShowAngelDropCut_in;
-		// カットインの表示時間だけ待ってから残りターンの処理に進む
-		angelDropCut_inDisplayTimeCount = angelDropCut_inDisplayTime;
+		// カットインの表示時間だけ待ってから残りターンの処理に進む（インパクトインパクトで終わったときは1秒）
+		angelDropCut_inDisplayTimeCount = _finByImpactImact ? 1 : angelDropCut_inDisplayTime;
 		ClearCheck();
 		yield break;
 	}
@@ -644,7 +644,7 @@ public partial class PazzleManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 隣どうしを入れ替えるとラインができる組（なければnull）
+	/// 隣どうしを入れ替えるとラインができるか、インパクトピースが発動する組（なければnull）
 	/// </summary>
 	private List<int> FindDeletableMove()
 	{
@@ -657,7 +657,8 @@ public partial class PazzleManager : MonoBehaviour
 					continue;
 				}
 				SwapPieces(i, j);
-				bool deletable = GetLineLength(i) >= 3 || GetLineLength(j) >= 3;
+				// インパクトピースは動かせば発動する
+				bool deletable = GetLineLength(i) >= 3 || GetLineLength(j) >= 3 || GetPieceBase(i).Attribute == StageData.PieceAttribute.Impact || GetPieceBase(j).Attribute == StageData.PieceAttribute.Impact;
 				SwapPieces(i, j);
 				if (deletable)
 				{
@@ -923,7 +924,9 @@ public partial class PazzleManager : MonoBehaviour
 
 		int lineCount;
 		List<int> deleteList = FindDeleteLines(out lineCount);
-		if (deleteList.Count == 0)
+		// 動かしたインパクトピースは発動する
+		List<int> impactList = new List<int> { from, to }.Where(i => GetPieceBase(i).Attribute == StageData.PieceAttribute.Impact).ToList();
+		if (deleteList.Count == 0 && impactList.Count == 0)
 		{
 			// ラインができないので元に戻す（ムーブは使わない）
 			Debug.Log("ラインなし: 元に戻す");
@@ -950,8 +953,22 @@ public partial class PazzleManager : MonoBehaviour
 		}
 
 		breakErosion = false;
-		// 4つ以上並んだほうにビームピースを作る
-		yield return StartCoroutine(DeleteChain(deleteList, lineCount, GetLineLength(to) >= 4 ? to : from));
+		if (impactList.Count == 2)
+		{
+			// インパクトとインパクト：盤面をすべて消し、落ちてきたピースを2発目でもう一度すべて消す
+			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_GOIMPACT_IMPACT);
+			List<int> allList = Enumerable.Range(0, pieces.Count).ToList();
+			yield return StartCoroutine(DeleteChain(allList, 0, -1));
+			isSecondImpactDuringExplosion = true;
+			yield return StartCoroutine(DeleteChain(allList, 0, -1));
+			isSecondImpactDuringExplosion = false;
+		}
+		else
+		{
+			// 4つ以上並んだほうにビームピースを作る
+			yield return StartCoroutine(DeleteChain(deleteList.Union(impactList).ToList(), lineCount, GetLineLength(to) >= 4 ? to : from));
+		}
+		_finByImpactImact = impactList.Count == 2;
 		SpreadErosion();
 
 		if (!isForeverLock)
@@ -1049,7 +1066,7 @@ public partial class PazzleManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 消えるビームピースの行と列を消す範囲に加える（範囲に入ったビームピースも発動する）
+	/// 消えるビームピースの行と列、インパクトピースのまわりのマスを消す範囲に加える（範囲に入った特殊ピースも発動する）
 	/// </summary>
 	private void AddSpecialPieceArea(HashSet<int> deleteSet)
 	{
@@ -1058,6 +1075,21 @@ public partial class PazzleManager : MonoBehaviour
 		{
 			int index = queue.Dequeue();
 			PieceBase piece = GetPieceBase(index);
+			if (piece != null && piece.Attribute == StageData.PieceAttribute.Impact)
+			{
+				// インパクトピースはまわりのマスを消す
+				SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_GOIMPACT);
+				int col = index % fieldWidth;
+				for (int y = index / fieldWidth - 1; y <= index / fieldWidth + 1; y++)
+				{
+					for (int x = Math.Max(col - 1, 0); x <= Math.Min(col + 1, fieldWidth - 1); x++)
+					{
+						int i = y * fieldWidth + x;
+						if (y >= 0 && i < pieces.Count && deleteSet.Add(i)) queue.Enqueue(i);
+					}
+				}
+				continue;
+			}
 			if (piece == null || piece.SpecialPieceType != SpecialPieceType.Beam)
 			{
 				continue;
@@ -1161,7 +1193,8 @@ public partial class PazzleManager : MonoBehaviour
 		List<int> indexList = (from piece in pieces
 							   where piece != null &&
 									 piece.SpecialPieceType == SpecialPieceType.Normal &&
-									 piece.Attribute != StageData.PieceAttribute.DropPiece
+									 piece.Attribute != StageData.PieceAttribute.DropPiece &&
+									 piece.Attribute != StageData.PieceAttribute.Impact
 							   select GetPieceIndex(piece)).ToList();
 		ListValueShuffle(ref indexList);
 		int count = Math.Min(GetCount(), indexList.Count);
