@@ -205,7 +205,7 @@ public class ClearResult : DialogBase
 					
 					//ゆーるひと取ってくる
 					//Yurushitoオブジェクトを取ってくる
-					upperDialog = GameObject.Find ("Yurushito");
+					upperDialog = transform.FindChild("Camera/Root/Yurushito").gameObject;
 					//Playerタグのゆるひとを取ってくる
 					GameObject yurushitoObject = GameObject.FindGameObjectWithTag ("Player");
 					//Yurushitoオブジェクトの子供に設定
@@ -301,6 +301,45 @@ public class ClearResult : DialogBase
         this.stageID = stageID;
         this.score = score;
 
+        // Stars already earned before this run, so only newly earned ones add a STAR item. This
+        // assumes each stored entry has at least three values.
+        bool[] cleared = new bool[3];
+
+        //ディクショナリがクエスト情報をなかったら新規作成
+        if (!Singleton<TestGlobalData>.Instance.IsQuestClear.ContainsKey("" + stageID))
+        {
+            for (int i = 0; i < cleared.Length; i++)
+            {
+                cleared[i] = false;
+            }
+        }
+        else
+        {
+            for (int i = 0; i < cleared.Length; i++)
+            {
+                cleared[i] = Singleton<TestGlobalData>.Instance.IsQuestClear["" + stageID][i];
+            }
+        }
+
+        for (int i = 0; i < questClearList.Length; i++)
+        {
+            // 新しくクリアしたか確認
+            if (questClearList[i] && !cleared[i])
+            {
+                // Newly cleared quests add one STAR item each. Quests that were cleared before
+                // add nothing.
+                Singleton<ItemDataRepositories>.Instance.AddItem(ItemDataRepositories.STAR, true);
+            }
+        }
+
+        // The save happens after the comparison, because saving first would make every star look
+        // old. It is done here, before the show, so leaving the result at once keeps the clear.
+        Singleton<TestGlobalData>.Instance.SaveQuest(stageID, questClearList);
+        if (!Singleton<TestGlobalData>.Instance.HighScores.ContainsKey("" + stageID) || Singleton<TestGlobalData>.Instance.HighScores["" + stageID] < score)
+        {
+            Singleton<TestGlobalData>.Instance.SaveHighScore(stageID, score);
+        }
+
         onChangeMap = onChangeMapCallback;
         onRetry = onRetryCallback;
         
@@ -319,6 +358,7 @@ public class ClearResult : DialogBase
 		SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(14, false);
 		SingletonMonoBehaviour<CommonBGM>.Instance.StartCoroutine(SingletonMonoBehaviour<CommonBGM>.Instance.NextBGM(3.3f, 5));
 
+        SetClearResultValue();
         ShowDialog();
 
         // リザルト演出を取ってくる
@@ -374,27 +414,6 @@ public class ClearResult : DialogBase
 
         // クリアしたクエスト数
         int clearCount = 0;
-        // Stars already earned before this run, so only newly earned ones add a STAR item. This
-        // assumes each stored entry has at least three values.
-        bool[] cleared = new bool[3];
-
-        //ディクショナリがクエスト情報をなかったら新規作成
-        if (!Singleton<TestGlobalData>.Instance.IsQuestClear.ContainsKey("" + stageID))
-        {
-            for (int i = 0; i < cleared.Length; i++)
-            {
-                cleared[i] = false;
-            }
-        }
-        else
-        {
-            for (int i = 0; i < cleared.Length; i++)
-            {
-                cleared[i] = Singleton<TestGlobalData>.Instance.IsQuestClear["" + stageID][i];
-                        
-            }
-        }
-        
         // Poll once per frame until the Result movie exists, because IntoStar and Rotation below
         // act on it.
         while (!isLoad)
@@ -414,20 +433,8 @@ public class ClearResult : DialogBase
             if (clears[i])
             {
                 clearCount++;
-
-                // 新しくクリアしたか確認
-                if (!cleared[i])
-                {		
-					// Newly cleared quests add one STAR item each. Quests that were cleared before
-					// add nothing.
-					Singleton<ItemDataRepositories>.Instance.AddItem(ItemDataRepositories.STAR, true);
-				}
             }
         }
-
-        // The save happens after the comparison, because saving first would make every star look
-        // old.
-        Singleton<TestGlobalData>.Instance.SaveQuest(stageID, clears);
 
         // A count of zero leaves the character in the idle pose set earlier.
         switch (clearCount)
@@ -514,8 +521,7 @@ public class ClearResult : DialogBase
     }
 
     /// <summary>
-    /// Nothing shown here calls this method. The high score label is left unchanged when the stage
-    /// has no stored score.
+    /// Called as the result is shown, after this clear's quests and high score are saved.
     /// </summary>
     private void SetClearResultValue()
     {

@@ -314,10 +314,8 @@ public partial class MapManager : MonoBehaviour
 				isWorldClear = true;
 				worldsObject.GetComponent<UIScrollView>().enabled = false;
 			}
-			else
-			{
-				Singleton<TestGlobalData>.Instance.NextStageFlag = 1;
-			}
+			// A world clear too: the walk after its photo ends at the next stage's dialog.
+			Singleton<TestGlobalData>.Instance.NextStageFlag = 1;
 		}
 		
 		// An empty clear table is filled with false for every world first, because later code
@@ -1686,7 +1684,7 @@ public partial class MapManager : MonoBehaviour
 	{
 		for (int i = minDispWorld; i <= maxDispWorld; i++)
 		{
-			if(worldsObject == null)
+			if(worldObject[i - 1] == null)
 			{
 				return;
 			}

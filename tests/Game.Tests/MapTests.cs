@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using pumpkin.display;
 using UnityEngine;
@@ -46,29 +47,68 @@ namespace Game.Tests
 			TutorialController.nowStage = TutorialController.TutorialStage.NONE;
 		}
 
-		[Fact]
-		public void AfterAClearedStageTheCharacterWalksOnAndTheNextStagesDialogOpens()
+		// From the title, the stage played from its dialog: lines of three made (and the tutorial's
+		// notes closed) until the clear result shows, which shows the stage, score and high score;
+		// its Map button is tapped before the stars' show. Returns the game's log.
+		static List<string> ClearAndTapMap(int stageID)
 		{
-			EnterMap(2, 1);
-			Assert.Equal(2, Singleton<TestGlobalData>.Instance.MaxStageID);
-			Assert.Null(Object.FindObjectOfType<StageSelect>());
-			// On the way from the cleared stage 2 to stage 3, then standing at stage 3.
-			GameObject player = GameObject.Find("PlayerObject");
-			Assert.InRange(MapY(player), MapY(GameObject.Find("2")), MapY(GameObject.Find("3")) - 1f);
-			Engine.Run(4f);
-			Assert.InRange(MapY(player), MapY(GameObject.Find("3")), MapY(GameObject.Find("4")) - 1f);
-			Assert.Contains("stage_dialog_stage: ステージ3", Show());
-			// The bosses on the map count as met.
-			Assert.Equal(YurushitoData.YurushitoCapturedType.Meeted, Singleton<YurushitoRepositories>.Instance.GetUserYurushitoPlayerDataList()[1].YurushitoCapturedType);
+			LaunchPastTutorial();
+			List<string> log = new List<string>();
+			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
+			PlayStage(stageID);
+			for (int i = 0; i < 80 && GameObject.Find("ClearResultDialog(Clone)") == null; i++)
+			{
+				if (stageID % 10 == 0 && GameObject.Find("CaptureButton") != null)
+				{
+					// The boss stage's first visit teaches the capture, which then always succeeds.
+					Run("tap CaptureButton");
+					Run("tap CaptureSelectDialog(Clone)/Camera/NetTypeButton/1");
+				}
+				else if (GameObject.Find("OkButton") != null)
+					Run("tap OkButton");
+				else
+				{
+					PuzzleTests.SetLineOfThree();
+					Run(Drag(2, 1, 2, 0));
+				}
+				Run("wait 1");
+			}
+			// The player's character is moved into the result, and the stars are still to come.
+			Run("wait 1");
+			string result = Show();
+			Assert.Contains("label ClearResultDialog(Clone)/Camera/Root/StageIDLabel: ステージ" + stageID, result);
+			string score = GameObject.Find("Pazzle Root/ScoreCount").GetComponent<UILabel>().text;
+			Assert.Contains("label ClearResultDialog(Clone)/Camera/Root/ScoreLabel: スコア\\n" + score, result);
+			Assert.Contains("label ClearResultDialog(Clone)/Camera/Root/HighScoreLabel: ハイスコア\\n" + score, result);
+			Run("tap ClearResultDialog(Clone)/Camera/Root/MapButton");
+			Assert.Equal("Map", Application.loadedLevelName);
+			// The clear's quests are kept though the result's show was left at once.
+			Assert.True(Singleton<TestGlobalData>.Instance.IsQuestClear["" + stageID][0]);
+			return log;
+		}
+
+		[Fact]
+		public void AfterAClearTheMapButtonKeepsTheStarsAndTheCharacterWalksOnToTheNextStagesDialog()
+		{
+			List<string> log = ClearAndTapMap(1);
+			Assert.True(Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR) > 0);
+			Run("wait 4");
+			Assert.Contains("Scaleform: Yurushito00.M_Walk()", log);
+			Assert.Contains("stage_dialog_stage: ステージ2", Show());
+			Assert.Equal(1, Singleton<TestGlobalData>.Instance.MaxStageID);
+			Assert.DoesNotContain(log, l => l.Contains("Exception"));
 		}
 
 		[Fact]
 		public void ClearingStageTenRunsTheWorldClearShowAndThePhotoHandsBackToTheWalkIntoWorldTwo()
 		{
-			EnterMap(10, 9);
-			Assert.Equal(10, Singleton<TestGlobalData>.Instance.MaxStageID);
-			Engine.Run(12f);
-			// Halo released, the world's art crossed over to after, then the photo of its season.
+			List<string> log = ClearAndTapMap(10);
+			Run("wait 13");
+			// The season set, the character's release and the halo's, the world's art crossed
+			// over to after, then the photo of its season.
+			Assert.Contains("Scaleform: Halo.SetSeason(1)", log);
+			Assert.Contains("Scaleform: Yurushito00.Map_SeasonRelease()", log);
+			Assert.Contains("Scaleform: Halo.Release()", log);
 			Assert.Equal("BackgroundOn", GameObject.Find("World1/10/ClearEffect").GetComponent<MovieClipBehaviour>().movieClip.currentLabel);
 			Assert.Equal(1f, GameObject.Find("World1/AfterWorld").GetComponent<UI2DSprite>().alpha);
 			Assert.False(GameObject.Find("World1/BeforeWorld").GetComponent<UI2DSprite>().enabled);
@@ -76,13 +116,16 @@ namespace Game.Tests
 			Assert.Equal("001y_1s", GameObject.Find("CommemorativePhoto/Picture").GetComponent<UISprite>().spriteName);
 			GameObject player = GameObject.Find("PlayerObject");
 			float before = MapY(player);
-			Engine.Run(2f);
+			Run("wait 2");
 			Assert.Equal(before, MapY(player));
 
-			Player.Session.Run("tap PhotoCloseButton", TextWriter.Null);
+			Run("tap PhotoCloseButton");
 			Assert.Null(GameObject.Find("CommemorativePhoto"));
-			Engine.Run(10f);
+			Assert.Contains("Scaleform: Yurushito00.M_Walk()", log);
+			Run("wait 10");
 			Assert.InRange(MapY(player), MapY(GameObject.Find("11")), MapY(GameObject.Find("12")) - 1f);
+			Assert.Contains("stage_dialog_stage: ステージ11", Show());
+			Assert.DoesNotContain(log, l => l.Contains("Exception"));
 		}
 
 		[Fact]
@@ -98,6 +141,8 @@ namespace Game.Tests
 		public void AShortCutShowsAReachedWorldAndNoneIsOfferedForAnUnreachedOne()
 		{
 			EnterMap(45, 45);
+			List<string> log = new List<string>();
+			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
 			Engine.Run(3f);
 			var output = new StringWriter();
 			Player.Session.Run("tap ShortCut6", output);
@@ -112,6 +157,8 @@ namespace Game.Tests
 			// The loading panel has gone back and scrolling is on again.
 			Assert.Equal(-1000f, GameObject.Find("LoadBackground").transform.localPosition.y);
 			Assert.True(GameObject.Find("Worlds").GetComponent<UIScrollView>().enabled);
+			// The worlds the jump destroyed are not read again.
+			Assert.DoesNotContain(log, l => l.Contains("Exception"));
 		}
 	}
 }

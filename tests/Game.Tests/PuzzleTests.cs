@@ -52,7 +52,7 @@ namespace Game.Tests
 		}
 
 		// Moon in (0,0), (1,0) and (2,1): dragging (2,1) down makes a line of three in row 0.
-		static void SetLineOfThree()
+		internal static void SetLineOfThree()
 		{
 			SetBoard((0, 0, StageData.PieceAttribute.Moon), (1, 0, StageData.PieceAttribute.Moon), (2, 1, StageData.PieceAttribute.Moon));
 		}
@@ -97,11 +97,6 @@ namespace Game.Tests
 			bool[] cleared = Singleton<TestGlobalData>.Instance.IsQuestClear["1"];
 			Assert.True(cleared[0]);
 			Assert.Equal(stars + cleared.Count(c => c), Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR));
-
-			Run("tap ClearResultDialog(Clone)/Camera/Root/MapButton");
-			Run("wait 3");
-			Assert.Equal("Map", Application.loadedLevelName);
-			Assert.True(Singleton<TestGlobalData>.Instance.IsQuestClear["1"][0]);
 		}
 
 		[Fact]
