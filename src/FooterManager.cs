@@ -58,6 +58,12 @@ public class FooterManager : SingletonMonoBehaviour<FooterManager>
 		//選択中のレベル番号を自身の保持しておく物を初期化
 		selectedItem = 0;
 	}
+
+	// The footer lives on from the Map, so each scene load applies Start's puzzle-scene rule again.
+	void OnLevelWasLoaded(int level)
+	{
+		this.enabled = Application.loadedLevelName != "Pazzle" && Application.loadedLevelName != "Pazzle_Boss";
+	}
     
 	// Update is called once per frame
 	void Update()
@@ -104,6 +110,9 @@ public class FooterManager : SingletonMonoBehaviour<FooterManager>
 	/// <param name="obj">このメソッドのイベントに使用したボタンのゲームオブジェクト</param>
 	public void ButtonPush(GameObject obj)
 	{
+		if (!this.enabled) {
+			return;
+		}
 		if (obj.name == "Yurushito") {
 			// While the tutorial runs, "Yurushito" only works in the GO_YURUSHITO_END step and
 			// "Map" only in GO_MAP_END; every other button is blocked until TUTORIAL_END.

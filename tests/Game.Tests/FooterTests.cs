@@ -29,6 +29,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FooterThatLivesOnFromTheMapDoesNothingInsideAStage()
+		{
+			Commands.LaunchPastTutorial();
+			Commands.PlayStage(2);
+			Commands.Run("tap HeaderFooter/Footer/Menu");
+			Commands.Run("tap HeaderFooter/Footer/Map");
+			Engine.Run(1f);
+			Assert.Equal("Pazzle", Application.loadedLevelName);
+			Assert.Equal(1, Singleton<TestGlobalData>.Instance.MaxStageID);
+		}
+
+		[Fact]
 		public void TutorialStepBlocksTheOtherButtons()
 		{
 			StartAt("Map", TutorialController.Tutorialmode.GO_YURUSHITO_END);
