@@ -11,7 +11,7 @@ namespace Player
 {
 	public static partial class Scenes
 	{
-		public static void LoginBonus(GameObject parent)
+		static void LoginBonus(GameObject parent)
 		{
 			GameObject root = Make("LoginBonusObject", parent, typeof(LoginBonusManager));
 			LoginBonusManager manager = root.GetComponent<LoginBonusManager>();

@@ -62,7 +62,7 @@ public class CaptureManager : MonoBehaviour {
 			// With none of this net in stock, the player is offered coins for one and the capture
 			// does not start; after buying, the player must pick again.
 			if (ItemDataBase.ReturnItemCount(1, false) <= 0) {
-				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog (CallbackAlertDialog,AlertDialog.ButtonType.YES_NO,ItemDataBase.ReturnItemName(1, false)+"を\n"+ItemDataBase.ReturnItemPrice(1, false).ToString()+"と交換しますか？",4);
+				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog (CallbackAlertDialog,AlertDialog.ButtonType.YES_NO,ItemDataBase.ReturnItemName(1, false)+"を\n"+Singleton<ItemDataRepositories>.Instance.GetItemPrice(ItemDataRepositories.CAPTURE_BALL).ToString()+"と交換しますか？",4);
 				return;
 			} else {
 				// One net is used up before the roll, so it is spent whatever the outcome.
@@ -71,7 +71,7 @@ public class CaptureManager : MonoBehaviour {
 			break;
 		case NetType.Net_B:
 			if (ItemDataBase.ReturnItemCount(5, false) <= 0) {
-				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog (CallbackAlertDialog,AlertDialog.ButtonType.YES_NO,ItemDataBase.ReturnItemName(5, false)+"を\n"+ItemDataBase.ReturnItemPrice(5, false).ToString()+"と交換しますか？",4);
+				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog (CallbackAlertDialog,AlertDialog.ButtonType.YES_NO,ItemDataBase.ReturnItemName(5, false)+"を\n"+Singleton<ItemDataRepositories>.Instance.GetItemPrice(ItemDataRepositories.SUPER_CAPTURE_BALL).ToString()+"と交換しますか？",4);
 				return;
 			} else {
 				Singleton<ItemDataRepositories>.Instance.ConsumeItem(ItemDataRepositories.SUPER_CAPTURE_BALL);
@@ -79,7 +79,7 @@ public class CaptureManager : MonoBehaviour {
 			break;
 		case NetType.Net_C:
 			if (ItemDataBase.ReturnItemCount(2, false) <= 0) {
-				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog (CallbackAlertDialog,AlertDialog.ButtonType.YES_NO,ItemDataBase.ReturnItemName(2, false)+"を\n"+ItemDataBase.ReturnItemPrice(2, false).ToString()+"と交換しますか？",4);
+				SingletonMonoBehaviour<AlertDialog>.Instance.OpenDialog (CallbackAlertDialog,AlertDialog.ButtonType.YES_NO,ItemDataBase.ReturnItemName(2, false)+"を\n"+Singleton<ItemDataRepositories>.Instance.GetItemPrice(ItemDataRepositories.ANGEL_BALL).ToString()+"と交換しますか？",4);
 				return;
 			} else {
 				Singleton<ItemDataRepositories>.Instance.ConsumeItem(ItemDataRepositories.ANGEL_BALL);

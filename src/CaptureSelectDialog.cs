@@ -54,19 +54,11 @@ public class CaptureSelectDialog : DialogBase
             {
                 n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.ANGEL_BALL).ToString();
             }
-            // 前の数字を外して消し、CreateFont と同じように作り直す（桁数が変わっても合う）
-            for (int c = capture.transform.childCount - 1; c >= 0; c--)
-            {
-                GameObject old = capture.transform.GetChild(c).gameObject;
-                if (numlist.Remove(old))
-                {
-                    old.transform.parent = null;
-                    Destroy(old);
-                }
-            }
             for (int num = 0; num < n.Length; num++)
             {
-                GameObject digit = NGUITools.AddChild(capture, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+                GameObject digit = capture.transform.Find("Number" + num.ToString()).gameObject;
+                // This subtracts from the current position, so each call to UpdateFont shifts the
+                // digits again.
                 digit.transform.localPosition -= new Vector3(3f * num, 0f, -5f);
                 digit.name = "Number" + num.ToString();
                 digit.layer = 9;
@@ -76,9 +68,7 @@ public class CaptureSelectDialog : DialogBase
                 digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(n.Substring(n.Length - num - 1, 1))];
                 digit.GetComponent<UISprite>().MakePixelPerfect();
                 digit.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
-                numlist.Add(digit);
             }
-            capture.GetComponent<UIGrid>().enabled = true;
         }
     }
 

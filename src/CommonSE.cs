@@ -147,8 +147,8 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 	// Update is called once per frame
 	void Update () {
 		bool isNowPlaying = Singleton<OptionRepositories>.Instance.GetSEOption ();
-		// Replays the last FadeOut selection when the SE option changes; the pooled path checks
-		// the option on each call instead.
+		// When the SE option changes, FadeOut sets the last effect played (its number is kept by
+		// each ChangeSE and TimeoffsetChangeSE call) on its source again.
 		if(isNowPlaying != _isPlaying){
 			if(Singleton<OptionRepositories>.Instance.GetSEOption ()){
 				SetAudioClip();

@@ -115,15 +115,17 @@ public class CounterManager : MonoBehaviour {
 	/// when the value lands exactly on the target.
 	/// </summary>
 	public IEnumerator AddCount(int count, PazzleManager pManager = null) {
-		int target = pManager != null ? pManager.GetCount() : count;
-		int plusCount = target - count;
+		int plusCount = count;
+		if(pManager != null) {
+			plusCount = pManager.GetCount() - count;
+		}
 
 		while(true) {
-			plusCount = System.Math.Min(plusCount + System.Math.Max(count/5, 1), target);
+			plusCount += count/5;
 		    SetSprites(plusCount);
 			
-			prevCount = plusCount;
-			if(plusCount == target) {
+			prevCount = count;
+			if(plusCount == pManager.GetCount()) {
 				break;
 			}
 			yield return new WaitForSeconds(0.1f);

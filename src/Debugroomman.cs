@@ -117,9 +117,6 @@ public class Debugroomman : MonoBehaviour {
 			EventDelegate E2 = new EventDelegate (this, "captureoff");
 			E1.parameters [0].obj = obj;
 			E2.parameters [0].obj = obj;
-			// 開くたびに同じ delegate が重ならないよう、前回の登録を外してから追加
-			obj.transform.Find("ButtonOn" ).GetComponent<UIEventTrigger>().onClick.Clear();
-			obj.transform.Find("ButtonOff" ).GetComponent<UIEventTrigger>().onClick.Clear();
 			obj.transform.Find("ButtonOn" ).GetComponent<UIEventTrigger>().onClick.Add(E1);
 			obj.transform.Find("ButtonOff" ).GetComponent<UIEventTrigger>().onClick.Add(E2);
 			}

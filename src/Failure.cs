@@ -625,7 +625,7 @@ public class Failure : DialogBase
 				else
 				{
 					// データ管理用ゲームオブジェクト作成
-					GameObject data = GameObject.Find("NoLifeRetry") ?? new GameObject();
+					GameObject data = new GameObject();
 					data.name = "NoLifeRetry";
 					DontDestroyOnLoad(data);
 

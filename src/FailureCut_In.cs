@@ -76,8 +76,7 @@ public class FailureCut_In : DialogBase
 		}
 
 		// The array is indexed by the DialogPhase value, so its order must match the enum: None,
-		// ShowBefore, Showing, ShowAfter, Exit. A phase without a matching entry throws
-		// IndexOutOfRangeException here.
+		// ShowBefore, ShowAnim, Showing, ShowAfter, EndAnim, Exit.
 		phaseEventList[(int)Phase]();
 	}
 

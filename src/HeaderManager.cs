@@ -38,7 +38,8 @@ public class HeaderManager : SingletonMonoBehaviour<HeaderManager>
 		if (isUpdate)
 		{
 			Debug.Log("Lifeianfpoiasop:" + life);
-			lifeLabel.text = life.ToString();
+			// Only the star label is written; the life value is logged and never drawn on
+			// lifeLabel.
 			starLabel.text = star.ToString();
 
 			//一回の書き換えが済んだので書き換えが不可能な状態に変更

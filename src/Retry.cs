@@ -52,7 +52,7 @@ public class Retry : DialogBase {
 			onRetry();
 		} else {
 			// ライフじゅうぶん回復が終わってからあらためて戦う
-			if (GameObject.Find("NoLifeRetry") == null) DontDestroyOnLoad(new GameObject(){ name = "NoLifeRetry" });
+			DontDestroyOnLoad(new GameObject(){ name = "NoLifeRetry" });
             // Same movie clearing as in ChangeMap; keep the two in step.
             if (Dialogs.instance != null) Dialogs.instance.ClearMovie();
             Index.instance.ClearMovie();

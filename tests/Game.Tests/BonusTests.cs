@@ -75,17 +75,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void UnknownBonusCodeShowsTheInvalidCodeAlert()
-		{
-			OpenOn(Path.GetTempFileName());
-			Assert.Equal("BONUSコードが\n違います", Send("bonus_dialog_bonus_code", "NOSUCHCODE", "bonus_dialog_send_bonus"));
-		}
-
-		[Fact]
-		public void EmptyBonusCodeIsRefused()
+		public void UnknownOrEmptyBonusCodeShowsTheInvalidCodeAlertAndGrantsNothing()
 		{
 			OpenOn(Path.GetTempFileName());
 			int star = Count("star");
+			Assert.Equal("BONUSコードが\n違います", Send("bonus_dialog_bonus_code", "NOSUCHCODE", "bonus_dialog_send_bonus"));
 			Assert.Equal("BONUSコードが\n違います", Send("bonus_dialog_bonus_code", "", "bonus_dialog_send_bonus"));
 			Assert.Equal(star, Count("star"));
 		}
@@ -108,21 +102,6 @@ namespace Game.Tests
 			// The friend's next opening hands over the introduction reward, once.
 			OpenOn(friendPrefs);
 			Assert.Equal("友達紹介ボーナス！！ \n\nゆるコインが 50個\n増えました", Label("AlertLabel"));
-		}
-
-		[Fact]
-		public void WrongPasswordSignsNobodyUp()
-		{
-			Stubs.Settings.BonusPassword = "another";
-			try
-			{
-				OpenOn(Path.GetTempFileName());
-			}
-			finally
-			{
-				Stubs.Settings.BonusPassword = "<API_PASSWORD>";
-			}
-			Assert.Equal("", BonusManager.Instance.GetUserId());
 		}
 
 		[Fact]

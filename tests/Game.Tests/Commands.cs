@@ -31,24 +31,39 @@ namespace Game.Tests
 		}
 
 		/// <summary>A device past the tutorial (its prefs file holds the tutorial's last step, as a
-		/// user's does), started and left at the title, where the master data is stored.</summary>
-		public static void LaunchPastTutorial()
+		/// user's does), a new one or the one of the given prefs file, started and left at the title,
+		/// where the master data is stored.</summary>
+		public static void LaunchPastTutorial(string prefs = null)
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			File.WriteAllText(Stubs.Settings.PrefsPath, "{\"ints\":{\"__TutorialController__mymode__\":12}}");
+			Stubs.Settings.PrefsPath = prefs ?? Path.GetTempFileName();
+			bool newDevice = !PlayerPrefs.HasKey("__TestGlobalData__MaxStageID__");
+			PlayerPrefs.SetInt("__TutorialController__mymode__", (int)TutorialController.Tutorialmode.TUTORIAL_END);
 			Player.Session.Start();
-			// The progress that this process kept from an earlier test, as a new device has it.
-			Singleton<TestGlobalData>.Instance.Allinit();
-			Singleton<TestGlobalData>.Instance.preStageID = 0;
+			// A device with no progress saved: the progress that this process kept from an earlier
+			// test is set back.
+			if (newDevice)
+			{
+				Singleton<TestGlobalData>.Instance.Allinit();
+				Singleton<TestGlobalData>.Instance.preStageID = 0;
+			}
 			Run("wait 3");
 		}
 
-		/// <summary>From the title: the Map, the Debug room's stage pad set to the stage before
-		/// this one, back to the Map, and the stage started from its dialog, its topic closed.</summary>
+		/// <summary>From the title: the Map, the Debug room's stage pad set to this progress (the
+		/// last stage cleared), and back to the Map.</summary>
+		public static void MapAt(int progress)
+		{
+			foreach (string command in new[] { "touch", "tap HeaderFooter/Footer/Menu", "tap DebugButton", "tap StageButton", "type " + progress,
+				"tap MenuButton", "tap HeaderFooter/Footer/Map", "wait 2" })
+				Run(command);
+		}
+
+		/// <summary>From the title: the Map at the stage before this one, and the stage started
+		/// from its dialog, its topic closed.</summary>
 		public static void PlayStage(int stageID)
 		{
-			foreach (string command in new[] { "touch", "tap HeaderFooter/Footer/Menu", "tap DebugButton", "tap StageButton", "type " + (stageID - 1),
-				"tap MenuButton", "tap HeaderFooter/Footer/Map", "wait 2", "tap " + stageID, "tap stage_dialog_start", "wait 3", "tap TopicDialog(Clone)" })
+			MapAt(stageID - 1);
+			foreach (string command in new[] { "tap " + stageID, "tap stage_dialog_start", "wait 3", "tap TopicDialog(Clone)" })
 				Run(command);
 		}
 

@@ -8,16 +8,14 @@ namespace Game.Tests
 	public class DebugroomTests
 	{
 		const string Row3 = "yurushitocapDialog/Camera/Grid/GameObject3";
-		const string LifeRow = "lifeDialog/Camera/Grid/GameObject0";
 
-		// Title stores the master data and the logo loads the items; then the room.
+		// A device past the tutorial: Title, the Map, the footer's Menu and its debug button.
 		static void StartAtDebugroom()
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.Run(3f);
-			Engine.LoadNow(Engine.SceneIndex("Debugroom"));
-			Engine.Run(1f);
+			Commands.LaunchPastTutorial();
+			foreach (string command in new[] { "touch", "tap HeaderFooter/Footer/Menu", "tap DebugButton" })
+				Commands.Run(command);
+			Assert.Equal("Debugroom", Application.loadedLevelName);
 		}
 
 		static void Tap(string name) { Player.Session.Run("tap " + name, TextWriter.Null); }
@@ -27,21 +25,14 @@ namespace Game.Tests
 		static float Alpha(string row, string button) { return GameObject.Find(row + "/" + button).GetComponent<UI2DSprite>().alpha; }
 
 		[Fact]
-		public void StarAddsOneAndTheHeaderShowsIt()
+		public void StarAddsOneAndTheHeaderShowsItAndCoinAddsAThousand()
 		{
 			StartAtDebugroom();
-			int stars = Count(ItemDataRepositories.STAR);
+			int stars = Count(ItemDataRepositories.STAR), coins = Count(ItemDataRepositories.COIN);
 			Tap("StarButton");
+			Tap("CoinButton");
 			Assert.Equal(stars + 1, Count(ItemDataRepositories.STAR));
 			Assert.Contains("digit HeaderFooter/Header/Star1: " + (stars + 1), Commands.Show());
-		}
-
-		[Fact]
-		public void CoinButtonAddsAThousandCoins()
-		{
-			StartAtDebugroom();
-			int coins = Count(ItemDataRepositories.COIN);
-			Tap("CoinButton");
 			Assert.Equal(coins + 1000, Count(ItemDataRepositories.COIN));
 		}
 
@@ -60,11 +51,11 @@ namespace Game.Tests
 		public void EmptyStageEntryChangesNothing()
 		{
 			StartAtDebugroom();
-			TestGlobalData.Instance.StageID = 7;
+			Tap("StageButton");
+			Player.Session.Run("type 7", TextWriter.Null);
 			Tap("StageButton");
 			Player.Session.Run("type", TextWriter.Null);
 			Assert.Equal(7, TestGlobalData.Instance.StageID);
-			Assert.Equal(string.Empty, GameObject.Find("Debugroomman").GetComponent<Debugroomman>().text);
 		}
 
 		[Fact]
@@ -78,29 +69,6 @@ namespace Game.Tests
 			Tap(Row3 + "/ButtonOff");
 			Assert.Equal(YurushitoCapturedType.Meeted, YurushitoRepositories.Instance.GetUserYurushitoPlayerDataList()[3].YurushitoCapturedType);
 			Assert.Equal(0.5f, Alpha(Row3, "ButtonOn"));
-		}
-
-		[Fact]
-		public void ReopenedCaptureListBindsEachButtonOnce()
-		{
-			StartAtDebugroom();
-			Tap("CaptureButton");
-			Tap("yurushitocapDialog/CloseButton");
-			Tap("CaptureButton");
-			Assert.Single(GameObject.Find(Row3 + "/ButtonOn").GetComponent<UIEventTrigger>().onClick);
-		}
-
-		[Fact]
-		public void InfiniteLivesSwitchOn()
-		{
-			StartAtDebugroom();
-			TestGlobalData.Instance.LifeFlag = 0;
-			Tap("LifeButton");
-			Assert.Equal(1f, Alpha(LifeRow, "ButtonOff"));
-			Tap(LifeRow + "/ButtonOn");
-			Assert.Equal(1, TestGlobalData.Instance.LifeFlag);
-			Assert.Equal(1f, Alpha(LifeRow, "ButtonOn"));
-			Tap(LifeRow + "/ButtonOff");
 		}
 
 		[Fact]

@@ -7,15 +7,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Starts the login bonus as MapManager.Awake does (src/MapManager.cs:167-170), for the
-	/// scene below until the Map scene is built.</summary>
-	public class MapLoginBonus : MonoBehaviour
-	{
-		public GameObject LoginBonusObject;
-
-		void Awake() { StartCoroutine(LoginBonusObject.GetComponent<LoginBonusManager>().checkLoginBonus()); }
-	}
-
 	public class LoginBonusTests : IDisposable
 	{
 		readonly string prefs = Stubs.Settings.PrefsPath;
@@ -33,31 +24,29 @@ namespace Game.Tests
 			Stubs.Settings.TimeOffsetSeconds = offset;
 		}
 
-		// A launch (boot and logo: LifeRepositories.init), then a scene holding the login bonus as
-		// the Map scene will: its SFCamera, and Scenes.LoginBonus under a MapManager stand-in.
+		// A launch of this test's device, past the tutorial, to the title.
 		static void Launch()
 		{
-			Player.Session.Start();
-			Engine.Run(0.5f);
+			Commands.LaunchPastTutorial(Stubs.Settings.PrefsPath);
 		}
 
+		// To the Map, where MapManager starts the login bonus: a touch at the title, else the
+		// footer's Menu and Map.
 		static void VisitMap(float seconds = 2f)
 		{
-			if (Engine.Scenes.FindIndex(s => s.Name == "LoginBonusMap") < 0)
-				Engine.AddScene("LoginBonusMap", () =>
-				{
-					Player.Scenes.Make("SFCamera", null, typeof(Scaleform.SFCamera));
-					GameObject map = Player.Scenes.Make("MapManager", null, typeof(MapLoginBonus));
-					Player.Scenes.LoginBonus(map);
-					map.GetComponent<MapLoginBonus>().LoginBonusObject = map.transform.Find("LoginBonusObject").gameObject;
-				});
-			Engine.LoadNow(Engine.SceneIndex("LoginBonusMap"));
+			if (Application.loadedLevelName == "Title")
+				Commands.Run("touch");
+			else
+			{
+				Commands.Run("tap HeaderFooter/Footer/Menu");
+				Commands.Run("tap HeaderFooter/Footer/Map");
+			}
 			Engine.Run(seconds);
 		}
 
 		static LoginBonusRepositories Repositories()
 		{
-			return GameObject.Find("MapManager").transform.Find("LoginBonusObject/LoginEventHendler").GetComponent<LoginBonusRepositories>();
+			return GameObject.Find("UIRoot").transform.Find("LoginBonusObject/LoginEventHendler").GetComponent<LoginBonusRepositories>();
 		}
 
 		static int Count(string key)
@@ -103,7 +92,7 @@ namespace Game.Tests
 			{
 				Console.SetOut(console);
 			}
-			Assert.NotNull(GameObject.Find("MapManager/LoginBonusObject/CalendarParent/" + bag));
+			Assert.NotNull(GameObject.Find("UIRoot/LoginBonusObject/CalendarParent/" + bag));
 			Player.Session.Run("touch", TextWriter.Null);
 			Engine.Run(1.5f);
 			Assert.Null(GameObject.Find("LoginBonusObject"));
@@ -131,7 +120,7 @@ namespace Game.Tests
 			Assert.Equal(2, Repositories().GetUserLoginBonusHistoryList().Count);
 			// The calendar shows yesterday's prize in the first slot and numbers the slots from day 1.
 			string icon = new List<string>(first.itemtype[0].Keys)[0];
-			Transform calendar = GameObject.Find("MapManager").transform.Find("LoginBonusObject/CalendarParent");
+			Transform calendar = GameObject.Find("UIRoot").transform.Find("LoginBonusObject/CalendarParent");
 			Assert.Equal(icon, Clip(calendar.Find("CalendarDay01/Picture"), "ItemBagMC", "ItemIconMC1").currentLabel);
 			Assert.Equal("2", calendar.Find("CalendarDay02/Label").GetComponent<UILabel>().text);
 		}
@@ -153,7 +142,7 @@ namespace Game.Tests
 			StringWriter log = new StringWriter();
 			TakeBonus("LoginBonusBag2", log);
 			Assert.Single(Repositories().GetUserLoginBonusHistoryList());
-			Transform calendar = GameObject.Find("MapManager").transform.Find("LoginBonusObject/CalendarParent");
+			Transform calendar = GameObject.Find("UIRoot").transform.Find("LoginBonusObject/CalendarParent");
 			Assert.Equal("16", calendar.Find("CalendarDay01/Label").GetComponent<UILabel>().text);
 			Assert.Equal("30", calendar.Find("CalendarDay15/Label").GetComponent<UILabel>().text);
 			// Day 16 is one day after the special prize of day 15, so the next one is 4 days away.

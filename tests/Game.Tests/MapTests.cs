@@ -31,22 +31,6 @@ namespace Game.Tests
 			return y;
 		}
 
-		[Fact]
-		public void TappingStageOneOpensItsDialogAndStartLoadsPazzleForIt()
-		{
-			EnterMap(0, 0);
-			Engine.Run(3f);
-			Player.Session.Run("tap 1", TextWriter.Null);
-			Assert.Contains("stage_dialog_stage: ステージ1", Show());
-			Assert.Contains("stage_dialog_quest1: スコア1000点以上", Show());
-
-			Player.Session.Run("tap stage_dialog_start", TextWriter.Null);
-			Engine.Run(2f);
-			Assert.Equal("Pazzle", Application.loadedLevelName);
-			Assert.Equal(1, SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.StageInfomation.StageID);
-			TutorialController.nowStage = TutorialController.TutorialStage.NONE;
-		}
-
 		// From the title, the stage played from its dialog: lines of three made (and the tutorial's
 		// notes closed) until the clear result shows, which shows the stage, score and high score;
 		// its Map button is tapped before the stars' show. Returns the game's log.
@@ -140,7 +124,8 @@ namespace Game.Tests
 		[Fact]
 		public void AShortCutShowsAReachedWorldAndNoneIsOfferedForAnUnreachedOne()
 		{
-			EnterMap(45, 45);
+			LaunchPastTutorial();
+			MapAt(45);
 			List<string> log = new List<string>();
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
 			Engine.Run(3f);

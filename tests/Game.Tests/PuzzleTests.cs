@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,14 +12,11 @@ namespace Game.Tests
 	{
 		readonly List<string> log = new List<string>();
 
-		// Title with the master data stored, and the game's log collected.
-		void StartGame()
+		// A device past the tutorial at the title, with the game's log collected.
+		void Launch()
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
+			LaunchPastTutorial();
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
-			Engine.Run(3f);
-			Assert.Equal("Title", Application.loadedLevelName);
 		}
 
 		// Rewrites stage 2 of the stored stage table, as the downloaded master data would be.
@@ -34,23 +30,6 @@ namespace Game.Tests
 			Singleton<StageSelectRepositories>.Instance.SetStageData(stages.Substring(0, at) + to + stages.Substring(at + from.Length), 1);
 		}
 
-		// What the stage dialog's start button does for a stage of world 1 (the map's stage
-		// dialog is not in the build yet): the stage, the player's and the enemy's data passed to
-		// the puzzle scene, the tutorial stage and the stage played, then the scene loaded.
-		void StartStage(int stageID)
-		{
-			StageData.StageInformation stage = null;
-			Singleton<StageSelectRepositories>.Instance.GetStageData(stages => stage = stages.First(s => s.StageID == stageID), 1);
-			TutorialController.nowStage = stageID == 1 ? TutorialController.TutorialStage.STAGE1 : TutorialController.TutorialStage.NONE;
-			SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.SetData(stage, 0,
-				Singleton<YurushitoRepositories>.Instance.GetCurrentYurushitoPlayerData(),
-				Singleton<YurushitoRepositories>.Instance.GetYurushitoEnemyData(stage.EnemyID));
-			Singleton<TestGlobalData>.Instance.StageID = stageID;
-			SingletonMonoBehaviour<SceneLoadManager>.Instance.LoadStart("Pazzle");
-			Engine.Run(3f);
-			Assert.Equal("Pazzle", Application.loadedLevelName);
-		}
-
 		// Moon in (0,0), (1,0) and (2,1): dragging (2,1) down makes a line of three in row 0.
 		internal static void SetLineOfThree()
 		{
@@ -60,9 +39,12 @@ namespace Game.Tests
 		[Fact]
 		public void Stage1IsClearedByLinesAndTheLeftoverMovesTurnIntoBeamsBeforeTheStars()
 		{
-			StartGame();
+			Launch();
 			int stars = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR);
-			StartStage(1);
+			MapAt(0);
+			Run("tap 1");
+			Run("tap stage_dialog_start");
+			Run("wait 3");
 			Assert.Contains("label TopicDialog(Clone)/Topic/TopicText: 20\\nMoveLimit", Show());
 			Run("tap TopicDialog(Clone)");
 			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 20_Parent", Show());
@@ -102,8 +84,7 @@ namespace Game.Tests
 		[Fact]
 		public void TimeLimitStageCountsDownOnTheGameClockTakesTheAddTimeItemAndEndsAtZero()
 		{
-			LaunchPastTutorial();
-			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
+			Launch();
 			ItemDataRepositories.Instance.SetItemCount(ItemDataRepositories.ADD_TIME, 1);
 			PlayStage(3);
 			Run("wait 3");
@@ -126,10 +107,9 @@ namespace Game.Tests
 		[Fact]
 		public void DragWithoutLineSwapsBackFreeAndRunningOutOfMovesShowsFailure()
 		{
-			StartGame();
+			Launch();
 			EditStage2("\"StageType\": 1, \"StageParameter\": 20, \"EnemyID\": 1", "\"StageType\": 1, \"StageParameter\": 1, \"EnemyID\": 2");
-			StartStage(2);
-			Run("tap TopicDialog(Clone)");
+			PlayStage(2);
 
 			SetLineOfThree();
 			Run(Drag(4, 4, 5, 4));
@@ -152,8 +132,7 @@ namespace Game.Tests
 		[Fact]
 		public void LineOfFourLeavesABeamPieceThatClearsItsRowAndColumnInALine()
 		{
-			LaunchPastTutorial();
-			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
+			Launch();
 			PlayStage(2);
 
 			// Charge pieces deal no damage, so the enemy is still there for the beam.
@@ -187,9 +166,8 @@ namespace Game.Tests
 		[Fact]
 		public void BoardWithoutMovesIsShuffledAndPlayGoesOn()
 		{
-			StartGame();
-			StartStage(2);
-			Run("tap TopicDialog(Clone)");
+			Launch();
+			PlayStage(2);
 
 			SetBoard();
 			Run(Drag(0, 0, 1, 0));

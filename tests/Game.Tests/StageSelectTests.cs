@@ -15,18 +15,11 @@ namespace Game.Tests
 			TutorialController.nowStage = TutorialController.TutorialStage.NONE;
 		}
 
-		// Reaches the title (the master data is stored there), sets the progress the map is entered
-		// with, and touches through to Map.
+		// A device past the tutorial on the Map, at the progress the Debug room's stage pad sets.
 		static void EnterMap(int maxStageID)
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.Run(3f);
-			Singleton<TestGlobalData>.Instance.Allinit();
-			Singleton<TestGlobalData>.Instance.StageID = maxStageID;
-			Singleton<TestGlobalData>.Instance.MaxStageID = maxStageID;
-			Player.Session.Run("touch", TextWriter.Null);
-			Engine.Run(3f);
+			LaunchPastTutorial();
+			MapAt(maxStageID);
 			Assert.Equal("Map", Application.loadedLevelName);
 		}
 
