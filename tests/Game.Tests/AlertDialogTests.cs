@@ -18,10 +18,7 @@ namespace Game.Tests
 
 		void OpenYesNo()
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.LoadNow(Engine.SceneIndex("Menu"));
-			Engine.Run(1f);
+			Commands.OpenFooterScene("Menu");
 			AlertDialog.Instance.OpenDialog(Record, AlertDialog.ButtonType.YES_NO, "よろしいですか？", 0);
 			Engine.Run(0.5f);
 			Assert.Equal("よろしいですか？", GameObject.Find("AlertLabel").GetComponent<UILabel>().text);

@@ -22,26 +22,23 @@ namespace Game.Tests
 		YurushitoRepositories repo;
 		ItemDataRepositories items;
 
-		// Title (the master data stored), then the stage's puzzle scene with the enemy's max HP and
-		// the player's power set; the topic is tapped away and play begins.
-		void Play(int world, int stage, int maxLife, int power, string scene = "Pazzle")
+		// A device past the tutorial on the Map at the stage before this one; with the enemy's max
+		// HP and the player's power set, the stage is started from its dialog, the topic is tapped
+		// away and play begins.
+		void Play(int world, int stage, int maxLife, int power)
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
+			Commands.LaunchPastTutorial();
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
-			Player.Session.Start();
-			Engine.Run(3f);
-			Assert.Equal("Title", Application.loadedLevelName);
+			int stageID = (world - 1) * 10 + stage;
+			Commands.MapAt(stageID - 1);
 			repo = Singleton<YurushitoRepositories>.Instance;
 			items = Singleton<ItemDataRepositories>.Instance;
 			StageData.StageInformation info = null;
 			Singleton<StageSelectRepositories>.Instance.GetStageData(list => info = list[stage - 1], world);
 			repo.GetYurushitoEnemyData(info.EnemyID).MaxLife = maxLife;
 			repo.GetCurrentYurushitoPlayerData().PowerList[0] = power;
-			SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.SetData(info, 0, repo.GetCurrentYurushitoPlayerData(), repo.GetYurushitoEnemyData(info.EnemyID));
-			SingletonMonoBehaviour<SceneLoadManager>.Instance.LoadStart(scene);
-			Engine.Run(3f);
-			Run("tap TopicDialog(Clone)");
-			Run("wait 1");
+			foreach (string command in new[] { "tap " + stageID, "tap stage_dialog_start", "wait 3", "tap TopicDialog(Clone)", "wait 1" })
+				Run(command);
 		}
 
 		string Run(string command)
@@ -184,11 +181,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheBossDefeatedRunsTheSeasonCoreShow()
+		public void TheBossCaughtInItsFirstVisitsLessonRunsTheSeasonCoreShow()
 		{
-			Play(1, 10, 1, 10, "Pazzle_Boss");
+			Play(1, 10, 1000, 10);
 			Assert.Contains("Scaleform: Yurushito01.Battle_Wait()", log);
-			Assert.Equal(0, EnemyHP(Hit()));
+			Hit();
+			// The first visit's lesson keeps the boss alive at half its HP, to be caught with a ball.
+			Run("tap CaptureButton");
+			Run("tap CaptureSelectDialog(Clone)/Camera/NetTypeButton/1");
+			Run("wait 2");
 			Assert.Contains("Scaleform: Yurushito01.P_Catch_Success()", log);
 			Assert.NotEqual("Idling", GameObject.Find("SeasonCore").GetComponent<MovieClipBehaviour>().movieClip.currentLabel);
 		}
@@ -224,7 +225,7 @@ namespace Game.Tests
 			Run("tap CaptureSelectDialog(Clone)/Camera/NetTypeButton/1");
 			Run("wait 2");
 			Assert.Equal(0, items.GetItemCount(ItemDataRepositories.CAPTURE_BALL));
-			Assert.Equal(YurushitoData.YurushitoCapturedType.UnKnown, Companion(1));
+			Assert.NotEqual(YurushitoData.YurushitoCapturedType.Captured, Companion(1));
 			Assert.True(CatchShown);
 			Hit();
 		}

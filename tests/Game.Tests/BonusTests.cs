@@ -7,16 +7,12 @@ namespace Game.Tests
 {
 	public class BonusTests
 	{
-		// A device with its own PlayerPrefs file opens the bonus dialog in the Menu scene and waits
+		// A device with its own PlayerPrefs file opens the bonus dialog from the Menu and waits
 		// until the dialog has talked to the server and shown itself. The server keeps its users.
 		static void OpenOn(string prefs)
 		{
-			Stubs.Settings.PrefsPath = prefs;
-			Player.Session.Start();
-			ItemDataRepositories.Instance.init();
-			Engine.LoadNow(Engine.SceneIndex("Menu"));
-			Engine.Run(1f);
-			BonusDialog.Instance.OpenDialog(null);
+			Commands.OpenFooterScene("Menu", prefs);
+			Commands.Run("tap BonusButton");
 			Engine.Run(5f);
 		}
 
@@ -54,7 +50,7 @@ namespace Game.Tests
 			// The next opening keeps the ID.
 			Player.Session.Run("tap bonus_dialog_close", TextWriter.Null);
 			Assert.Null(GameObject.Find("BonusDialog(Clone)"));
-			BonusDialog.Instance.OpenDialog(null);
+			Commands.Run("tap BonusButton");
 			Engine.Run(5f);
 			Assert.Equal(id, BonusManager.Instance.GetUserId());
 		}

@@ -8,15 +8,11 @@ namespace Game.Tests
 {
 	public class CoinShopTests
 	{
-		// The coin shop opened over the Menu scene, as its openers do, on a fresh device.
+		// The coin shop opened from the Shop scene's coin button, on a new device.
 		static void Open()
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			ItemDataRepositories.Instance.init();
-			Engine.LoadNow(Engine.SceneIndex("Menu"));
-			Engine.Run(1f);
-			ShopDialog.Instance.OpenDialog(new GameObject("Opener"));
+			Commands.OpenFooterScene("Shop");
+			Commands.Run("tap coin_right");
 			Engine.Run(3f);
 		}
 

@@ -49,6 +49,15 @@ namespace Game.Tests
 			Run("wait 3");
 		}
 
+		/// <summary>A device past the tutorial (a new one or the given prefs file's): from the title
+		/// to the Map, and the footer's button for the scene.</summary>
+		public static void OpenFooterScene(string scene, string prefs = null)
+		{
+			LaunchPastTutorial(prefs);
+			Run("touch");
+			Run("tap HeaderFooter/Footer/" + scene);
+		}
+
 		/// <summary>From the title: the Map, the Debug room's stage pad set to this progress (the
 		/// last stage cleared), and back to the Map.</summary>
 		public static void MapAt(int progress)

@@ -28,15 +28,13 @@ namespace Game.Tests
 
 		static LifeRepositories Lives { get { return Singleton<LifeRepositories>.Instance; } }
 
-		// A launch: boot and logo (LogoManager.Start calls LifeRepositories.init), then a menu
-		// scene, whose header (HeaderEventHandler) asks the time server when it starts, recovers
-		// the lives from the saved server time and counts down every frame.
+		// A launch of this test's device: boot and logo (LogoManager.Start calls
+		// LifeRepositories.init), then the Map and the Menu, whose header (HeaderEventHandler)
+		// asks the time server when it starts, recovers the lives from the saved server time and
+		// counts down every frame.
 		static void Launch()
 		{
-			Player.Session.Start();
-			Engine.Run(0.5f);
-			Engine.LoadNow(Engine.SceneIndex("Menu"));
-			Engine.Run(0.2f);
+			Commands.OpenFooterScene("Menu", Stubs.Settings.PrefsPath);
 		}
 
 		[Fact]

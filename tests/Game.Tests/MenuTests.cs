@@ -11,10 +11,7 @@ namespace Game.Tests
 
 		void StartAtMenu()
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.LoadNow(Engine.SceneIndex("Menu"));
-			Engine.Run(1f);
+			Commands.OpenFooterScene("Menu");
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
 		}
 

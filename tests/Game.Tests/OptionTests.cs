@@ -11,14 +11,10 @@ namespace Game.Tests
 		[Fact]
 		public void BgmSwitchIsSavedAndStopsAndRestartsTheTrack()
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.LoadNow(Engine.SceneIndex("Menu"));
-			Engine.Run(1f);
+			OpenFooterScene("Menu");
 			Assert.Contains("sound CommonBGM: CommonBGM_clip2", Show());
 
-			OptionDialog.Instance.OpenDialog(null);
-			Engine.Run(1f);
+			Run("tap OptionButton");
 			Assert.Contains("option_dialog_bgm: ON", Show());
 			Player.Session.Run("tap option_dialog_bgm", TextWriter.Null);
 			Assert.Contains("option_dialog_bgm: OFF", Show());
@@ -30,8 +26,7 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("OptionDialog(Clone)"));
 			Assert.DoesNotContain("sound CommonBGM", Show());
 
-			OptionDialog.Instance.OpenDialog(null);
-			Engine.Run(1f);
+			Run("tap OptionButton");
 			Assert.Contains("option_dialog_bgm: OFF", Show());
 			Player.Session.Run("tap option_dialog_bgm", TextWriter.Null);
 			Player.Session.Run("tap option_dialog_close", TextWriter.Null);

@@ -17,14 +17,12 @@ namespace Game.Tests
 
 		void StartAt(string scene, int coins)
 		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
 			// A new launch: the ad-removal flag lives in the repository, which outlives a device.
 			typeof(ItemDataRepositories).GetField("_isBoughtDeleteBanner", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ItemDataRepositories.Instance, false);
-			Engine.Run(10f);
-			TutorialController.mymode = TutorialController.Tutorialmode.TUTORIAL_END;
+			LaunchPastTutorial();
 			ItemDataRepositories.Instance.AddItems(ItemDataRepositories.COIN, coins);
-			Engine.LoadNow(Engine.SceneIndex(scene));
+			Run("touch");
+			Run("tap HeaderFooter/Footer/" + scene);
 			Engine.Run(2f);
 			Application.RegisterLogCallback((condition, stackTrace, type) => { if (type != LogType.Log) log.Add(condition); });
 		}
