@@ -1639,10 +1639,10 @@ public class MapManager : MonoBehaviour
 				
 				if (Singleton<TestGlobalData>.Instance.NextStageFlag == 1)
 				{
-					// The stage dialog opens unless the tutorial is at GO_YURUSHITO_END. Stage 40
-					// on its first visit shows a one-time alert instead and sets FirstStage41Flag
-					// so it never shows again.
-					if (TutorialController.mymode != TutorialController.Tutorialmode.GO_YURUSHITO_END || (TutorialController.FirstStage41Flag == 0 && Singleton<TestGlobalData>.Instance.StageID != 40))
+					// The stage dialog opens unless the tutorial is at GO_YURUSHITO_END, or stage 40
+					// was cleared for the first time: then a one-time alert shows instead and sets
+					// FirstStage41Flag so it never shows again.
+					if (TutorialController.mymode != TutorialController.Tutorialmode.GO_YURUSHITO_END && (TutorialController.FirstStage41Flag != 0 || Singleton<TestGlobalData>.Instance.StageID != 40))
 					{
 						StartCoroutine(OpenStageDialogCoroutine());
 					}

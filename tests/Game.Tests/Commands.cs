@@ -30,14 +30,12 @@ namespace Game.Tests
 			return output.ToString();
 		}
 
-		/// <summary>A device past the tutorial (its prefs file holds the tutorial's last step, as a
-		/// user's does), a new one or the one of the given prefs file, started and left at the title,
-		/// where the master data is stored.</summary>
-		public static void LaunchPastTutorial(string prefs = null)
+		/// <summary>A device, a fresh install or the one of the given prefs file, started and left
+		/// at the title, where the master data is stored.</summary>
+		public static void Launch(string prefs = null)
 		{
 			Stubs.Settings.PrefsPath = prefs ?? Path.GetTempFileName();
 			bool newDevice = !PlayerPrefs.HasKey("__TestGlobalData__MaxStageID__");
-			PlayerPrefs.SetInt("__TutorialController__mymode__", (int)TutorialController.Tutorialmode.TUTORIAL_END);
 			Player.Session.Start();
 			// A device with no progress saved: the progress that this process kept from an earlier
 			// test is set back.
@@ -47,6 +45,15 @@ namespace Game.Tests
 				Singleton<TestGlobalData>.Instance.preStageID = 0;
 			}
 			Run("wait 3");
+		}
+
+		/// <summary>A device past the tutorial (its prefs file holds the tutorial's last step, as a
+		/// user's does), a new one or the one of the given prefs file, launched.</summary>
+		public static void LaunchPastTutorial(string prefs = null)
+		{
+			Stubs.Settings.PrefsPath = prefs ?? Path.GetTempFileName();
+			PlayerPrefs.SetInt("__TutorialController__mymode__", (int)TutorialController.Tutorialmode.TUTORIAL_END);
+			Launch(Stubs.Settings.PrefsPath);
 		}
 
 		/// <summary>A device past the tutorial (a new one or the given prefs file's): from the title
@@ -74,6 +81,29 @@ namespace Game.Tests
 			MapAt(stageID - 1);
 			foreach (string command in new[] { "tap " + stageID, "tap stage_dialog_start", "wait 3", "tap TopicDialog(Clone)" })
 				Run(command);
+		}
+
+		/// <summary>The stage played by lines of three, the tutorial's notes closed, until its clear
+		/// result shows.</summary>
+		public static void PlayToClear(int stageID)
+		{
+			for (int i = 0; i < 80 && GameObject.Find("ClearResultDialog(Clone)") == null; i++)
+			{
+				if (stageID % 10 == 0 && GameObject.Find("CaptureButton") != null)
+				{
+					// The boss stage's first visit teaches the capture, which then always succeeds.
+					Run("tap CaptureButton");
+					Run("tap CaptureSelectDialog(Clone)/Camera/NetTypeButton/1");
+				}
+				else if (GameObject.Find("OkButton") != null)
+					Run("tap OkButton");
+				else
+				{
+					PuzzleTests.SetLineOfThree();
+					Run(Drag(2, 1, 2, 0));
+				}
+				Run("wait 1");
+			}
 		}
 
 		/// <summary>The board set through the pieces' own Initialize: Spring, Summer and Autumn in a

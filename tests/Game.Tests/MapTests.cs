@@ -40,23 +40,7 @@ namespace Game.Tests
 			List<string> log = new List<string>();
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
 			PlayStage(stageID);
-			for (int i = 0; i < 80 && GameObject.Find("ClearResultDialog(Clone)") == null; i++)
-			{
-				if (stageID % 10 == 0 && GameObject.Find("CaptureButton") != null)
-				{
-					// The boss stage's first visit teaches the capture, which then always succeeds.
-					Run("tap CaptureButton");
-					Run("tap CaptureSelectDialog(Clone)/Camera/NetTypeButton/1");
-				}
-				else if (GameObject.Find("OkButton") != null)
-					Run("tap OkButton");
-				else
-				{
-					PuzzleTests.SetLineOfThree();
-					Run(Drag(2, 1, 2, 0));
-				}
-				Run("wait 1");
-			}
+			PlayToClear(stageID);
 			// The player's character is moved into the result, and the stars are still to come.
 			Run("wait 1");
 			string result = Show();
