@@ -212,7 +212,8 @@ public class ItemDialog : DialogBase {
     }
 
     public void CloseButton() {
-        // Closing is blocked during tutorial stage 6 until Tutorial6EndFlag is nonzero.
+        // Closing is blocked during tutorial stage 6 until an item is used there (UseItem sets
+        // Tutorial6EndFlag).
         if (TutorialController.nowStage == TutorialController.TutorialStage.STAGE6 &&
            TutorialController.Tutorial6EndFlag == 0) {
             return;
@@ -278,6 +279,9 @@ public class ItemDialog : DialogBase {
     /// </summary>
     public void UseItem() {
         isUseItem = true;
+        if (TutorialController.nowStage == TutorialController.TutorialStage.STAGE6) {
+            TutorialController.Tutorial6EndFlag = 1;
+        }
         CloseAnim();
         CloseDialog();
     }

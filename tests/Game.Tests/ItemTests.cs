@@ -149,9 +149,13 @@ namespace Game.Tests
 		[Fact]
 		public void ImpactFromTheItemBlastsTheCellsAroundItWhenMovedAndTwoTogetherBlastTheBoardTwice()
 		{
-			// Stage 6: an enemy of 1500 HP, which one impact does not beat.
+			// Stage 6: an enemy of 1500 HP, which one impact does not beat. Its item dialog closes
+			// only once an item has been used there.
 			PlayFromMap(ItemDataRepositories.INPACT_PIECE, 3, 6);
 			SetBoard();
+			Run("tap Pazzle Root/ItemList/Item2");
+			Run("tap CloseButton");
+			Assert.NotNull(GameObject.Find("ItemDialog(Clone)"));
 			UseOn(2, 4, 4);
 			Assert.Equal(StageData.PieceAttribute.Impact, PieceAt(4, 4).Attribute);
 			Run(Drag(4, 4, 5, 4));
@@ -159,6 +163,10 @@ namespace Game.Tests
 			Assert.Contains(log, l => l.StartsWith("消去: 0ライン 9個 連鎖1"));
 			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 19_Parent", Show());
 			Assert.DoesNotContain("撃破: ステージクリア", log);
+			Run("tap Pazzle Root/ItemList/Item2");
+			Run("tap CloseButton");
+			Run("wait 1");
+			Assert.Null(GameObject.Find("ItemDialog(Clone)"));
 
 			// Two impacts moved together blast the whole board, and once more what fell into it;
 			// the enemy is beaten and the clear cut-in shows once, for a second.
