@@ -1639,10 +1639,10 @@ public class MapManager : MonoBehaviour
 				
 				if (Singleton<TestGlobalData>.Instance.NextStageFlag == 1)
 				{
-					// The stage dialog opens unless the tutorial is at GO_YURUSHITO_END, or stage 40
-					// was cleared for the first time: then a one-time alert shows instead and sets
-					// FirstStage41Flag so it never shows again.
-					if (TutorialController.mymode != TutorialController.Tutorialmode.GO_YURUSHITO_END && (TutorialController.FirstStage41Flag != 0 || Singleton<TestGlobalData>.Instance.StageID != 40))
+					// The stage dialog opens unless the tutorial is at GO_YURUSHITO_END (only the
+					// footer's Yurushito leads on then). After stage 40's first clear a one-time
+					// alert shows as well and sets FirstStage41Flag so it never shows again.
+					if (TutorialController.mymode != TutorialController.Tutorialmode.GO_YURUSHITO_END)
 					{
 						StartCoroutine(OpenStageDialogCoroutine());
 					}
