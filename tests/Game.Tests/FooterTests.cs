@@ -6,19 +6,10 @@ namespace Game.Tests
 {
 	public class FooterTests
 	{
-		static void StartAt(string scene, TutorialController.Tutorialmode mode)
-		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			TutorialController.mymode = mode;
-			Engine.LoadNow(Engine.SceneIndex(scene));
-			Engine.Run(1f);
-		}
-
 		[Fact]
 		public void FooterButtonLoadsItsSceneThroughTheLoadingAnimation()
 		{
-			StartAt("Menu", TutorialController.Tutorialmode.TUTORIAL_END);
+			Commands.OpenFooterScene("Menu");
 			Assert.Equal("CommonBGM_clip2", GameObject.Find("CommonBGM").GetComponent<AudioSource>().clip.name);
 
 			Player.Session.Run("tap Footer/Shop", TextWriter.Null);
@@ -38,19 +29,6 @@ namespace Game.Tests
 			Engine.Run(1f);
 			Assert.Equal("Pazzle", Application.loadedLevelName);
 			Assert.Equal(1, Singleton<TestGlobalData>.Instance.MaxStageID);
-		}
-
-		[Fact]
-		public void TutorialStepBlocksTheOtherButtons()
-		{
-			StartAt("Map", TutorialController.Tutorialmode.GO_YURUSHITO_END);
-			Player.Session.Run("tap Footer/Shop", TextWriter.Null);
-			Engine.Run(1f);
-			Assert.Equal("Map", Application.loadedLevelName);
-
-			Player.Session.Run("tap Footer/Yurushito", TextWriter.Null);
-			Engine.Run(1f);
-			Assert.Equal("Yurushito", Application.loadedLevelName);
 		}
 	}
 }

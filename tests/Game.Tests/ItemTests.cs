@@ -13,27 +13,6 @@ namespace Game.Tests
 	{
 		readonly List<string> log = new List<string>();
 
-		// Stage 2 (20 moves) started as the stage dialog starts it, with the given stock and
-		// coins, and the topic closed.
-		void Play(string item, int count, int coins)
-		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
-			Engine.Run(3f);
-			ItemDataRepositories.Instance.SetItemCount(item, count);
-			ItemDataRepositories.Instance.SetItemCount(ItemDataRepositories.COIN, coins);
-			StageData.StageInformation stage = null;
-			Singleton<StageSelectRepositories>.Instance.GetStageData(stages => stage = stages.First(s => s.StageID == 2), 1);
-			TutorialController.nowStage = TutorialController.TutorialStage.NONE;
-			SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.SetData(stage, 0,
-				Singleton<YurushitoRepositories>.Instance.GetCurrentYurushitoPlayerData(),
-				Singleton<YurushitoRepositories>.Instance.GetYurushitoEnemyData(stage.EnemyID));
-			SingletonMonoBehaviour<SceneLoadManager>.Instance.LoadStart("Pazzle");
-			Engine.Run(3f);
-			Run("tap TopicDialog(Clone)");
-		}
-
 		static string Alert()
 		{
 			return GameObject.Find("AlertLabel").GetComponent<UILabel>().text;
@@ -51,12 +30,14 @@ namespace Game.Tests
 			return box == null ? null : box.GetComponent<PieceBase>();
 		}
 
-		// A device past the tutorial holding the given stock, in the stage started from the Map.
-		void PlayFromMap(string item, int count, int stageID)
+		// A device past the tutorial holding the given stock and coins, in the stage started from
+		// the Map.
+		void PlayFromMap(string item, int count, int stageID, int coins = 0)
 		{
 			LaunchPastTutorial();
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
 			ItemDataRepositories.Instance.SetItemCount(item, count);
+			ItemDataRepositories.Instance.SetItemCount(ItemDataRepositories.COIN, coins);
 			PlayStage(stageID);
 		}
 
@@ -73,7 +54,7 @@ namespace Game.Tests
 		[Fact]
 		public void AddTurnUsedDuringPlayAddsFiveMovesAndIsSpent()
 		{
-			Play(ItemDataRepositories.ADD_TURN, 1, 0);
+			PlayFromMap(ItemDataRepositories.ADD_TURN, 1, 2);
 			Assert.Contains("label Pazzle Root/ItemList/Item0/Count: 1", Show());
 
 			Run("tap Pazzle Root/ItemList/Item0");
@@ -95,7 +76,7 @@ namespace Game.Tests
 		public void ItemNotOwnedIsOfferedForCoinsAndChargedAtItsOwnPrice()
 		{
 			// 300 coins buy the longinus (200); the ball's price (500) must not be asked.
-			Play(ItemDataRepositories.DELETE_ONE_PIECE, 0, 300);
+			PlayFromMap(ItemDataRepositories.DELETE_ONE_PIECE, 0, 2, 300);
 			Run("tap Pazzle Root/ItemList/Item1");
 			Assert.NotNull(GameObject.Find("BuyAYuruCoinButton(Clone)"));
 
@@ -113,7 +94,7 @@ namespace Game.Tests
 		[Fact]
 		public void TooFewCoinsPromptTheCoinShopWhichAnswersTheItemDialog()
 		{
-			Play(ItemDataRepositories.INPACT_PIECE, 0, 100);
+			PlayFromMap(ItemDataRepositories.INPACT_PIECE, 0, 2, 100);
 			Run("tap Pazzle Root/ItemList/Item2");
 			Run("tap EnterButton");
 			Run("tap YesButton");

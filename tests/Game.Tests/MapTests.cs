@@ -10,19 +10,6 @@ namespace Game.Tests
 {
 	public class MapTests
 	{
-		// Reaches the title, sets the progress the map is entered with, and touches through to Map.
-		static void EnterMap(int stageID, int maxStageID)
-		{
-			Stubs.Settings.PrefsPath = Path.GetTempFileName();
-			Player.Session.Start();
-			Engine.Run(3f);
-			Singleton<TestGlobalData>.Instance.Allinit();
-			Singleton<TestGlobalData>.Instance.StageID = stageID;
-			Singleton<TestGlobalData>.Instance.MaxStageID = maxStageID;
-			Player.Session.Run("touch", TextWriter.Null);
-			Assert.Equal("Map", Application.loadedLevelName);
-		}
-
 		// Height of an object in the scroll view's content (the worlds and the character's holder).
 		static float MapY(GameObject go)
 		{
@@ -99,8 +86,17 @@ namespace Game.Tests
 		[Fact]
 		public void TheLastWorldsClearShowDressesWorldEight()
 		{
-			EnterMap(80, 79);
-			Engine.Run(2f);
+			// The last boss, with one HP for this test, cleared from its dialog.
+			LaunchPastTutorial();
+			MapAt(79);
+			StageData.StageInformation info = null;
+			Singleton<StageSelectRepositories>.Instance.GetStageData(list => info = list[9], 8);
+			Singleton<YurushitoRepositories>.Instance.GetYurushitoEnemyData(info.EnemyID).MaxLife = 1;
+			foreach (string command in new[] { "tap 80", "tap stage_dialog_start", "wait 3", "tap TopicDialog(Clone)" })
+				Run(command);
+			PlayToClear(80);
+			Run("tap ClearResultDialog(Clone)/Camera/Root/MapButton");
+			Run("wait 2");
 			MovieClip under = GameObject.Find("World8/Swf/under").GetComponent<MovieClipBehaviour>().movieClip;
 			Assert.Equal("04_Idling", ((MovieClip)under.getChildByName("Obj12")).currentLabel);
 		}

@@ -32,6 +32,8 @@ namespace Game.Tests
 			Run("wait 4");
 			Assert.Equal(TutorialController.Tutorialmode.GO_YURUSHITO_END, TutorialController.mymode);
 			Assert.DoesNotContain("stage_dialog_stage", Show());
+			Run("tap HeaderFooter/Footer/Shop");
+			Assert.Equal("Map", Application.loadedLevelName);
 			foreach (string command in new[] { "tap HeaderFooter/Footer/Yurushito", "wait 3", "tap Raise", "wait 3", "tap PowerAddButton", "tap BringButton", "wait 4", "tap HeaderFooter/Footer/Map" })
 				Run(command);
 			Assert.Equal(TutorialController.Tutorialmode.TUTORIAL_END, TutorialController.mymode);
