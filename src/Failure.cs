@@ -235,7 +235,7 @@ public class Failure : DialogBase
 		// バトルオブジェクトのゼットン素材を失敗ダイアログに配置
 		GameObject enemy = GameObject.FindGameObjectWithTag("Enemy");
 		// Layer 14 and render queue 6000 move the enemy into the dialog's rendering. The retry
-		// path sets them back to 9 and 3000.
+		// and use-item paths set them back to 9 and 3000.
 		enemy.layer = 14;
 		enemy.renderer.material.renderQueue = 6000;
 		// The scale and position are saved before reparenting. ShowAfter puts them back when the
@@ -565,7 +565,10 @@ public class Failure : DialogBase
 					SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(3, true);
 
 					// 通常でゼットン以外のオブジェクトを元に戻す処理をいれる
+					hanaObject.layer = 9;
+					hanaObject.renderer.material.renderQueue = 3000;
 					hanaObject.transform.parent = GameObject.Find("BattleEnemyObject").transform;
+					hanaObject.transform.localScale = BeforeScale;
 					hanaObject.transform.localPosition = BeforePos;
 				}
 				else if(Application.loadedLevelName == "Pazzle_Boss")
@@ -574,9 +577,12 @@ public class Failure : DialogBase
 
 					// ボスでゼットンのオブジェクトを元に戻す処理をいれる
 					GameObject enemy = GameObject.FindGameObjectWithTag("Enemy");
+					enemy.layer = 9;
+					enemy.renderer.material.renderQueue = 3000;
 					enemy.transform.parent = GameObject.Find("BattleEnemyObject").transform;
 					Debug.Log(BeforeScale);
 					enemy.transform.localScale = BeforeScale;
+					enemy.transform.localPosition = BeforePos;
 				}
 			}
 			else

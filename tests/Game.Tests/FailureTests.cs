@@ -69,9 +69,14 @@ namespace Game.Tests
 			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 5_Parent", screen);
 			Assert.Equal(0, ItemDataRepositories.Instance.GetItemCount(ItemDataRepositories.ADD_TURN));
 			Assert.Equal(5, LifeRepositories.Instance.GetAvailableLifeCount());
-			// The gauges moved into the dialog are back in the puzzle, and the next move counts.
+			// The gauges and the enemy moved into the dialog are back in the puzzle, the enemy drawn
+			// on the puzzle's layer and queue again, and the next move counts.
 			Assert.NotNull(GameObject.Find("BattleManager/Camera/HitPointBar"));
 			Assert.Equal("Pazzle Root", GameObject.Find("QuestGauges").transform.parent.name);
+			GameObject enemy = GameObject.FindGameObjectWithTag("Enemy");
+			Assert.Equal("BattleEnemyObject", enemy.transform.parent.name);
+			Assert.Equal(9, enemy.layer);
+			Assert.Equal(3000, enemy.renderer.material.renderQueue);
 			MakeLine();
 			Assert.Contains("centred Pazzle Root/Counter/CounterPanel/Grid: 4_Parent", Show());
 		}
