@@ -97,6 +97,7 @@ public class CounterManager : MonoBehaviour {
 
 		SetInitTrigger(stageType);
 		SetSprites(count);
+		prevCount = count;
 	}
 
 	public void SetCount(int count) {
@@ -110,22 +111,20 @@ public class CounterManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Counts up to pManager's current value in steps of count/5, one step every 0.1 s. For count
-	/// 10 and a target of 30, it starts from 20 and shows 22, 24, ... up to 30. The loop stops only
-	/// when the value lands exactly on the target.
+	/// Counts up to pManager's current value (without a manager, to count itself, from 0) in steps
+	/// of count/5 (at least 1), one step every 0.1 s, the last step stopping on the target. For
+	/// count 10 and a target of 30, it starts from 20 and shows 22, 24, ... up to 30.
 	/// </summary>
 	public IEnumerator AddCount(int count, PazzleManager pManager = null) {
-		int plusCount = count;
-		if(pManager != null) {
-			plusCount = pManager.GetCount() - count;
-		}
+		int target = pManager != null ? pManager.GetCount() : count;
+		int plusCount = target - count;
 
 		while(true) {
-			plusCount += count/5;
+			plusCount = System.Math.Min(plusCount + System.Math.Max(count/5, 1), target);
 		    SetSprites(plusCount);
 			
-			prevCount = count;
-			if(plusCount == pManager.GetCount()) {
+			prevCount = plusCount;
+			if(plusCount == target) {
 				break;
 			}
 			yield return new WaitForSeconds(0.1f);
