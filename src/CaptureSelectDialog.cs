@@ -54,11 +54,20 @@ public class CaptureSelectDialog : DialogBase
             {
                 n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.ANGEL_BALL).ToString();
             }
+            // The old digits are taken off and made again as CreateFont makes them, so a count
+            // that gains or loses a digit is drawn right and the digits do not drift.
+            for (int c = capture.transform.childCount - 1; c >= 0; c--)
+            {
+                GameObject old = capture.transform.GetChild(c).gameObject;
+                if (numlist.Remove(old))
+                {
+                    old.transform.parent = null;
+                    Destroy(old);
+                }
+            }
             for (int num = 0; num < n.Length; num++)
             {
-                GameObject digit = capture.transform.Find("Number" + num.ToString()).gameObject;
-                // This subtracts from the current position, so each call to UpdateFont shifts the
-                // digits again.
+                GameObject digit = NGUITools.AddChild(capture, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                 digit.transform.localPosition -= new Vector3(3f * num, 0f, -5f);
                 digit.name = "Number" + num.ToString();
                 digit.layer = 9;
@@ -68,7 +77,9 @@ public class CaptureSelectDialog : DialogBase
                 digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(n.Substring(n.Length - num - 1, 1))];
                 digit.GetComponent<UISprite>().MakePixelPerfect();
                 digit.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
+                numlist.Add(digit);
             }
+            capture.GetComponent<UIGrid>().enabled = true;
         }
     }
 
