@@ -550,10 +550,11 @@ public class ItemDialog : DialogBase {
                         for (int j = 0; j <= ItemDataBase.ReturnItemCount(4).ToString().Length; j++) {
                             // Rebuild this slot's digit sprites only when the number of children
                             // no longer equals digits + 1; a count going from 9 to 10 needs three
-                            // children instead of two. Otherwise the existing children are reused
-                            // and only their sprite names change.
+                            // children instead of two. The rebuild lets go of every old child at
+                            // the first digit and makes each one anew. Otherwise the existing
+                            // children are reused and only their sprite names change.
                             if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(4).ToString().Length + 1) {
-                                Destroy(ItemCounts[i].transform.FindChild("Number" + j).gameObject);
+                                while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
                                 child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                                 child.transform.localPosition += new Vector3(3 * j, 0, 5);
                                 child.name = "Number" + j;
@@ -574,7 +575,7 @@ public class ItemDialog : DialogBase {
                     } else {
                         for (int j = 0; j <= ItemDataBase.ReturnItemCount(0).ToString().Length; j++) {
                             if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(0).ToString().Length + 1) {
-                                Destroy(ItemCounts[i].transform.FindChild("Number" + j).gameObject);
+                                while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
                                 child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                                 child.transform.localPosition += new Vector3(3 * j, 0, 5);
                                 child.name = "Number" + j;
@@ -597,7 +598,7 @@ public class ItemDialog : DialogBase {
                 case 1:
                     for (int j = 0; j <= ItemDataBase.ReturnItemCount(6).ToString().Length; j++) {
                         if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(6).ToString().Length + 1) {
-                            Destroy(ItemCounts[i].transform.FindChild("Number" + j).gameObject);
+                            while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
                             child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                             child.transform.localPosition += new Vector3(3 * j, 0, 5);
                             child.name = "Number" + j;
@@ -619,7 +620,7 @@ public class ItemDialog : DialogBase {
                 case 2:
                     for (int j = 0; j <= ItemDataBase.ReturnItemCount(3).ToString().Length; j++) {
                         if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(3).ToString().Length + 1) {
-                            Destroy(ItemCounts[i].transform.FindChild("Number" + j).gameObject);
+                            while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
                             child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                             child.transform.localPosition += new Vector3(3 * j, 0, 5);
                             child.name = "Number" + j;
