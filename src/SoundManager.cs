@@ -74,10 +74,10 @@ SingletonMonoBehaviour<SoundManager>
     /// AudioSourceをキャッシュから取得する
     /// </summary>
     /// <param name="clipname">AudioClip 名</param>
-    /// <returns>キャッシュの中から見つからなかった場合は null を返す</returns>
+    /// <returns>このクリップを再生中のものがキャッシュの中から見つからなかった場合は null を返す</returns>
     AudioSource GetAudioSourceFromListByClipName(string clipname)
     {
-        return audioSourceList.Find(a => a.clip.name == clipname);
+        return audioSourceList.Find(a => a.clip.name == clipname && a.isPlaying);
     }
 
     /// <summary>
@@ -176,7 +176,7 @@ SingletonMonoBehaviour<SoundManager>
 
     public void Stop(string clipname)
     {
-        // Finds the first source holding this clip, whether playing or not.
+        // Finds the first source playing this clip; an idle one still holding it is passed over.
         AudioSource source = GetAudioSourceFromListByClipName(clipname);
         if (source != null && source.isPlaying)
         {
