@@ -56,11 +56,11 @@ public class CommonCOMBOSE : SingletonMonoBehaviour<CommonCOMBOSE> {
 		// A change of the SE option replays the current combo sound once if the option turned on.
 		if(isNowPlaying != _isPlaying){
 			if(Singleton<OptionRepositories>.Instance.GetSEOption ()){
-				SetAudioClip();
 				_isPlaying = true;
-			}else{
 				SetAudioClip();
+			}else{
 				_isPlaying = false;
+				SetAudioClip();
 			}
 		}
 	}

@@ -43,11 +43,11 @@ public class CommonPIECECHANGE : SingletonMonoBehaviour<CommonPIECECHANGE> {
 		// stopped.
 		if(isNowPlaying != _isPlaying){
 			if(Singleton<OptionRepositories>.Instance.GetSEOption ()){
-				SetAudioClip();
 				_isPlaying = true;
-			}else{
 				SetAudioClip();
+			}else{
 				_isPlaying = false;
+				SetAudioClip();
 			}
 		}
 	}

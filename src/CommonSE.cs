@@ -148,14 +148,15 @@ public class CommonSE : SingletonMonoBehaviour<CommonSE> {
 	void Update () {
 		bool isNowPlaying = Singleton<OptionRepositories>.Instance.GetSEOption ();
 		// When the SE option changes, FadeOut sets the last effect played (its number is kept by
-		// each ChangeSE and TimeoffsetChangeSE call) on its source again.
+		// each ChangeSE and TimeoffsetChangeSE call) on its source again, and plays it once if the
+		// option turned on.
 		if(isNowPlaying != _isPlaying){
 			if(Singleton<OptionRepositories>.Instance.GetSEOption ()){
-				SetAudioClip();
 				_isPlaying = true;
-			}else{
 				SetAudioClip();
+			}else{
 				_isPlaying = false;
+				SetAudioClip();
 			}
 		}
 	}
