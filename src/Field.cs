@@ -113,11 +113,12 @@ public class Field : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// True whenever the Normal bit is set, whatever other bits are present.
+	/// True only when the Normal bit is the one bit set; normal plus an obstacle counts as the
+	/// obstacle.
 	/// </summary>
 	public bool IsNormalOnly()
 	{
-		return (FieldParameter & (uint)InternalFieldParameter.Normal) == (uint)InternalFieldParameter.Normal;
+		return FieldParameter == (uint)InternalFieldParameter.Normal;
 	}
 	
 	public bool IsCanExistPiece()

@@ -19,14 +19,15 @@ namespace Game.Tests
 			Application.RegisterLogCallback((condition, stackTrace, type) => log.Add(condition));
 		}
 
-		// Rewrites stage 2 of the stored stage table, as the downloaded master data would be.
+		// Rewrites stage 2 of the stored stage table, as the downloaded master data would be: the
+		// first text from there on that matches from.
 		static void EditStage2(string from, string to)
 		{
 			string key = "__StageSelectRepositories__StageData__1";
 			string stages = PlayerPrefs.GetString(key);
 			string stage2 = "{ \"StageID\": 2, \"StageBackgroundSpriteIDList\": [\"1\", \"2\"], ";
-			int at = stages.IndexOf(stage2) + stage2.Length;
-			Assert.StartsWith(from, stages.Substring(at));
+			int at = stages.IndexOf(from, stages.IndexOf(stage2));
+			Assert.True(at > 0);
 			Singleton<StageSelectRepositories>.Instance.SetStageData(stages.Substring(0, at) + to + stages.Substring(at + from.Length), 1);
 		}
 
@@ -161,6 +162,23 @@ namespace Game.Tests
 			Run(Drag(4, 2, 4, 1));
 			Run("wait 2");
 			Assert.Contains("fill Pazzle Root/QuestGauges/QuestGaugesAnchor/Gauge2: 0.75", Show());
+		}
+
+		[Fact]
+		public void ErosionPutOnANormalCellIsBrokenByALineBesideIt()
+		{
+			Launch();
+			// Cell 9, above the line that SetLineOfThree makes, is normal with erosion over it.
+			string rows = "\"FieldList\": [\n    [2], [2], [2], [2], [2], [2], [2], [2],\n    [2], ";
+			EditStage2(rows + "[2]", rows + "[2, 1, 6, 1]");
+			PlayStage(2);
+			Assert.Contains("movie Pazzle Root/Origin/9_34/Erosion(Clone)", Show());
+
+			SetLineOfThree();
+			Run(Drag(2, 1, 2, 0));
+			Run("wait 2");
+			Assert.DoesNotContain("Erosion(Clone)", Show());
+			Assert.DoesNotContain(log, l => l.StartsWith("侵食: "));
 		}
 
 		[Fact]
