@@ -1844,20 +1844,20 @@ public class MapManager : MonoBehaviour
 			{
 				if (minDispWorld == 1)
 				{
-					yield return StartCoroutine(SetMapActive());
+					StartCoroutine(SetMapActive());
 					yield break;
 				}
 				else if (minDispWorld == 2)
 				{
 					if (isMapActive[minDispWorld - 2])
 					{
-						yield return StartCoroutine(SetMapActive());
+						StartCoroutine(SetMapActive());
 						yield break;
 					}
 				}
 				else if (isMapActive[minDispWorld - 2] && isMapActive[minDispWorld - 3])
 				{
-					yield return StartCoroutine(SetMapActive());
+					StartCoroutine(SetMapActive());
 					yield break;
 				}
 				
@@ -1934,20 +1934,20 @@ public class MapManager : MonoBehaviour
 			{
 				if (maxDispWorld == worldObject.Length)
 				{
-					yield return StartCoroutine(SetMapActive());
+					StartCoroutine(SetMapActive());
 					yield break;
 				}
 				else if (maxDispWorld == worldObject.Length - 1)
 				{
 					if (isMapActive[maxDispWorld])
 					{
-						yield return StartCoroutine(SetMapActive());
+						StartCoroutine(SetMapActive());
 						yield break;
 					}
 				}
 				else if (isMapActive[maxDispWorld] && isMapActive[maxDispWorld + 1])
 				{
-					yield return StartCoroutine(SetMapActive());
+					StartCoroutine(SetMapActive());
 					yield break;
 				}
 				

@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using pumpkin.display;
 using UnityEngine;
 using Xunit;
@@ -84,11 +86,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheLastWorldsClearShowDressesWorldEight()
+		public void AtTheLastWorldTheMapRunsNoMoreCoroutinesAsTimePassesAndItsClearShowDressesWorldEight()
 		{
 			// The last boss, with one HP for this test, cleared from its dialog.
 			LaunchPastTutorial();
 			MapAt(79);
+			// Nothing is left to load at the end of the Map: its streaming check does not pile up.
+			MonoBehaviour map = (MonoBehaviour)Object.FindObjectOfType(typeof(MapManager));
+			FieldInfo routines = typeof(MonoBehaviour).GetField("routines", BindingFlags.Instance | BindingFlags.NonPublic);
+			int running = ((ICollection)routines.GetValue(map)).Count;
+			Run("wait 3");
+			Assert.Equal(running, ((ICollection)routines.GetValue(map)).Count);
 			StageData.StageInformation info = null;
 			Singleton<StageSelectRepositories>.Instance.GetStageData(list => info = list[9], 8);
 			Singleton<YurushitoRepositories>.Instance.GetYurushitoEnemyData(info.EnemyID).MaxLife = 1;
