@@ -1878,6 +1878,7 @@ public class MapManager : MonoBehaviour
 					TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, -activeHalf*1.38f, -5));
 				}
 				EventDelegate LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+				loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 				loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 				yield return new WaitForSeconds(0.6f);
 				for (int i = 1; i <= 2; i++)
@@ -1903,6 +1904,7 @@ public class MapManager : MonoBehaviour
 
 				TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, -1000, -5));
 				LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+				loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 				loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 				// After loading or unloading, depths are re-based on the new maxDispWorld.
 				for (int i = minDispWorld; i <= maxDispWorld; i++)
@@ -1959,6 +1961,7 @@ public class MapManager : MonoBehaviour
 				TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, activeHalf*1.38f, -5));
 				
 				EventDelegate LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+				loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 				loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 				yield return new WaitForSeconds(0.6f);
 				for (int i = 1; i <= 2; i++)
@@ -1984,6 +1987,7 @@ public class MapManager : MonoBehaviour
 				
 				TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, 1000, -5));
 				LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+				loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 				loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 				for (int i = minDispWorld; i <= maxDispWorld; i++)
 				{
@@ -2497,6 +2501,7 @@ public class MapManager : MonoBehaviour
 						TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, -activeHalf*1.38f, -5));
 					}
 					LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+					loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 					loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 					yield return new WaitForSeconds(0.6f);
 					for (int i = 1; i <= 3; i++)
@@ -2555,6 +2560,7 @@ public class MapManager : MonoBehaviour
 					TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, activeHalf*1.38f, -5));
 
 					LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+					loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 					loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 					yield return new WaitForSeconds(0.6f);
 					for (int i = 5; i <= 8; i++)
@@ -2626,6 +2632,7 @@ public class MapManager : MonoBehaviour
 					TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, activeHalf*1.38f, -5));
 
 					LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+					loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 					loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 					yield return new WaitForSeconds(0.6f);
 					for (int i = 3; i <= 5; i++)
@@ -2719,6 +2726,7 @@ public class MapManager : MonoBehaviour
 						TweenPosition.Begin(loadingPrefab, 0.5f, new Vector3(0, -activeHalf*1.38f, -5));
 					}
 					LoadDelegate = new EventDelegate(this,"EndLoadDialogMove");
+					loadingPrefab.GetComponent<TweenPosition>().onFinished.Clear();
 					loadingPrefab.GetComponent<TweenPosition>().onFinished.Add(LoadDelegate);
 					yield return new WaitForSeconds(0.6f);
 					for (int i = 3; i <= 5; i++)
