@@ -253,11 +253,6 @@ public class World4 : MonoBehaviour
                     top[i].gotoAndPlay("03_Grow");
                     playing[i] = true;
                 }
-                for (int i = 0 + 3 + 1; i < 1 + 3 + 1; i++)
-                {
-                    top[i].gotoAndPlay("01_Grow");
-                    playing[i] = true;
-                }
                 break;
             case 8:
                 for (int i = 0 + 4; i < 1 + 4; i++)

@@ -86,6 +86,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ClearingAStageGrowsOnlyTheDecorationsItAdvances()
+		{
+			// Stage 37 grows World4's fourth decoration to its last stage; the fifth, grown at
+			// stage 36, keeps its first growth. The Map logs on each frame, when its labels are read.
+			LaunchPastTutorial();
+			var fourth = new List<string>();
+			var fifth = new List<string>();
+			Application.RegisterLogCallback((condition, stackTrace, type) =>
+			{
+				GameObject top = condition.StartsWith("nowTarget") ? GameObject.Find("World4/Swf/top") : null;
+				if (top == null) return;
+				fourth.Add(((MovieClip)top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Obj04")).currentLabel);
+				fifth.Add(((MovieClip)top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Obj05")).currentLabel);
+			});
+			PlayStage(37);
+			PlayToClear(37);
+			fourth.Clear();
+			fifth.Clear();
+			Run("tap ClearResultDialog(Clone)/Camera/Root/MapButton");
+			Run("wait 3");
+			Assert.Contains("03_Grow", fourth);
+			Assert.Equal("04_Idling", fourth[fourth.Count - 1]);
+			Assert.DoesNotContain("01_Grow", fifth);
+			Assert.Equal("02_Idling", fifth[fifth.Count - 1]);
+		}
+
+		[Fact]
 		public void AtTheLastWorldTheMapRunsNoMoreCoroutinesAsTimePassesAndItsClearShowDressesWorldEight()
 		{
 			// The last boss, with one HP for this test, cleared from its dialog.
