@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -395,22 +396,22 @@ public class ShitoSelectDialog : DialogBase
 				symbolSprite.transform.localScale = new Vector3(0.3f,0.3f,0.3f);
 				symbolSprite.transform.localPosition = new Vector3(10f,-77f,5f);
 				
-				for(int i = 0; i < item.Charge.ToString().Length; i++)
+				for(int i = 0; i < item.Charge.ToString(CultureInfo.InvariantCulture).Length; i++)
 				{
 					var Uisprite = NGUITools.AddChild(selectContent.transform.Find("Charge_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase) as GameObject;
 					Uisprite.transform.localPosition = new Vector3 (26f * i, 0f, 5f);
 					Uisprite.name = "Number" + i.ToString();
 					Uisprite.layer = 14;
 
-					// Charge is formatted with ToString, so a decimal point shows up as "." and
-					// uses sprite index 10 instead of being parsed as a digit.
-					if(item.Charge.ToString().Substring(i,1) == "."){
+					// Charge is formatted in the invariant culture, so a decimal point shows up as "."
+					// and uses sprite index 10 instead of being parsed as a digit.
+					if(item.Charge.ToString(CultureInfo.InvariantCulture).Substring(i,1) == "."){
 						Uisprite.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (
 							item.YurushitoType,10).name;
 						Uisprite.transform.localPosition = new Vector3(Uisprite.transform.localPosition.x,0f,Uisprite.transform.localPosition.z);
 					}else{
 						Uisprite.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (
-							item.YurushitoType,int.Parse(item.Charge.ToString().Substring(i,1))).name;
+							item.YurushitoType,int.Parse(item.Charge.ToString(CultureInfo.InvariantCulture).Substring(i,1))).name;
 					}
 					Uisprite.GetComponent<UISprite>().MakePixelPerfect();
 					Uisprite.GetComponent<UISprite>().transform.localScale = new Vector3(0.5f,0.5f,0.5f);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 
 /// <summary>
@@ -385,24 +386,24 @@ public class YurushitoStatusview : SingletonMonoBehaviour<YurushitoStatusview>
 		// Charge may print with a decimal point. The "." uses sprite index 10 at 16 units times
 		// the digits so far. A digit after a dot goes 18 units on, other digits 22. For example
 		// "1.5" puts the digits at x = 0, 16, 34.
-		for (int i = 0; i < nowYurushito.Charge.ToString().Length; i++) {
+		for (int i = 0; i < nowYurushito.Charge.ToString(CultureInfo.InvariantCulture).Length; i++) {
 			GameObject addObject = NGUITools.AddChild(ShitoChargeParent,SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 			
 			addObject.transform.localPosition = new Vector3 (26f * i, 0, 5);
 			addObject.name = "Number" + i.ToString ();
 			addObject.layer = 14;
 
-			if (nowYurushito.Charge.ToString ().Substring (i, 1) == ".")
+			if (nowYurushito.Charge.ToString (CultureInfo.InvariantCulture).Substring (i, 1) == ".")
             {
 				addObject.GetComponent<UISprite> ().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (nowYurushito.YurushitoType,10).name;
 				addObject.transform.localPosition = new Vector3 ( ShitoCharge.Count * 16f, 0, addObject.transform.localPosition.z);
 				addObject.GetComponent<UISprite>().MakePixelPerfect();
 			} else {
 
-				addObject.GetComponent<UISprite> ().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (nowYurushito.YurushitoType,int.Parse ( nowYurushito.Charge.ToString ().Substring (i, 1) ) ).name;
+				addObject.GetComponent<UISprite> ().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (nowYurushito.YurushitoType,int.Parse ( nowYurushito.Charge.ToString (CultureInfo.InvariantCulture).Substring (i, 1) ) ).name;
 				if (i != 0) {
 					// Index i-1 matches ShitoCharge because one sprite is added per character.
-					if (nowYurushito.Charge.ToString ().Substring (i - 1, 1) == ".") {
+					if (nowYurushito.Charge.ToString (CultureInfo.InvariantCulture).Substring (i - 1, 1) == ".") {
 						float x = ShitoCharge [i - 1].transform.localPosition.x;
 						addObject.transform.localPosition = new Vector3 (x + 18f, 0, 5f);
 					}else{

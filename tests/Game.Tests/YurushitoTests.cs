@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -87,6 +88,25 @@ namespace Game.Tests
 			Assert.Equal("1", Label("UIRoot/Status/ShitoPowerLevel"));
 			Assert.Equal("1", Label("UIRoot/Status/ShitoChargeLevel"));
 			Assert.Equal("120", StatusPower());
+		}
+
+		[Fact]
+		public void ChargeIsDrawnWithItsPointUnderACommaDecimalCulture()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Open(0);
+				Assert.Contains("digit UIRoot/Status/ShitoCharge/Number1: comma", Commands.Show());
+				Do("tap Select", "wait 3");
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+			Assert.EndsWith("_comma", GameObject.Find("ShitoCard0/Charge_Math/Number1").GetComponent<UISprite>().spriteName);
+			Assert.DoesNotContain(log, l => l.StartsWith("FormatException"));
 		}
 
 		[Fact]
