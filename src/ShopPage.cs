@@ -360,7 +360,7 @@ public class ShopPage : MonoBehaviour
 						batsufont.transform.localPosition = itemgridpos(j,datas.item_set_id.Count,true);
 						batsufont.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 						for(int k = 0;k<data.item_count.Length;k++){
-							GameObject num = NGUITools.AddChild(buttons[i].gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+							GameObject num = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 							num.transform.localPosition = new Vector3(3f * k,0f,5f);
 							num.name = "Number"+k;
 							num.layer = 14;
@@ -377,7 +377,7 @@ public class ShopPage : MonoBehaviour
 						batsufont.transform.localPosition = itemgridpos(j,datas.item_set_id.Count,true);
 						batsufont.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 						for(int k = 0;k<data.item_count.Length;k++){
-							GameObject num = NGUITools.AddChild(buttons[i].gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+							GameObject num = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 							num.transform.localPosition = new Vector3(3f * k,0f,5f);
 							num.name = "Number"+k;
 							num.layer = 14;
@@ -394,7 +394,7 @@ public class ShopPage : MonoBehaviour
 						batsufont.transform.localPosition = itemgridpos(j,datas.item_set_id.Count,true);
 						batsufont.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 						for(int k = 0;k<data.item_count.Length;k++){
-							GameObject num = NGUITools.AddChild(buttons[i].gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+							GameObject num = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 							num.transform.localPosition = new Vector3(3f * k,0f,5f);
 							num.name = "Number"+k;
 							num.layer = 14;

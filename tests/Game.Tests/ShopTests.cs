@@ -122,6 +122,10 @@ namespace Game.Tests
 			StartAt("Shop", 1000);
 			// The one-kind bundle shows the ball's own icon.
 			Assert.Equal("spriteBallBig", GameObject.Find("button2_2").GetComponent<UI2DSprite>().sprite2D.name);
+			// The two-kind bundle on the fifth button draws no count over the button.
+			Tap("shop_nextbutton");
+			Engine.Run(1f);
+			Assert.DoesNotMatch(@"button2_5/Number\d", Commands.Show());
 
 			Tap("button2_3");
 			Engine.Run(2f);
