@@ -46,9 +46,8 @@ namespace Player
 			GameObject parent = Make("YurushitoParent", root);
 			GameObject player = Companion(parent);
 
-			// The status view comes before the manager and its tween before the view, so that the
-			// grow-in that RestartAnim starts moves the scale before the view checks it.
-			GameObject status = Make("Status", root, typeof(TweenScale), typeof(YurushitoStatusview));
+			// The status view comes before the manager.
+			GameObject status = Make("Status", root, typeof(YurushitoStatusview), typeof(TweenScale));
 			status.GetComponent<TweenScale>().enabled = false;
 			YurushitoStatusview view = status.GetComponent<YurushitoStatusview>();
 			Set(view, "ShitoName", Make("ShitoName", status, typeof(UILabel)).GetComponent<UILabel>());

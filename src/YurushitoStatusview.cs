@@ -168,9 +168,11 @@ public class YurushitoStatusview : SingletonMonoBehaviour<YurushitoStatusview>
             }
         }
 
+        // On Yurushito the popup is hidden once a shrink has ended at zero scale; a grow-in that
+        // starts from zero is still running, so it is left to show.
         if (transform.localScale.y <= StartScale.y)
         {
-            if (Application.loadedLevelName == "Yurushito")
+            if (Application.loadedLevelName == "Yurushito" && !Mytween.enabled)
             {
                 gameObject.SetActive(false);
             }
