@@ -584,9 +584,9 @@ public class ItemBuyDialog : DialogBase {
 			}
 
 			// Bundle entries continue from index 9, matching GetReturnItemPrice (index - 9) and
-			// ShowAnim (i - 9). Their single count display is hidden, and up to four per-item
-			// counts use ItemMath1-4 instead.
-			if (_shopItemDataList != null && _shopItemDataList.Count > 0) {
+			// ShowAnim (i - 9); the header layout has none. Their single count display is hidden,
+			// and up to four per-item counts use ItemMath1-4 instead.
+			if (headereventhandler == null && _shopItemDataList != null && _shopItemDataList.Count > 0) {
 				int id = 9;
 				foreach (var data in _shopItemDataList) {
 					var obj = NGUITools.AddChild(selectGrid.gameObject, ItemContentPrefab);
