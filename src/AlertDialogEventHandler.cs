@@ -92,9 +92,9 @@ public class AlertDialogEventHandler : MonoBehaviour
 		target = GameObject.Find("bg_footer");
 		targetSprite = target.GetComponent<UI2DSprite>();
 		pos = targetSprite.transform.localPosition;
-		// The footer moves by plusSize, not minusSize. For odd differences it lands one unit off
-		// the buttons.
-		pos.y -= plusSize;
+		// The footer moves down with the buttons, by minusSize, so header and footer part by the
+		// whole difference, as the center strip grows.
+		pos.y -= minusSize;
 		targetSprite.transform.localPosition = pos;
 
 	}
@@ -109,8 +109,8 @@ public class AlertDialogEventHandler : MonoBehaviour
 		// YesButtonのデフォルトスケールは1.0f
 		GameObject yesButton = GameObject.Find("YesButton");
 		UI2DSprite yesButtonSprite = yesButton.GetComponent<UI2DSprite>();
-		// Touch-down on Yes enlarges the button but plays no sound, unlike the other buttons.
 		yesButtonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	/// <summary>「はい」をTouchUp
