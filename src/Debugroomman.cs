@@ -181,6 +181,8 @@ public class Debugroomman : MonoBehaviour {
 
 		if (keyboard.done) 
 		{
+			// Cleared first, so text that is not a whole number throws once and is not read again.
+			TextFlag = false;
 			// キーボードに文字が入力されていたら
 			if (!string.IsNullOrEmpty(keyboard.text))
 			{
@@ -192,7 +194,6 @@ public class Debugroomman : MonoBehaviour {
 				TestGlobalData.Instance.MaxStageID = int.Parse (text);
 				TestGlobalData.Instance.preStageID = int.Parse (text);
 			}
-			TextFlag = false;
 		}
 	}
 }
