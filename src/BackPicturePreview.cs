@@ -110,6 +110,7 @@ public class BackPicturePreview : MonoBehaviour {
         {
             Debug.LogError("OutputPath == null");
 			_currentSaveStatus = WallPaperSaveStatus._Failure;
+			pushflag = false;
 			return;
         }
 
