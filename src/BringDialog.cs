@@ -384,7 +384,7 @@ public class BringDialog : DialogBase {
 				break;
 			// _UnistarFrameのオブジェクトを画面外へ移動する
 			case AnimationStatus.StarMoving:		
-						bringFrameTween.from = new Vector3 (0, 106, _UnistarFrame.transform.localPosition.z);
+						bringFrameTween.from = new Vector3 (28, 106, _UnistarFrame.transform.localPosition.z);
 						bringFrameTween.to = new Vector3 (-526, 106, _UnistarFrame.transform.localPosition.z);
 						bringFrameTween.ResetToBeginning ();
 						bringFrameTween.enabled = true;
