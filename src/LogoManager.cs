@@ -164,9 +164,8 @@ public class LogoManager : MonoBehaviour
 			if (versioncontroller.GetStatus () == VersionRepositories.CurrentStatus.SUCCESS) {
 				Debug.Log("現バージョン:"+versioncontroller.GetStatus()+"現バージョン:"+PluginManager.Instance.GetAppVersion());
 				
-				// Versions are compared as decimal numbers, so "1.10" reads as 1.1 and sorts below
-				// "1.9".
-				if (double.Parse (versioncontroller.GetVersion ()) > double.Parse (PluginManager.Instance.GetAppVersion ())) {	
+				// Versions are compared part by part, so "1.10" is newer than "1.9".
+				if (new System.Version (versioncontroller.GetVersion ()) > new System.Version (PluginManager.Instance.GetAppVersion ())) {	
 					SceneManagerAlertPlaceholder();
 					yield break;
 				} else {

@@ -78,6 +78,8 @@ public class VersionRepositories : MonoBehaviour
 			_versionString = www.text;
 			Debug.LogError("Version = " + _versionString);
 			_currentStatus = CurrentStatus.SUCCESS;
+		} else {
+			_currentStatus = CurrentStatus.ERROR;
 		}
 	}
 	

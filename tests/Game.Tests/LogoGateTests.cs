@@ -10,6 +10,7 @@ namespace Game.Tests
 	public class LogoGateTests : IDisposable
 	{
 		readonly string serverVersion = Stubs.Settings.ServerVersion;
+		readonly string appVersion = Stubs.Settings.AppVersion;
 		readonly bool maintenance = Stubs.Settings.Maintenance;
 		readonly string maintenanceUserIds = Stubs.Settings.MaintenanceUserIds;
 		readonly string obbPath = Stubs.Settings.ObbPath;
@@ -17,6 +18,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			Stubs.Settings.ServerVersion = serverVersion;
+			Stubs.Settings.AppVersion = appVersion;
 			Stubs.Settings.Maintenance = maintenance;
 			Stubs.Settings.MaintenanceUserIds = maintenanceUserIds;
 			Stubs.Settings.ObbPath = obbPath;
@@ -42,6 +44,24 @@ namespace Game.Tests
 			RunLogo();
 			Assert.Equal("Logo", Application.loadedLevelName);
 			Assert.Equal("アプリを更新\nしてください。", AlertText());
+
+			// Versions count part by part: 1.10 is newer than 1.9, and three parts are read too.
+			Stubs.Settings.AppVersion = "1.9";
+			Stubs.Settings.ServerVersion = "1.10";
+			RunLogo();
+			Assert.Equal("アプリを更新\nしてください。", AlertText());
+			Stubs.Settings.AppVersion = "1.2.0";
+			Stubs.Settings.ServerVersion = "1.2.1";
+			RunLogo();
+			Assert.Equal("アプリを更新\nしてください。", AlertText());
+		}
+
+		[Fact]
+		public void EmptyVersionAnswerLetsThePlayerThrough()
+		{
+			Stubs.Settings.ServerVersion = "";
+			RunLogo();
+			Assert.Equal("Title", Application.loadedLevelName);
 		}
 
 		[Fact]
