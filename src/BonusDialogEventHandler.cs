@@ -936,7 +936,7 @@ public class BonusDialogEventHandler : MonoBehaviour
 
 	private Hashtable GetParam(string text)	{
 		
-		string replacedText = text.Replace(" ", string.Empty);
+		string replacedText = text.Replace(" ", string.Empty).Replace("\r", string.Empty);
 		string[] split = replacedText.Split('\r', '\n','=');
 
 		List<string> keyList = new List<string>();

@@ -4,7 +4,7 @@
 // their tokens, the codes and friend codes they used and the rewards owed to them are kept in the
 // file Settings.BonusUsersPath, read when it starts and written on each change; bonus codes and
 // the two friend presents come from its data file Server/BonusData.txt.
-// Form answers are "key=value" lines separated by LF, the only layout the game's parser reads.
+// Form answers are "key=value" lines, each ended by CR LF.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -283,16 +283,12 @@ namespace Stubs
 			return fields.TryGetValue(name, out value) ? value : "";
 		}
 
-		/// <summary>"key=value" lines joined by LF, from alternating keys and values.</summary>
+		/// <summary>"key=value" lines, each ended by CR LF, from alternating keys and values.</summary>
 		static GameServer.Response Answer(params string[] pairs)
 		{
 			StringBuilder text = new StringBuilder();
 			for (int i = 0; i < pairs.Length; i += 2)
-			{
-				if (i > 0)
-					text.Append('\n');
-				text.Append(pairs[i]).Append('=').Append(pairs[i + 1]);
-			}
+				text.Append(pairs[i]).Append('=').Append(pairs[i + 1]).Append("\r\n");
 			return GameServer.Response.Text(text.ToString());
 		}
 	}
