@@ -747,6 +747,10 @@ public class BonusDialogEventHandler : MonoBehaviour
 									wwwFormMore.AddField("item_cnt", mGetParam["item_cnt"] as string);
 									StartCoroutine(PostId(CONNECT_URL,wwwFormMore,CONNECT_PARAM.CONNECT_GET_PRESENT));
 								}
+								else
+								{
+									ShowResult(_statusNotFoundError);
+								}
 								break;
 							case CONNECT_PARAM.CONNECT_GET_PRESENT:
 							case CONNECT_PARAM.CONNECT_GET_PRESENT_INIT:
