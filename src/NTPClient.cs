@@ -32,9 +32,9 @@ public class NTPClient : SingletonMonoBehaviour<NTPClient>
 		// callback was given.
 		if (www.error == null)
 		{
-			// The body is read as fixed-width digits "YYYYMMDDhhmmss", so at least 14 characters
-			// are needed; anything after the 14th is ignored.
-			if (www.text.Length >= 14) {
+			// The body is read as fixed-width digits "YYYYMMDDhhmmss", so it must start with 14
+			// digits; anything after the 14th is ignored.
+			if (System.Text.RegularExpressions.Regex.IsMatch (www.text, "^[0-9]{14}")) {
 				if (delegateFunc != null) {
 					delegateFunc (NTPClientResult.Success, 
 					              (int.Parse (www.text.Substring (0, 4))),

@@ -85,6 +85,16 @@ namespace Game.Tests
 			Engine.Run(2f);
 			Assert.Equal(4, Lives.GetAvailableLifeCount());
 			Assert.Equal(toFull, Lives.GetSecondsToFull());
+
+			// A time host that answers with a page other than the time (here the shop catalogue)
+			// counts as no time server too.
+			Stubs.Settings.ServerAddress = address;
+			Commands.LaunchPastTutorial(Stubs.Settings.PrefsPath);
+			Stubs.Settings.ServerAddress = address + "/shop/items.json?";
+			Commands.Run("touch");
+			Commands.Run("tap HeaderFooter/Footer/Menu");
+			Assert.Equal(LifeRepositories.DownloadStatus.Failure, Lives.GetStatus());
+			Assert.Equal(4, Lives.GetAvailableLifeCount());
 		}
 	}
 }
