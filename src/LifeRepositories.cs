@@ -42,7 +42,7 @@ public class LifeRepositories: Singleton<LifeRepositories>
 	}
 
 	public int GetMaxLifeCount(){
-		return _currentLifeCount;
+		return _defaultLifeCount;
 	}
 
 	public int GetAvailableLifeCount(){
@@ -50,7 +50,11 @@ public class LifeRepositories: Singleton<LifeRepositories>
 	}
 
 	public int GetSecondsToFull(){
-		return (int)_secondsToFull;
+		if( _secondsToFull == 0 ){
+			return 0;
+		}
+		// The field counts down to the next life only; each further missing life adds a full recovery time.
+		return (int)_secondsToFull + Math.Max( _defaultLifeCount - _currentLifeCount - 1, 0 ) * _recoverTime;
 	}
 
 	public int GetSecondsToNext(){

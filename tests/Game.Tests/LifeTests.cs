@@ -49,6 +49,8 @@ namespace Game.Tests
 			Engine.Run(0.2f);
 			Lives.ConsumeLifeCount();
 			Assert.Equal(3, Lives.GetAvailableLifeCount());
+			// Two lives to go: the running timer and one full 600 s after it.
+			Assert.InRange(Lives.GetSecondsToFull(), 1190, 1200);
 
 			Stubs.Settings.TimeOffsetSeconds = 600;
 			Launch();
