@@ -195,13 +195,12 @@ public class TestGlobalData : Singleton<TestGlobalData>
 		IsQuestClear  = new Dictionary<string, bool[]>();
 		SaveQuestData();
 
-		// The new HighScores is never saved here, so the old scores stay in PlayerPrefs until the
-		// next SaveHighScoreData; the prestage ID, streak, life flag and positions are also left
-		// as they are.
+		// The prestage ID, streak, life flag and positions are left as they are.
 		HighScores = new Dictionary<string, int>();
 		StageID     = 0;
 		MaxStageID  = 0;
 		HighScores.Clear();
+		SaveHighScoreData();
 	}
 
 	// ハイスコア
