@@ -52,6 +52,7 @@ public class TestGlobalData : Singleton<TestGlobalData>
 		// The streak defaults to 1, not 0, so a first launch counts as day one.
 		_ContinuityLoginDay = PlayerPrefs.GetInt("LoginBonus_ContinuityLoginDay", 1) ;
 		_LifeFlag = PlayerPrefs.GetInt("__TestGlobalData__LifeFlag__", 0);
+		_NextStageFlag = PlayerPrefs.GetInt("__TestGlobalData__NextStageFlag__", 0);
 
 		_prevShitoPosX = PlayerPrefs.GetFloat("__TestGlobalData__prevShitoPosX", 0f);
 		_prevShitoPosY = PlayerPrefs.GetFloat("__TestGlobalData__prevShitoPosY", 0f);
@@ -115,10 +116,6 @@ public class TestGlobalData : Singleton<TestGlobalData>
 		}
 	}
 
-	/// <summary>
-	/// NextStageFlag is written to PlayerPrefs but the constructor never reads it back, so it
-	/// starts at 0 on every launch.
-	/// </summary>
 	public int NextStageFlag
 	{
 		get { return _NextStageFlag; }
