@@ -142,6 +142,7 @@ public class MaintenanceRepositories: MonoBehaviour {
 			
 			this._currentStatus = CurrentStatus.ERROR;
 		}
+		www.Dispose();
 	}
 
 	private IEnumerator ResponceCheckForTimeOutWWW(WWW www, float timeout)

@@ -54,6 +54,7 @@ public class NTPClient : SingletonMonoBehaviour<NTPClient>
 				delegateFunc (NTPClientResult.Failure, 0, 0, 0, 0, 0, 0);
 			}
 		}
+		www.Dispose ();
 	}
 	
 	/// <summary>

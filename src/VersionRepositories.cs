@@ -81,6 +81,7 @@ public class VersionRepositories : MonoBehaviour
 		} else {
 			_currentStatus = CurrentStatus.ERROR;
 		}
+		www.Dispose();
 	}
 	
 	// 指定時間応答が返ってくるかどうかタイムアウトチェック
