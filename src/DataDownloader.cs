@@ -211,9 +211,8 @@ public class DataDownloader : Singleton <DataDownloader>
 				
 				
 				// A leading 0x3F byte is dropped before parsing. ASCII encoding turns any
-				// non-ASCII character into '?', so this also strips a byte-order mark. An empty
-				// file's contents throw here.
-				if(bytes[0] == 0x3F )
+				// non-ASCII character into '?', so this also strips a byte-order mark.
+				if(bytes.Length > 0 && bytes[0] == 0x3F )
 				{
 					th = th.Substring(1);
 				}
@@ -229,7 +228,7 @@ public class DataDownloader : Singleton <DataDownloader>
 			
 				
 				
-				if(bytes[0] == 0x3F )
+				if(bytes.Length > 0 && bytes[0] == 0x3F )
 				{
 					th = th.Substring(1);
 				}

@@ -83,8 +83,8 @@ public class StageSelectRepositories : Singleton<StageSelectRepositories> {
 
 		try
 		{
-			// This scan starts at world 0, while the check starts at world 1.
-			int worldId = 0;
+			// World keys start at 1, as in the check.
+			int worldId = 1;
 			while (true)
 			{
 				var loadedString =

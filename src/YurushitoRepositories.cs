@@ -466,7 +466,7 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
 			List<YurushitoBaseData> baseData = JsonMapper.ToObject<List<YurushitoBaseData>>(jsonStr);
 			if (baseData == null) {
 				return false;
-			} else if ( baseData.Count == 1 ) {
+			} else if ( baseData.Count == 0 ) {
 				// なんかロードされていない！
 				return false;
 			}
@@ -476,7 +476,7 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
 			List<YurushitoPlayerData> playerData = JsonMapper.ToObject<List<YurushitoPlayerData>>(jsonStr);
 			if (playerData == null) {
 				return false;
-			} else if ( playerData.Count == 1 ) {
+			} else if ( playerData.Count == 0 ) {
 				// なんかロードされていない！
 				return false;
 			}
@@ -486,7 +486,7 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
 			List<YurushitoEnemyData> enemyData = JsonMapper.ToObject<List<YurushitoEnemyData>>(jsonStr);
 			if (enemyData == null) {
 				return false;
-			} else if ( enemyData.Count == 1 ) {
+			} else if ( enemyData.Count == 0 ) {
 				// なんかロードされていない！
 				return false;
 			}
