@@ -809,6 +809,7 @@ public class BonusDialogEventHandler : MonoBehaviour
 					ShowResult(_statusError);
 				}
 			}
+			www.Dispose();
 		}
 	}
 	
