@@ -554,7 +554,11 @@ public class ItemDialog : DialogBase {
                             // the first digit and makes each one anew. Otherwise the existing
                             // children are reused and only their sprite names change.
                             if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(4).ToString().Length + 1) {
-                                while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
+                                while (j == 0 && ItemCounts[i].transform.childCount > 0) {
+                                    Transform old = ItemCounts[i].transform.GetChild(0);
+                                    old.parent = null;
+                                    Destroy(old.gameObject);
+                                }
                                 child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                                 child.transform.localPosition += new Vector3(3 * j, 0, 5);
                                 child.name = "Number" + j;
@@ -575,7 +579,11 @@ public class ItemDialog : DialogBase {
                     } else {
                         for (int j = 0; j <= ItemDataBase.ReturnItemCount(0).ToString().Length; j++) {
                             if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(0).ToString().Length + 1) {
-                                while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
+                                while (j == 0 && ItemCounts[i].transform.childCount > 0) {
+                                    Transform old = ItemCounts[i].transform.GetChild(0);
+                                    old.parent = null;
+                                    Destroy(old.gameObject);
+                                }
                                 child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                                 child.transform.localPosition += new Vector3(3 * j, 0, 5);
                                 child.name = "Number" + j;
@@ -598,7 +606,11 @@ public class ItemDialog : DialogBase {
                 case 1:
                     for (int j = 0; j <= ItemDataBase.ReturnItemCount(6).ToString().Length; j++) {
                         if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(6).ToString().Length + 1) {
-                            while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
+                            while (j == 0 && ItemCounts[i].transform.childCount > 0) {
+                                Transform old = ItemCounts[i].transform.GetChild(0);
+                                old.parent = null;
+                                Destroy(old.gameObject);
+                            }
                             child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                             child.transform.localPosition += new Vector3(3 * j, 0, 5);
                             child.name = "Number" + j;
@@ -620,7 +632,11 @@ public class ItemDialog : DialogBase {
                 case 2:
                     for (int j = 0; j <= ItemDataBase.ReturnItemCount(3).ToString().Length; j++) {
                         if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(3).ToString().Length + 1) {
-                            while (j == 0 && ItemCounts[i].transform.childCount > 0) { Transform old = ItemCounts[i].transform.GetChild(0); old.parent = null; Destroy(old.gameObject); }
+                            while (j == 0 && ItemCounts[i].transform.childCount > 0) {
+                                Transform old = ItemCounts[i].transform.GetChild(0);
+                                old.parent = null;
+                                Destroy(old.gameObject);
+                            }
                             child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                             child.transform.localPosition += new Vector3(3 * j, 0, 5);
                             child.name = "Number" + j;
