@@ -554,10 +554,8 @@ public class ItemDialog : DialogBase {
                             // the first digit and makes each one anew. Otherwise the existing
                             // children are reused and only their sprite names change.
                             if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(4).ToString().Length + 1) {
-                                while (j == 0 && ItemCounts[i].transform.childCount > 0) {
-                                    Transform old = ItemCounts[i].transform.GetChild(0);
-                                    old.parent = null;
-                                    Destroy(old.gameObject);
+                                if (j == 0) {
+                                    ReleaseDigits(ItemCounts[i]);
                                 }
                                 child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                                 child.transform.localPosition += new Vector3(3 * j, 0, 5);
@@ -579,10 +577,8 @@ public class ItemDialog : DialogBase {
                     } else {
                         for (int j = 0; j <= ItemDataBase.ReturnItemCount(0).ToString().Length; j++) {
                             if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(0).ToString().Length + 1) {
-                                while (j == 0 && ItemCounts[i].transform.childCount > 0) {
-                                    Transform old = ItemCounts[i].transform.GetChild(0);
-                                    old.parent = null;
-                                    Destroy(old.gameObject);
+                                if (j == 0) {
+                                    ReleaseDigits(ItemCounts[i]);
                                 }
                                 child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                                 child.transform.localPosition += new Vector3(3 * j, 0, 5);
@@ -606,10 +602,8 @@ public class ItemDialog : DialogBase {
                 case 1:
                     for (int j = 0; j <= ItemDataBase.ReturnItemCount(6).ToString().Length; j++) {
                         if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(6).ToString().Length + 1) {
-                            while (j == 0 && ItemCounts[i].transform.childCount > 0) {
-                                Transform old = ItemCounts[i].transform.GetChild(0);
-                                old.parent = null;
-                                Destroy(old.gameObject);
+                            if (j == 0) {
+                                ReleaseDigits(ItemCounts[i]);
                             }
                             child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                             child.transform.localPosition += new Vector3(3 * j, 0, 5);
@@ -632,10 +626,8 @@ public class ItemDialog : DialogBase {
                 case 2:
                     for (int j = 0; j <= ItemDataBase.ReturnItemCount(3).ToString().Length; j++) {
                         if (ItemCounts[i].transform.childCount != ItemDataBase.ReturnItemCount(3).ToString().Length + 1) {
-                            while (j == 0 && ItemCounts[i].transform.childCount > 0) {
-                                Transform old = ItemCounts[i].transform.GetChild(0);
-                                old.parent = null;
-                                Destroy(old.gameObject);
+                            if (j == 0) {
+                                ReleaseDigits(ItemCounts[i]);
                             }
                             child = NGUITools.AddChild(ItemCounts[i], SingletonMonoBehaviour<FontManager>.Instance.numberBase);
                             child.transform.localPosition += new Vector3(3 * j, 0, 5);
@@ -884,6 +876,18 @@ public class ItemDialog : DialogBase {
 
         if (isWaitUseButtonEndAnimation) {
             Phase = DialogPhase.Exit;
+        }
+    }
+
+    /// <summary>
+    /// Lets go of every digit under a count and destroys it, so the count is made anew whatever
+    /// its number of digits.
+    /// </summary>
+    void ReleaseDigits(GameObject count) {
+        while (count.transform.childCount > 0) {
+            Transform old = count.transform.GetChild(0);
+            old.parent = null;
+            Destroy(old.gameObject);
         }
     }
 }
