@@ -361,13 +361,13 @@ public sealed class BattleManager : MonoBehaviour
         if (totalDamage == 0)//エネルギー入ったよ処理
         {
             YurushitoEffects.instance.Charge();
-            CommonSE.Instance.ChangeSE(39);
+            CommonSE.Instance.ChangeSE(CommonSE.SE_CHARGE);
         }
         else//攻撃処理
         {
             battlePlayer.SetMotion(YurushitoData.YurushitoMotion.Battle_Attack, battlePlayer.GetComponentInChildren<AddYurushitoScaleform>(), true);
             YurushitoEffects.instance.Attack();
-            CommonSE.Instance.ChangeSE(40);
+            CommonSE.Instance.ChangeSE(CommonSE.SE_ATTACK);
         }
     }
 
@@ -510,7 +510,7 @@ public sealed class BattleManager : MonoBehaviour
         // then rises from the base total to 1.5 times that total over about 0.1 seconds.
         if (weekflag)
         {
-            CommonSE.Instance.ChangeSE(49);
+            CommonSE.Instance.ChangeSE(CommonSE.SE_WEEKHIT);
             TweenScale.Begin(numGrid, 0.5f, numGrid.transform.localScale * 2);
             while (AnimTimer <= 0.1f)
             {
