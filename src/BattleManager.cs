@@ -338,14 +338,14 @@ public sealed class BattleManager : MonoBehaviour
         // HP so the battle continues. For example, max HP 300 caps the hit at 150.
         if (TutorialController.nowStage == TutorialController.TutorialStage.STAGE1 && TutorialController.Tutorial1EndFlag == 0 && battleEnemy.CheckDead(totalDamage))
         {
-            totalDamage = (int)(battleEnemy.GetMaxHP() / 2);
+            totalDamage = battleEnemy.GetMaxHP() / 2;
             totaldamagepre = totalDamage;
             weekflag = false;
         }
         // The same half-HP cap applies in the capture tutorial stage until that tutorial ends.
         if (TutorialController.nowStage == TutorialController.TutorialStage.STAGE10 && TutorialController.Tutorial10EndFlag == 0 && battleEnemy.CheckDead(totalDamage))
         {
-            totalDamage = (int)(battleEnemy.GetMaxHP() / 2);
+            totalDamage = battleEnemy.GetMaxHP() / 2;
             totaldamagepre = totalDamage;
             weekflag = false;
         }
