@@ -700,15 +700,15 @@ public sealed class BattleManager : MonoBehaviour
 
                 //ボタンをSetActive(false)すると、表示・挙動は消えるため、下記でボタンを2つ実体化して、表示を使い回して使用。
 
-                GameObject captureDecision = (GameObject)Resources.Load("Pazzle/capturehint");
+                GameObject captureDecisionPrefab = (GameObject)Resources.Load("Pazzle/capturehint");
                 // The hint is created as a child of the capture button, so it is shown and hidden
                 // along with the button.
-                GameObject capturedecision = NGUITools.AddChild(captureButton, captureDecision);
-                capturedecision.transform.localPosition = Vector3.back * 4;
+                GameObject captureDecision = NGUITools.AddChild(captureButton, captureDecisionPrefab);
+                captureDecision.transform.localPosition = Vector3.back * 4;
                 
-                Vector3 localScale = capturedecision.transform.localScale;
+                Vector3 localScale = captureDecision.transform.localScale;
                 localScale.x = 0.8f;
-                capturedecision.transform.localScale = localScale;
+                captureDecision.transform.localScale = localScale;
 
                 // From here on, Update blocks puzzle input and ProcDamage zeroes damage until the
                 // tutorial moves on.
