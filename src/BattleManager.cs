@@ -112,7 +112,7 @@ public sealed class BattleManager : MonoBehaviour
 
     private HashSet<SplineCurveMove> deleteEffectCache = new HashSet<SplineCurveMove>();
 
-    private Action phase_prop
+    private Action CurrentPhase
     {
         get
         {
@@ -634,9 +634,9 @@ public sealed class BattleManager : MonoBehaviour
         }
         // Each frame runs the current phase. PhaseExit sets it to null, which stops all phase
         // processing.
-        if (phase_prop != null)
+        if (CurrentPhase != null)
         {
-            phase_prop();
+            CurrentPhase();
         }
     }
 
