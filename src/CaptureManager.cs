@@ -92,7 +92,7 @@ public class CaptureManager : MonoBehaviour {
 
 		dialog.GetComponent<CaptureSelectDialog>().CloseDialog();
 
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(48);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_CAPSTART);
 		battleManager.SetEnemyMotion(YurushitoData.YurushitoMotion.Battle_Capture);
 		
 		// The shared effect object is attached to the enemy so it follows it; the negative x scale
@@ -157,7 +157,7 @@ public class CaptureManager : MonoBehaviour {
 					touchEffectList.Add(touchEffect);
 				
 
-					SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(46);
+					SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_CAPTAP);
 					// Each new effect gets a higher depth so later taps draw over earlier ones.
 					touchEffect.GetComponentInChildren<UI2DSprite>().depth = touchEffectDepth;
 					touchEffectDepth++;
@@ -188,19 +188,19 @@ public class CaptureManager : MonoBehaviour {
 			GameObject.FindGameObjectWithTag("Enemy").transform.FindChild("YurushitoEffects").localPosition -= new Vector3(0f,0.05f,0f);
 			GameObject.FindGameObjectWithTag("Enemy").transform.FindChild("CatchEffectBack").localPosition = new Vector3(0f,0.05f,0f);
 			GameObject.Find("CatchEffectBack").GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Success");
-			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(37);
+			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_CAPCOMP);
 		}
 		else if (captureState == BattleManager.CaptureProcessEndState.Failure) {
 			battleManager.SetPlayerMotion(YurushitoData.YurushitoMotion.Battle_UnderAttack);
 			battleManager.SetEnemyMotion(YurushitoData.YurushitoMotion.Battle_CaptureFailure);
 			GameObject.Find("CatchEffectBack").GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Miss");
-			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(38);
+			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_CAPFAIL);
 		}
 		else if (captureState == BattleManager.CaptureProcessEndState.ReversalSuccess) {
 			battleManager.SetPlayerMotion(YurushitoData.YurushitoMotion.Battle_UnderAttack);
 			battleManager.SetEnemyMotion(YurushitoData.YurushitoMotion.Battle_CaptureFailure);
 			GameObject.Find("CatchEffectBack").GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Reverse");
-			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(38);
+			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_CAPFAIL);
 		}
 
 		// A reversal is reported later, from CheckAnimationReverseEndState, once its extra
@@ -219,7 +219,7 @@ public class CaptureManager : MonoBehaviour {
 		battleManager.SetEnemyMotion(YurushitoData.YurushitoMotion.Battle_CaptureSuccess);
 		GameObject.Find("SeasonCore").GetComponent<Animator>().enabled = true;
 		battleManager.NoticeCaptureProcessEnd(captureState);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(37);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_CAPCOMP);
 		GameObject.FindGameObjectWithTag("Enemy").transform.FindChild("YurushitoEffects").localPosition -= new Vector3(0f,0.05f,0f);
 		GameObject.FindGameObjectWithTag("Enemy").transform.FindChild("CatchEffectBack").localPosition += new Vector3(0f,0.05f,0f);
 	}
@@ -245,7 +245,7 @@ public class CaptureManager : MonoBehaviour {
 	/// </summary>
 	public IEnumerator StartRunSe() {
 		while(isCapture) {
-			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(45);
+			SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_CAPRUN);
 			yield return new WaitForSeconds(2.5f);
 		}
 		yield return null;
