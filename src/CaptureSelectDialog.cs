@@ -38,48 +38,48 @@ public class CaptureSelectDialog : DialogBase
         // ball count, in that order.
         for (int i = 0; i < 3; i++)
         {
-            GameObject capture = GameObject.Find("CaptureSelectDialog(Clone)/Camera/NetTypeButton/" + (i + 1).ToString() + "/" + SingletonMonoBehaviour<FontManager>.Instance.PostItemGrid.name).gameObject;
+            GameObject countGrid = GameObject.Find("CaptureSelectDialog(Clone)/Camera/NetTypeButton/" + (i + 1).ToString() + "/" + SingletonMonoBehaviour<FontManager>.Instance.PostItemGrid.name).gameObject;
 
-            var n = "";
+            var countText = "";
             if (i == 0)
             {
                 Debug.Log(Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.CAPTURE_BALL).ToString());
-                n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.CAPTURE_BALL).ToString();
+                countText = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.CAPTURE_BALL).ToString();
             }
             else if (i == 1)
             {
-                n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.SUPER_CAPTURE_BALL).ToString();
+                countText = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.SUPER_CAPTURE_BALL).ToString();
             }
             else if (i == 2)
             {
-                n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.ANGEL_BALL).ToString();
+                countText = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.ANGEL_BALL).ToString();
             }
             // The old digits are taken off and made again as CreateFont makes them, so a count
             // that gains or loses a digit is drawn right and the digits do not drift.
-            for (int c = capture.transform.childCount - 1; c >= 0; c--)
+            for (int c = countGrid.transform.childCount - 1; c >= 0; c--)
             {
-                GameObject old = capture.transform.GetChild(c).gameObject;
+                GameObject old = countGrid.transform.GetChild(c).gameObject;
                 if (numlist.Remove(old))
                 {
                     old.transform.parent = null;
                     Destroy(old);
                 }
             }
-            for (int num = 0; num < n.Length; num++)
+            for (int digitIndex = 0; digitIndex < countText.Length; digitIndex++)
             {
-                GameObject digit = NGUITools.AddChild(capture, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-                digit.transform.localPosition -= new Vector3(3f * num, 0f, -5f);
-                digit.name = "Number" + num.ToString();
+                GameObject digit = NGUITools.AddChild(countGrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+                digit.transform.localPosition -= new Vector3(3f * digitIndex, 0f, -5f);
+                digit.name = "Number" + digitIndex.ToString();
                 digit.layer = 9;
                 digit.renderer.material.renderQueue = 3000;
                 // Digits are filled from the right. For a count of 12, Number0 shows 2 and Number1
                 // shows 1.
-                digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(n.Substring(n.Length - num - 1, 1))];
+                digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(countText.Substring(countText.Length - digitIndex - 1, 1))];
                 digit.GetComponent<UISprite>().MakePixelPerfect();
                 digit.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
                 numlist.Add(digit);
             }
-            capture.GetComponent<UIGrid>().enabled = true;
+            countGrid.GetComponent<UIGrid>().enabled = true;
         }
     }
 
@@ -93,27 +93,27 @@ public class CaptureSelectDialog : DialogBase
         {
             // Builds one number grid under each of the buttons 1, 2 and 3. Calling this again adds
             // another grid and does not replace the first.
-            GameObject capture = NGUITools.AddChild(GameObject.Find("CaptureSelectDialog(Clone)/Camera/NetTypeButton/" + (i + 1).ToString()).gameObject, SingletonMonoBehaviour<FontManager>.Instance.PostItemGrid);
-            capture.name = SingletonMonoBehaviour<FontManager>.Instance.PostItemGrid.name;
+            GameObject countGrid = NGUITools.AddChild(GameObject.Find("CaptureSelectDialog(Clone)/Camera/NetTypeButton/" + (i + 1).ToString()).gameObject, SingletonMonoBehaviour<FontManager>.Instance.PostItemGrid);
+            countGrid.name = SingletonMonoBehaviour<FontManager>.Instance.PostItemGrid.name;
             // オフセットの移動（決め打ち）
-            capture.transform.localPosition = new Vector3(-52.3f, -22.3f, 0f);
+            countGrid.transform.localPosition = new Vector3(-52.3f, -22.3f, 0f);
 
-            var n = "";
+            var countText = "";
             if (i == 0)
             {
                 Debug.Log(Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.CAPTURE_BALL).ToString());
-                n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.CAPTURE_BALL).ToString();
+                countText = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.CAPTURE_BALL).ToString();
             }
             else if (i == 1)
             {
-                n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.SUPER_CAPTURE_BALL).ToString();
+                countText = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.SUPER_CAPTURE_BALL).ToString();
             }
             else if (i == 2)
             {
-                n = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.ANGEL_BALL).ToString();
+                countText = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.ANGEL_BALL).ToString();
             }
 
-            GameObject multi = NGUITools.AddChild(capture, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+            GameObject multi = NGUITools.AddChild(countGrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
             multi.transform.localPosition = new Vector3(-30f, 0f, -5f);
             // Sprite index 10 comes after the digit sprites 0 to 9 and serves as the multiplier
             // sign shown before the count.
@@ -121,21 +121,21 @@ public class CaptureSelectDialog : DialogBase
             multi.GetComponent<UISprite>().MakePixelPerfect();
             multi.transform.localScale = new Vector3(0.6f, 0.6f, 1.0f);
 
-            for (int num = 0; num < n.Length; num++)
+            for (int digitIndex = 0; digitIndex < countText.Length; digitIndex++)
             {
-                GameObject digit = NGUITools.AddChild(capture, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-                digit.transform.localPosition -= new Vector3(3f * num, 0f, -5f);
-                digit.name = "Number" + num.ToString();
+                GameObject digit = NGUITools.AddChild(countGrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+                digit.transform.localPosition -= new Vector3(3f * digitIndex, 0f, -5f);
+                digit.name = "Number" + digitIndex.ToString();
                 digit.layer = 9;
                 digit.renderer.material.renderQueue = 3000;
-                digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(n.Substring(n.Length - num - 1, 1))];
+                digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(countText.Substring(countText.Length - digitIndex - 1, 1))];
                 digit.GetComponent<UISprite>().MakePixelPerfect();
                 digit.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
                 numlist.Add(digit);
             }
             // itemnumgrid
-            capture.GetComponent<UIGrid>().cellWidth = 18;
-            capture.GetComponent<UIGrid>().enabled = true;
+            countGrid.GetComponent<UIGrid>().cellWidth = 18;
+            countGrid.GetComponent<UIGrid>().enabled = true;
         }
     }
     public void NetButtonClick(GameObject obj)
