@@ -353,10 +353,10 @@ public class ClearResult : DialogBase
 
         yuruhisto.Initialize(playerData);
 
-		// Switch to BGM 14, then queue BGM 5 to start after 3.3 seconds. The coroutine runs on
+		// Switch to the win jingle, then queue the win track to start after 3.3 seconds. The coroutine runs on
 		// CommonBGM, so it is not tied to this dialog's lifetime.
-		SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(14, false);
-		SingletonMonoBehaviour<CommonBGM>.Instance.StartCoroutine(SingletonMonoBehaviour<CommonBGM>.Instance.NextBGM(3.3f, 5));
+		SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_WIN_JINGLE, false);
+		SingletonMonoBehaviour<CommonBGM>.Instance.StartCoroutine(SingletonMonoBehaviour<CommonBGM>.Instance.NextBGM(3.3f, CommonBGM.BGM_PUZZLE_WIN));
 
         SetClearResultValue();
         ShowDialog();
@@ -468,7 +468,7 @@ public class ClearResult : DialogBase
                 {
 			        // Star sound effects play as 1, 2, 3 in order of the cleared stars.
 			        // clearbgmcount can never exceed clearCount, so the guard always passes.
-			        SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(1 + clearbgmcount);
+			        SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_STAR1 + clearbgmcount);
                     clearbgmcount++;
                 }
 				// There is a half-second gap between stars, and uncleared quests add no delay.
