@@ -186,8 +186,8 @@ public class ClearResult : DialogBase
 								height = 1000.0f / GameObject.Find("Pazzle Root").GetComponent<UIRoot>().activeHeight * 1000.0f;
 							}
 							//アクティブ画面から1000で割って1以下の時倍率上げて1ならそのまま
-							float ariino = height / 1000.0f;
-								hanaObject.transform.localScale = new Vector3(0.4f * ariino, 0.4f * ariino, 1.0f);
+							float heightRate = height / 1000.0f;
+								hanaObject.transform.localScale = new Vector3(0.4f * heightRate, 0.4f * heightRate, 1.0f);
 								break;
 							default:
 								break;
