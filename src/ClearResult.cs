@@ -454,7 +454,7 @@ public class ClearResult : DialogBase
 
 		//SEをならして
 		//その星に対して回転命令
-        int clearbgmcount = 0;
+        int starSoundCount = 0;
         for (int i = 0; i < clears.Length; i++)
         {
 			//クリアしてたら
@@ -464,12 +464,12 @@ public class ClearResult : DialogBase
 	            Result.instance.IntoStar (i+1);
 
 				//クリアした数ループしてたら
-                if (clearCount > clearbgmcount)
+                if (clearCount > starSoundCount)
                 {
 			        // Star sound effects play as 1, 2, 3 in order of the cleared stars.
-			        // clearbgmcount can never exceed clearCount, so the guard always passes.
-			        SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_STAR1 + clearbgmcount);
-                    clearbgmcount++;
+			        // starSoundCount can never exceed clearCount, so the guard always passes.
+			        SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_STAR1 + starSoundCount);
+                    starSoundCount++;
                 }
 				// There is a half-second gap between stars, and uncleared quests add no delay.
 				yield return new WaitForSeconds(0.5f);
