@@ -52,16 +52,16 @@ public class CounterManager : MonoBehaviour {
 			// Two-digit values use two glyphs placed at -17.5 and +17.5 around the row centre.
 			if(i >= 10) {
 				child = NGUITools.AddChild(parent,numberBase);
-				child.name = ((int)i/10).ToString();
+				child.name = (i/10).ToString();
 				child.transform.localPosition = new Vector3(-17.5f,0f,0f);
-				child.GetComponent<UISprite>().spriteName = FontManager.TurnFontsName[(int)(i/10)];
+				child.GetComponent<UISprite>().spriteName = FontManager.TurnFontsName[i/10];
 				child.GetComponent<UISprite>().width = 40;
 				child.GetComponent<UISprite>().height = 50;
 				
 				child = NGUITools.AddChild(parent,numberBase);
-				child.name = ((int)(i%10)).ToString();
+				child.name = (i%10).ToString();
 				child.transform.localPosition = new Vector3(17.5f,0f,0f);
-				child.GetComponent<UISprite>().spriteName = FontManager.TurnFontsName[(int)(i%10)];
+				child.GetComponent<UISprite>().spriteName = FontManager.TurnFontsName[i%10];
 				child.GetComponent<UISprite>().width = 40;
 				child.GetComponent<UISprite>().height = 50;
 			}
