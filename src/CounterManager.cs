@@ -132,13 +132,13 @@ public class CounterManager : MonoBehaviour {
 	}
 
 	private void SetInitTrigger(StageData.StageType stageType) {
-		string str = null;
+		string typeTrigger = null;
 		switch (stageType) {
 		case StageData.StageType.MoveLimit:
-			str = "SetType_Turn";
+			typeTrigger = "SetType_Turn";
 	     	break;
 		case StageData.StageType.TimeLimit:
-			str = "SetType_Time";
+			typeTrigger = "SetType_Time";
 	     	break;
 		default:
 			Debug.LogError("Unknown StageType: " + stageType);
@@ -146,7 +146,7 @@ public class CounterManager : MonoBehaviour {
 		}
 
 		this.animator.SetTrigger("IsInit");
-		this.animator.SetTrigger(str);
+		this.animator.SetTrigger(typeTrigger);
 	}
 
 	private void SetTrigger(string trigger, int count) {
