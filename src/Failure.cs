@@ -562,7 +562,7 @@ public class Failure : DialogBase
 
 				if(Application.loadedLevelName == "Pazzle")
 				{
-					SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(3, true);
+					SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_NORMAL, true);
 
 					// 通常でゼットン以外のオブジェクトを元に戻す処理をいれる
 					hanaObject.layer = 9;
@@ -573,7 +573,7 @@ public class Failure : DialogBase
 				}
 				else if(Application.loadedLevelName == "Pazzle_Boss")
 				{
-					SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(4, true);
+					SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_BOSS, true);
 
 					// ボスでゼットンのオブジェクトを元に戻す処理をいれる
 					GameObject enemy = GameObject.FindGameObjectWithTag("Enemy");
@@ -611,7 +611,7 @@ public class Failure : DialogBase
 				posialog.SetActive(false);
 
 				// プレイヤーが敗北したでーす
-				SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(16, true);
+				SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_LOSE_LOOP, true);
 
 				// 複製したスコアを削除
 				GameObject score = (GameObject)Instantiate(GameObject.Find("ScoreCount"));
