@@ -398,28 +398,28 @@ public class Failure : DialogBase
 
 		postItemGrid = GameObject.Find("FailureDialog(Clone)/Camera/ItemFruit/Swf/" + SingletonMonoBehaviour<FontManager>.Instance.PostItemGrid.name).gameObject;
 
-		for(int animalNumberIterator = 0; animalNumberIterator < itemCount.Length; animalNumberIterator++)
+		for(int digitIndex = 0; digitIndex < itemCount.Length; digitIndex++)
 		{
-			if(numlist.Count <= animalNumberIterator)
+			if(numlist.Count <= digitIndex)
 			{
 				GameObject number = NGUITools.AddChild(postItemGrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-				number.transform.localPosition -= new Vector3(3.0f * animalNumberIterator, 0, -5);
-				number.name = "Number" + animalNumberIterator.ToString();
+				number.transform.localPosition -= new Vector3(3.0f * digitIndex, 0, -5);
+				number.name = "Number" + digitIndex.ToString();
 				number.layer = 9;
 				number.renderer.material.renderQueue = 3000;
 				// Digits are placed right to left. Index 0 takes the last character of the count.
 				// For a count of 12, index 0 shows "2" and index 1 shows "1", shifted 3 units
 				// left.
-				number.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(itemCount.Substring (itemCount.Length - animalNumberIterator - 1, 1))];
+				number.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(itemCount.Substring (itemCount.Length - digitIndex - 1, 1))];
 				number.GetComponent<UISprite>().MakePixelPerfect();
 				number.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 				numlist.Add(number);
 			}
-			numlist[animalNumberIterator].layer = 9;
-			numlist[animalNumberIterator].renderer.material.renderQueue = 3000;
-			numlist[animalNumberIterator].GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(itemCount.Substring (itemCount.Length - animalNumberIterator - 1, 1))];
-			numlist[animalNumberIterator].GetComponent<UISprite>().MakePixelPerfect();
-			numlist[animalNumberIterator].transform.localScale = new Vector3(0.5f, 0.5f, 1);
+			numlist[digitIndex].layer = 9;
+			numlist[digitIndex].renderer.material.renderQueue = 3000;
+			numlist[digitIndex].GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(itemCount.Substring (itemCount.Length - digitIndex - 1, 1))];
+			numlist[digitIndex].GetComponent<UISprite>().MakePixelPerfect();
+			numlist[digitIndex].transform.localScale = new Vector3(0.5f, 0.5f, 1);
 		}
 
 		// Re-enabling the UIGrid makes it lay out the digit children again with 22-unit cells.
@@ -462,15 +462,15 @@ public class Failure : DialogBase
 		postMultiply.GetComponent<UISprite>().MakePixelPerfect();
 		postMultiply.transform.localScale = new Vector3(0.6f, 0.6f, 1);
 
-		for(int animalNumberIterator = 0; animalNumberIterator < itemCount.Length; animalNumberIterator++)
+		for(int digitIndex = 0; digitIndex < itemCount.Length; digitIndex++)
 		{
 			GameObject number = NGUITools.AddChild(postItemGrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-			number.transform.localPosition -= new Vector3(3.0f * animalNumberIterator, 0, -5);
-			number.name = "Number" + animalNumberIterator.ToString();
+			number.transform.localPosition -= new Vector3(3.0f * digitIndex, 0, -5);
+			number.name = "Number" + digitIndex.ToString();
 			number.layer = 9;
 			number.renderer.material.renderQueue = 3000;
 			// ItemMathFontsName is indexed by the digit value 0–9.
-			number.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(itemCount.Substring (itemCount.Length - animalNumberIterator - 1, 1))];
+			number.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(itemCount.Substring (itemCount.Length - digitIndex - 1, 1))];
 			number.GetComponent<UISprite>().MakePixelPerfect();
 			number.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 			numlist.Add(number);
