@@ -265,9 +265,9 @@ public class Failure : DialogBase
 			case 7:
 				// 1000以上なら predefined ScreenHeight = 1000 でPanelのサイズが作られてる
 				float activeHeight;
-				// Both branches make activeHeight at least 1000. An activeHeight of 1200 gives h =
+				// Both branches make activeHeight at least 1000. An activeHeight of 1200 gives a rate of
 				// 1.2 and a scale of 0.48. An activeHeight of 800 gives 1000 / 800 * 1000 = 1250,
-				// so h = 1.25 and the scale is 0.5.
+				// so the rate is 1.25 and the scale is 0.5.
 				if(GameObject.Find("Pazzle Root").GetComponentInParent<UIRoot>().activeHeight / 1000f >= 1)
 				{
 					activeHeight = GameObject.Find("Pazzle Root").GetComponent<UIRoot>().activeHeight;
@@ -276,8 +276,8 @@ public class Failure : DialogBase
 				{
 					activeHeight = 1000.0f / GameObject.Find("Pazzle Root").GetComponent<UIRoot>().activeHeight * 1000.0f;
 				}
-				float h = activeHeight / 1000;
-				hanaObject.transform.localScale = new Vector3(0.4f * h, 0.4f * h, 1);
+				float heightRate = activeHeight / 1000;
+				hanaObject.transform.localScale = new Vector3(0.4f * heightRate, 0.4f * heightRate, 1);
 				break;
 			default:
 				break;		// それ以外
