@@ -551,10 +551,10 @@ public class Failure : DialogBase
 				questGauge.layer = questGaugeLayer;
 				questGauge.transform.parent = questGaugeParent;
 				questGauge.transform.localPosition = questGaugePos;
-				GameObject posialog = this.pazzleManager.GetFlashDict("Dialogs");
-				posialog.transform.parent = GameObject.Find("Flash Root/Camera").transform;
-				posialog.transform.localPosition = new Vector3(0, -900, 0);
-				posialog.SetActive(false);
+				GameObject dialogsFlash = this.pazzleManager.GetFlashDict("Dialogs");
+				dialogsFlash.transform.parent = GameObject.Find("Flash Root/Camera").transform;
+				dialogsFlash.transform.localPosition = new Vector3(0, -900, 0);
+				dialogsFlash.SetActive(false);
 				this.pazzleManager.GetFlashDict("DialogBack").SetActive(false);
 
 				// アイテムを使う処理
@@ -605,10 +605,10 @@ public class Failure : DialogBase
 				gauge.transform.localScale = new Vector3(1, 1, 1);
 
 				// 失敗ダイアログの顔素材を消す
-				GameObject posialog = this.pazzleManager.GetFlashDict("Dialogs");
-				posialog.transform.parent = GameObject.Find("Flash Root/Camera").transform;
-				posialog.transform.localPosition = new Vector3(0, -900, 0);
-				posialog.SetActive(false);
+				GameObject dialogsFlash = this.pazzleManager.GetFlashDict("Dialogs");
+				dialogsFlash.transform.parent = GameObject.Find("Flash Root/Camera").transform;
+				dialogsFlash.transform.localPosition = new Vector3(0, -900, 0);
+				dialogsFlash.SetActive(false);
 
 				// プレイヤーが敗北したでーす
 				SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_LOSE_LOOP, true);
