@@ -310,8 +310,7 @@ public class Failure : DialogBase
 		itemIconMC4.gotoAndPlay("NonItem");
 
 		// 失敗ダイアログに文章を配置
-		GameObject getText = GameObject.Find("FailureDialog(Clone)/Camera/DialogText/Label");
-		UILabel failText = getText.GetComponent<UILabel>();
+		UILabel failText = GameObject.Find("FailureDialog(Clone)/Camera/DialogText/Label").GetComponent<UILabel>();
 		if(stageType == StageData.StageType.MoveLimit)
 		{
 			itemIconMC.gotoAndStop(ItemDataBase.ReturnSpriteName(0, false));
