@@ -226,8 +226,8 @@ public class Field : MonoBehaviour
 					{
 						Destroy(hindranceFieldObj_Sub);
 						hindranceFieldObj_Sub = null;
-						// 1 << 2 is the Galss bit (0x4), so the cell is left as glass.
-						FieldParameter = 1 << 2;
+						// Only the Galss bit (0x4) stays, so the cell is left as glass.
+						FieldParameter = (uint)InternalFieldParameter.Galss;
 					}
 				}
 				fieldDurabilityDic.Remove(type);
@@ -275,7 +275,7 @@ public class Field : MonoBehaviour
                         {
                             Destroy(hindranceFieldObj_Sub);
                             hindranceFieldObj_Sub = null;
-                            FieldParameter = 1 << 2;
+                            FieldParameter = (uint)InternalFieldParameter.Galss;
                             // The dropped second layer is the erosion of a glass-plus-erosion cell.
                             fieldDurabilityDic.Remove(StageData.FieldType.Erosion);
                             manager.SendDeleteHindranceFieldToQuestProgress(StageData.FieldType.Erosion);
@@ -314,7 +314,7 @@ public class Field : MonoBehaviour
 						{
 							Destroy(hindranceFieldObj_Sub);
 							hindranceFieldObj_Sub = null;
-							FieldParameter = 1 << 2;
+							FieldParameter = (uint)InternalFieldParameter.Galss;
 						}
 					}
 					fieldDurabilityDic.Remove(type);
