@@ -323,14 +323,14 @@ public class Field : MonoBehaviour
 						int index = 0;
 						// Cell names are "index_parameter". "3_4" gives 3 and "12_4" gives 12, so
 						// the index must have one or two digits.
-						string name = gameObject.name.Substring(0, 2);
-						if (name.Substring(1) == "_")
+						string namePrefix = gameObject.name.Substring(0, 2);
+						if (namePrefix.Substring(1) == "_")
 						{
-							index = int.Parse(name.Substring(0,1));
+							index = int.Parse(namePrefix.Substring(0,1));
 						}
 						else
 						{
-							index = int.Parse(name);
+							index = int.Parse(namePrefix);
 						}
 						manager.DeleteErosionPieceIndex(index);
 					}
@@ -483,14 +483,14 @@ public class Field : MonoBehaviour
 		if (IsErosion())
 		{
 			int index = 0;
-			string name = gameObject.name.Substring(0, 2);
-			if (name.Substring(1) == "_")
+			string namePrefix = gameObject.name.Substring(0, 2);
+			if (namePrefix.Substring(1) == "_")
 			{
-				index = int.Parse(name.Substring(0,1));
+				index = int.Parse(namePrefix.Substring(0,1));
 			}
 			else
 			{
-				index = int.Parse(name);
+				index = int.Parse(namePrefix);
 			}
 			manager.AddErosionPieceIndex(index);
 		}
