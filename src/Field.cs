@@ -513,14 +513,14 @@ public class Field : MonoBehaviour
 				{
 					hindranceFieldObj_Main = Instantiate(hindranceFieldObjList[i]) as GameObject;
 					hindranceFieldObj_Main.transform.parent = this.gameObject.transform;
-                    GameObject obj = GameObject.Find("Pazzle Root");
+                    GameObject pazzleRoot = GameObject.Find("Pazzle Root");
                     // Heights of 1000 or more keep scale 1. Below that, the scale is activeHeight
                     // / 999, so 800 gives about 0.80.
-                    if (obj.GetComponent<UIRoot>().activeHeight / 1000.0f >= 1.0f) { 
+                    if (pazzleRoot.GetComponent<UIRoot>().activeHeight / 1000.0f >= 1.0f) { 
                         hindranceFieldObj_Main.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                     }
                     else { 
-                        hindranceFieldObj_Main.transform.localScale = new Vector3(obj.GetComponent<UIRoot>().activeHeight / 999.0f, obj.GetComponent<UIRoot>().activeHeight / 999.0f, 1.0f);
+                        hindranceFieldObj_Main.transform.localScale = new Vector3(pazzleRoot.GetComponent<UIRoot>().activeHeight / 999.0f, pazzleRoot.GetComponent<UIRoot>().activeHeight / 999.0f, 1.0f);
                     }
 					hindranceFieldObj_Main.layer = 9;
                     SetHindranceFieldAnimation(hindranceFieldObj_Main, Field.HindranceFieldAnimation.Idling, false, initNum);
@@ -529,12 +529,12 @@ public class Field : MonoBehaviour
 					{
 						hindranceFieldObj_Sub = Instantiate(hindranceFieldObjList[hindranceFieldObjList.Count - 1]) as GameObject;
 						hindranceFieldObj_Sub.transform.parent = this.gameObject.transform;
-						GameObject obj_1 = GameObject.Find("Pazzle Root");
-						if (obj_1.GetComponent<UIRoot>().activeHeight / 1000.0f >= 1.0f) { 
+						GameObject pazzleRootForSub = GameObject.Find("Pazzle Root");
+						if (pazzleRootForSub.GetComponent<UIRoot>().activeHeight / 1000.0f >= 1.0f) { 
 							hindranceFieldObj_Sub.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 						}
 						else { 
-							hindranceFieldObj_Sub.transform.localScale = new Vector3(obj_1.GetComponent<UIRoot>().activeHeight / 999.0f, obj_1.GetComponent<UIRoot>().activeHeight / 999.0f, 1.0f);
+							hindranceFieldObj_Sub.transform.localScale = new Vector3(pazzleRootForSub.GetComponent<UIRoot>().activeHeight / 999.0f, pazzleRootForSub.GetComponent<UIRoot>().activeHeight / 999.0f, 1.0f);
 						}
 						hindranceFieldObj_Sub.layer = 5;
                        SetHindranceFieldAnimation(hindranceFieldObj_Sub, Field.HindranceFieldAnimation.Idling, false, initNum);
@@ -550,12 +550,12 @@ public class Field : MonoBehaviour
 					hindranceFieldObj_Sub.transform.parent = this.gameObject.transform;
 					hindranceFieldObj_Sub.layer = 9;
                     SetHindranceFieldAnimation(hindranceFieldObj_Sub, Field.HindranceFieldAnimation.Idling, false, initNum);
-                    GameObject obj_2 = GameObject.Find("Pazzle Root");
-                    if (obj_2.GetComponent<UIRoot>().activeHeight / 1000.0f >= 1.0f) { 
+                    GameObject pazzleRoot = GameObject.Find("Pazzle Root");
+                    if (pazzleRoot.GetComponent<UIRoot>().activeHeight / 1000.0f >= 1.0f) { 
                         hindranceFieldObj_Sub.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                     }
                     else { 
-                        hindranceFieldObj_Sub.transform.localScale = new Vector3(obj_2.GetComponent<UIRoot>().activeHeight / 999.0f, obj_2.GetComponent<UIRoot>().activeHeight / 999.0f, 1.0f);
+                        hindranceFieldObj_Sub.transform.localScale = new Vector3(pazzleRoot.GetComponent<UIRoot>().activeHeight / 999.0f, pazzleRoot.GetComponent<UIRoot>().activeHeight / 999.0f, 1.0f);
                     }
 					hindranceFieldObj_Sub.transform.localPosition = new Vector3(45.0f, 46.0f, 5.0f);
 				}
