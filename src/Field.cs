@@ -385,8 +385,7 @@ public class Field : MonoBehaviour
 		// The obstacle root stays visible only if an obstacle object already exists.
 		if (hindranceFieldRoot != null)
 		{
-			bool value = hindranceFieldObj_Main != null || hindranceFieldObj_Sub != null;
-			hindranceFieldRoot.SetActive(value);
+			hindranceFieldRoot.SetActive(hindranceFieldObj_Main != null || hindranceFieldObj_Sub != null);
 		}
 	}
 
