@@ -60,9 +60,9 @@ public class ItemDialog : DialogBase {
         ItemLabels = new GameObject[3, 3];
 
         // The window always opens with the use button (enterButton[0]).
-        GameObject enterbutton = Instantiate(enterButton[0]) as GameObject;
-        enterbutton.transform.parent = enterButtonParent.transform;
-        enterbutton.transform.localPosition = Vector3.zero;
+        GameObject placedButton = Instantiate(enterButton[0]) as GameObject;
+        placedButton.transform.parent = enterButtonParent.transform;
+        placedButton.transform.localPosition = Vector3.zero;
         // EventDelegate binds by method name string, so renaming UseItem, TouchBuy or TouchItem
         // breaks these buttons without a compile error. The click handler sits on
         // enterButtonParent rather than on the button itself, so the list is cleared before each
@@ -665,9 +665,9 @@ public class ItemDialog : DialogBase {
                                 // repeated calls leave a correct button alone.
                                 if (GameObject.Find("UseButton(Clone)") != null) {
                                     Destroy(GameObject.Find("UseButton(Clone)"));
-                                    GameObject enterbutton = Instantiate(enterButton[1]) as GameObject;
-                                    enterbutton.transform.parent = enterButtonParent.transform;
-                                    enterbutton.transform.localPosition = Vector3.zero;
+                                    GameObject placedButton = Instantiate(enterButton[1]) as GameObject;
+                                    placedButton.transform.parent = enterButtonParent.transform;
+                                    placedButton.transform.localPosition = Vector3.zero;
                                     UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                     enterTrigger.onClick.Clear();
                                     EventDelegate enterTriggerDelegate = new EventDelegate(this, "TouchBuy");
@@ -676,9 +676,9 @@ public class ItemDialog : DialogBase {
                             } else {
                                 if (GameObject.Find("BuyAYuruCoinButton(Clone)") != null) {
                                     Destroy(GameObject.Find("BuyAYuruCoinButton(Clone)"));
-                                    GameObject enterbutton = Instantiate(enterButton[0]) as GameObject;
-                                    enterbutton.transform.parent = enterButtonParent.transform;
-                                    enterbutton.transform.localPosition = Vector3.zero;
+                                    GameObject placedButton = Instantiate(enterButton[0]) as GameObject;
+                                    placedButton.transform.parent = enterButtonParent.transform;
+                                    placedButton.transform.localPosition = Vector3.zero;
                                     UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                     enterTrigger.onClick.Clear();
                                     EventDelegate enterTriggerDelegate = new EventDelegate(this, "UseItem");
@@ -689,9 +689,9 @@ public class ItemDialog : DialogBase {
                             if (Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.ADD_TURN) == 0) {
                                 if (GameObject.Find("UseButton(Clone)") != null) {
                                     Destroy(GameObject.Find("UseButton(Clone)"));
-                                    GameObject enterbutton = Instantiate(enterButton[1]) as GameObject;
-                                    enterbutton.transform.parent = enterButtonParent.transform;
-                                    enterbutton.transform.localPosition = Vector3.zero;
+                                    GameObject placedButton = Instantiate(enterButton[1]) as GameObject;
+                                    placedButton.transform.parent = enterButtonParent.transform;
+                                    placedButton.transform.localPosition = Vector3.zero;
                                     UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                     enterTrigger.onClick.Clear();
                                     EventDelegate enterTriggerDelegate = new EventDelegate(this, "TouchBuy");
@@ -700,9 +700,9 @@ public class ItemDialog : DialogBase {
                             } else {
                                 if (GameObject.Find("BuyAYuruCoinButton(Clone)") != null) {
                                     Destroy(GameObject.Find("BuyAYuruCoinButton(Clone)"));
-                                    GameObject enterbutton = Instantiate(enterButton[0]) as GameObject;
-                                    enterbutton.transform.parent = enterButtonParent.transform;
-                                    enterbutton.transform.localPosition = Vector3.zero;
+                                    GameObject placedButton = Instantiate(enterButton[0]) as GameObject;
+                                    placedButton.transform.parent = enterButtonParent.transform;
+                                    placedButton.transform.localPosition = Vector3.zero;
                                     UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                     enterTrigger.onClick.Clear();
                                     EventDelegate enterTriggerDelegate = new EventDelegate(this, "UseItem");
@@ -715,9 +715,9 @@ public class ItemDialog : DialogBase {
                         if (Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.DELETE_ONE_PIECE) == 0) {
                             if (GameObject.Find("UseButton(Clone)") != null) {
                                 Destroy(GameObject.Find("UseButton(Clone)"));
-                                GameObject enterbutton = Instantiate(enterButton[1]) as GameObject;
-                                enterbutton.transform.parent = enterButtonParent.transform;
-                                enterbutton.transform.localPosition = Vector3.zero;
+                                GameObject placedButton = Instantiate(enterButton[1]) as GameObject;
+                                placedButton.transform.parent = enterButtonParent.transform;
+                                placedButton.transform.localPosition = Vector3.zero;
                                 UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                 enterTrigger.onClick.Clear();
                                 EventDelegate enterTriggerDelegate = new EventDelegate(this, "TouchBuy");
@@ -726,9 +726,9 @@ public class ItemDialog : DialogBase {
                         } else {
                             if (GameObject.Find("BuyAYuruCoinButton(Clone)") != null) {
                                 Destroy(GameObject.Find("BuyAYuruCoinButton(Clone)"));
-                                GameObject enterbutton = Instantiate(enterButton[0]) as GameObject;
-                                enterbutton.transform.parent = enterButtonParent.transform;
-                                enterbutton.transform.localPosition = Vector3.zero;
+                                GameObject placedButton = Instantiate(enterButton[0]) as GameObject;
+                                placedButton.transform.parent = enterButtonParent.transform;
+                                placedButton.transform.localPosition = Vector3.zero;
                                 UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                 enterTrigger.onClick.Clear();
                                 EventDelegate enterTriggerDelegate = new EventDelegate(this, "UseItem");
@@ -740,9 +740,9 @@ public class ItemDialog : DialogBase {
                         if (Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.INPACT_PIECE) == 0) {
                             if (GameObject.Find("UseButton(Clone)") != null) {
                                 Destroy(GameObject.Find("UseButton(Clone)"));
-                                GameObject enterbutton = Instantiate(enterButton[1]) as GameObject;
-                                enterbutton.transform.parent = enterButtonParent.transform;
-                                enterbutton.transform.localPosition = Vector3.zero;
+                                GameObject placedButton = Instantiate(enterButton[1]) as GameObject;
+                                placedButton.transform.parent = enterButtonParent.transform;
+                                placedButton.transform.localPosition = Vector3.zero;
                                 UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                 enterTrigger.onClick.Clear();
                                 EventDelegate enterTriggerDelegate = new EventDelegate(this, "TouchBuy");
@@ -751,9 +751,9 @@ public class ItemDialog : DialogBase {
                         } else {
                             if (GameObject.Find("BuyAYuruCoinButton(Clone)") != null) {
                                 Destroy(GameObject.Find("BuyAYuruCoinButton(Clone)"));
-                                GameObject enterbutton = Instantiate(enterButton[0]) as GameObject;
-                                enterbutton.transform.parent = enterButtonParent.transform;
-                                enterbutton.transform.localPosition = Vector3.zero;
+                                GameObject placedButton = Instantiate(enterButton[0]) as GameObject;
+                                placedButton.transform.parent = enterButtonParent.transform;
+                                placedButton.transform.localPosition = Vector3.zero;
                                 UIEventTrigger enterTrigger = enterButtonParent.GetComponent<UIEventTrigger>();
                                 enterTrigger.onClick.Clear();
                                 EventDelegate enterTriggerDelegate = new EventDelegate(this, "UseItem");
