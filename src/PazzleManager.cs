@@ -861,7 +861,7 @@ public partial class PazzleManager : MonoBehaviour
 			// 残りターン回してピース発生させるタイミングはSEと合わせておく
 			if (setResultBeamPieceWaitTimeCount >= setResultBeamPieceWaitTime)
 			{
-				SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(22);
+				SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_ADDBEAM);
 				// 時間カウント初期化
 				setResultBeamPieceWaitTimeCount = 0;
 
@@ -901,7 +901,7 @@ public partial class PazzleManager : MonoBehaviour
             GameObject.Find("PauseButton").GetComponent<UIButton>().enabled = false;
 			BoxCollider2D[] box = GameObject.Find("Origin").GetComponentsInChildren<BoxCollider2D>();
 			foreach (var b in box) b.enabled = false;
-			SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(15, true);
+			SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_LOSE_JINGLE, true);
 
             GameObject failureDialog = flashDict["Dialogs"];
             failureDialog.SetActive(true);
