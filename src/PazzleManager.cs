@@ -610,8 +610,7 @@ public partial class PazzleManager : MonoBehaviour
 			if (existSpecialPieceList.Count != 0)
 			{
 				Dialogs.instance.AD_Telop_UP();
-                GameObject ex = flashDict["Dialogs"];
-                ex.SetActive(true);
+                flashDict["Dialogs"].SetActive(true);
 			}
 
 			// If a second blast is still running, the end sequence waits for it to finish before
@@ -732,8 +731,7 @@ public partial class PazzleManager : MonoBehaviour
 				preResultBeamPieceInfoQueue = new Queue<PieceIndexSet>();
 			}
 
-            GameObject flash = flashDict["Dialogs"];
-            flash.SetActive(true);
+            flashDict["Dialogs"].SetActive(true);
 		}
 		else
 		{
