@@ -1029,10 +1029,10 @@ public partial class PazzleManager : MonoBehaviour
 			return;
 		}
 		Singleton<TestGlobalData>.Instance.SetIsInGame(false);
-        GameObject ex = flashDict["Dialogs"];
-        ex.transform.localPosition = new Vector3(0,-900,0);
+        GameObject dialogsFlash = flashDict["Dialogs"];
+        dialogsFlash.transform.localPosition = new Vector3(0,-900,0);
 
-        Animator anim = ex.GetComponent<Animator>();
+        Animator anim = dialogsFlash.GetComponent<Animator>();
         anim.SetBool("clear", true);
         anim.enabled = true;
 
