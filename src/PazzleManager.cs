@@ -335,8 +335,8 @@ public partial class PazzleManager : MonoBehaviour
 			// _isInShuffleMovie is set here and cleared nowhere in this file, so the telop plays
 			// at most once unless another file resets it.
 			_isInShuffleMovie = true;
-			GameObject shuffleltop = Instantiate(shuffleTelop) as GameObject;
-			MovieClipBehaviour mc = shuffleltop.GetComponent<MovieClipBehaviour>();
+			GameObject shuffleTelopObject = Instantiate(shuffleTelop) as GameObject;
+			MovieClipBehaviour mc = shuffleTelopObject.GetComponent<MovieClipBehaviour>();
 			mc.movieClip.gotoAndPlay("Display");
 		}
 
