@@ -1067,7 +1067,7 @@ public partial class PazzleManager : MonoBehaviour
 	private void ShowFailure()
 	{
 		// Falls back to ID 1 when no scene parameters were passed.
-		int curUsingDifficultlyModelID = SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.IsDataSet ? SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.YurushitoPlayerData.YurushitoID : 1;
+		int playerYurushitoID = SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.IsDataSet ? SingletonMonoBehaviour<PazzleScenePassParameter>.Instance.YurushitoPlayerData.YurushitoID : 1;
 
 		GameObject failureDialog = (GameObject)Instantiate(failureDialogPrefab);
 		int itemType = -1;
@@ -1086,7 +1086,7 @@ public partial class PazzleManager : MonoBehaviour
 		failureDialog.GetComponent<Failure>()
 					.PrepareDialog(
 						stageInfo.StageType,
-					curUsingDifficultlyModelID,
+					playerYurushitoID,
 					itemType,
 					new Action<int>(OnUseItemRetry),
 					new Action(OnChangeMap),
