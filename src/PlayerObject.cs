@@ -43,8 +43,8 @@ public class PlayerObject : ShitoObject
 	/// </summary>
 	public void SetPlayer(int id){
 		// Requires a scene object tagged "Player", and adds a new component on every call.
-		GameObject X = GameObject.FindGameObjectWithTag("Player");
-		AddYurushitoScaleform comp = X.AddComponent<AddYurushitoScaleform>();
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		AddYurushitoScaleform comp = player.AddComponent<AddYurushitoScaleform>();
 		playerShito = Singleton<YurushitoRepositories>.Instance.GetCurrentYurushitoPlayerData();
 
 		//idの値から、適用させるswfを決定
@@ -74,9 +74,9 @@ public class PlayerObject : ShitoObject
 			StartCoroutine(comp.SetYurushitoPlayer(YurushitoData.YurushitoMotion.Map_Wait));
 		}
 		if(Application.loadedLevelName == "Pazzle_Boss"){
-			X.renderer.material.renderQueue = 3000;
+			player.renderer.material.renderQueue = 3000;
 		}else{
-			X.renderer.material.renderQueue = 3000;
+			player.renderer.material.renderQueue = 3000;
 		}
 	}
 
@@ -85,9 +85,9 @@ public class PlayerObject : ShitoObject
 	/// </summary>
 	/// <param name="id">Identifier.</param>
 	public void changePlayer(int id){
-		GameObject X = GameObject.FindGameObjectWithTag("Player");
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		// Expects SetPlayer to have already added this component to the Player object.
-		AddYurushitoScaleform comp = X.GetComponent<AddYurushitoScaleform>();
+		AddYurushitoScaleform comp = player.GetComponent<AddYurushitoScaleform>();
 		
 		//idの値から、適用させるswfを決定
 		if(Application.loadedLevelName == "Yurushito"){
@@ -112,9 +112,9 @@ public class PlayerObject : ShitoObject
 		if(Application.loadedLevelName == "Pazzle" || Application.loadedLevelName == "Pazzle_Boss"){
 			// A queue of 3100 draws the character after objects in the 3000 queue in puzzle
 			// scenes.
-			X.renderer.material.renderQueue = 3100;
+			player.renderer.material.renderQueue = 3100;
 		}else{
-			X.renderer.material.renderQueue = 3000;
+			player.renderer.material.renderQueue = 3000;
 		}
 
 	}
