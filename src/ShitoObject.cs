@@ -73,7 +73,7 @@ public class ShitoObject : MonoBehaviour
 		return bodyRoot;
 	}
 
-	public void SetMotion(YurushitoData.YurushitoMotion motion, AddYurushitoScaleform shito, bool player = true)
+	public void SetMotion(YurushitoData.YurushitoMotion motion, AddYurushitoScaleform scaleform, bool player = true)
 	{
 		if (nowMotion == motion)
 		{
@@ -95,11 +95,11 @@ public class ShitoObject : MonoBehaviour
 		// updates nowMotion but plays nothing.
 		if (player)
 		{
-			StartCoroutine(shito.SetYurushitoPlayer(motion));
+			StartCoroutine(scaleform.SetYurushitoPlayer(motion));
 		}
 		else if (Application.loadedLevelName == "Pazzle_Boss")
 		{
-			StartCoroutine(shito.SetYurushitoEnemy(motion));
+			StartCoroutine(scaleform.SetYurushitoEnemy(motion));
 		}
 	}
 }
