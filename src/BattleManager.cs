@@ -435,7 +435,7 @@ public sealed class BattleManager : MonoBehaviour
     /// <returns></returns>
     IEnumerator DispDamage(int damage)
     {
-        string Damage = damage.ToString();
+        string damageText = damage.ToString();
 
         float predamage = damage;
 
@@ -451,7 +451,7 @@ public sealed class BattleManager : MonoBehaviour
 
         numGrid.layer = 9;
 
-        for (int i = 0; i < Damage.Length; i++)
+        for (int i = 0; i < damageText.Length; i++)
         {
             nums[i] = NGUITools.AddChild(numGrid, pazzleManager.numberBase);
             // Each further digit is shifted 3 units left and pushed 5 units toward the camera, so
@@ -464,27 +464,27 @@ public sealed class BattleManager : MonoBehaviour
             switch (battlePlayer.GetYurushitoAttribute())
             {
                 case 1:
-                    nums[i].GetComponent<UISprite>().spriteName = FontManager.SpringFontsName[int.Parse(Damage.Substring(Damage.Length - i - 1, 1))];
+                    nums[i].GetComponent<UISprite>().spriteName = FontManager.SpringFontsName[int.Parse(damageText.Substring(damageText.Length - i - 1, 1))];
                     break;
 
                 case 2:
-                    nums[i].GetComponent<UISprite>().spriteName = FontManager.SummerFontsName[int.Parse(Damage.Substring(Damage.Length - i - 1, 1))];
+                    nums[i].GetComponent<UISprite>().spriteName = FontManager.SummerFontsName[int.Parse(damageText.Substring(damageText.Length - i - 1, 1))];
                     break;
 
                 case 3:
-                    nums[i].GetComponent<UISprite>().spriteName = FontManager.AutumnFontsName[int.Parse(Damage.Substring(Damage.Length - i - 1, 1))];
+                    nums[i].GetComponent<UISprite>().spriteName = FontManager.AutumnFontsName[int.Parse(damageText.Substring(damageText.Length - i - 1, 1))];
                     break;
 
                 case 4:
-                    nums[i].GetComponent<UISprite>().spriteName = FontManager.WinterFontsName[int.Parse(Damage.Substring(Damage.Length - i - 1, 1))];
+                    nums[i].GetComponent<UISprite>().spriteName = FontManager.WinterFontsName[int.Parse(damageText.Substring(damageText.Length - i - 1, 1))];
                     break;
 
                 case 5:
-                    nums[i].GetComponent<UISprite>().spriteName = FontManager.MoonFontsName[int.Parse(Damage.Substring(Damage.Length - i - 1, 1))];
+                    nums[i].GetComponent<UISprite>().spriteName = FontManager.MoonFontsName[int.Parse(damageText.Substring(damageText.Length - i - 1, 1))];
                     break;
 
                 case 6:
-                    nums[i].GetComponent<UISprite>().spriteName = FontManager.AllFontsName[int.Parse(Damage.Substring(Damage.Length - i - 1, 1))];
+                    nums[i].GetComponent<UISprite>().spriteName = FontManager.AllFontsName[int.Parse(damageText.Substring(damageText.Length - i - 1, 1))];
                     break;
             }
 
@@ -492,7 +492,7 @@ public sealed class BattleManager : MonoBehaviour
             nums[i].transform.localScale = new Vector3(0.7f, 0.7f, 1);
         }
 
-        int predamagelength = Damage.Length;
+        int predamagelength = damageText.Length;
 
         numGrid.GetComponent<UIGrid>().enabled = true;
 
@@ -897,7 +897,7 @@ public sealed class BattleManager : MonoBehaviour
 
     IEnumerator DispPlayerMath(int damage,float AttackRate,int chaincount)
     {
-        string Damage = damage.ToString();
+        string damageText = damage.ToString();
         float predamage = damage;
 
         GameObject[] damagenums = new GameObject[6];
@@ -924,7 +924,7 @@ public sealed class BattleManager : MonoBehaviour
         combofont.GetComponent<UISprite>().MakePixelPerfect();
 
         #region BaseAttackPowerFont
-        for (int i = 0; i < Damage.Length; i++)
+        for (int i = 0; i < damageText.Length; i++)
         {
             damagenums[i] = NGUITools.AddChild(numGrid_Damage, pazzleManager.numberBase);
             damagenums[i].transform.localPosition = new Vector3(24 + (-24) * i, 0, 5);
@@ -932,7 +932,7 @@ public sealed class BattleManager : MonoBehaviour
             damagenums[i].layer = 9;
             damagenums[i].renderer.material.renderQueue = 40000;
 
-            damagenums[i].GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.ReturnSpriteName(battlePlayer.GetYurushitoAttribute(), int.Parse(Damage.Substring(Damage.Length - i - 1, 1)));
+            damagenums[i].GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.ReturnSpriteName(battlePlayer.GetYurushitoAttribute(), int.Parse(damageText.Substring(damageText.Length - i - 1, 1)));
             damagenums[i].GetComponent<UISprite>().MakePixelPerfect();
             damagenums[i].transform.localScale = new Vector3(0.7f, 0.7f, 1);
         }
