@@ -11,17 +11,17 @@ public class HeaderEventHandler : MonoBehaviour {
 	public static bool IsPush=true;
 
 	//数字フォントの取得
-	private string price0;                                           //数値"0"のスプライト名
-	private string price1;                                           //数値"1"のスプライト名
-	private string price2;                                           //数値"2"のスプライト名
-	private string price3;                                           //数値"3"のスプライト名
-	private string price4;                                           //数値"4"のスプライト名
-	private string price5;                                           //数値"5"のスプライト名
-	private string price6;                                           //数値"6"のスプライト名
-	private string price7;                                           //数値"7"のスプライト名
-	private string price8;                                           //数値"8"のスプライト名
-	private string price9;                                           //数値"9"のスプライト名
-	private string priceBar;                                         //記号"-"のスプライト名
+	private string digitName0;                                       //数値"0"のスプライト名
+	private string digitName1;                                       //数値"1"のスプライト名
+	private string digitName2;                                       //数値"2"のスプライト名
+	private string digitName3;                                       //数値"3"のスプライト名
+	private string digitName4;                                       //数値"4"のスプライト名
+	private string digitName5;                                       //数値"5"のスプライト名
+	private string digitName6;                                       //数値"6"のスプライト名
+	private string digitName7;                                       //数値"7"のスプライト名
+	private string digitName8;                                       //数値"8"のスプライト名
+	private string digitName9;                                       //数値"9"のスプライト名
+	private string barName;                                          //記号"-"のスプライト名
 	private UI2DSprite lifeSprite;												//ライフのスプライト
 	private UI2DSprite starSprite;
 	//スターの桁ごとのスプライト
@@ -52,68 +52,68 @@ public class HeaderEventHandler : MonoBehaviour {
 		sprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 
 		//数値フォントの取得
-		if (string.IsNullOrEmpty(price0))
+		if (string.IsNullOrEmpty(digitName0))
 		{
 			// Sprite names are cached on first use; index 10 is skipped and index 11 is the bar
 			// glyph.
-			price0 = FontManager.MainFontsName[0];
-			price1 = FontManager.MainFontsName[1];
-			price2 = FontManager.MainFontsName[2];
-			price3 = FontManager.MainFontsName[3];
-			price4 = FontManager.MainFontsName[4];
-			price5 = FontManager.MainFontsName[5];
-			price6 = FontManager.MainFontsName[6];
-			price7 = FontManager.MainFontsName[7];
-			price8 = FontManager.MainFontsName[8];
-			price9 = FontManager.MainFontsName[9];
-			priceBar = FontManager.MainFontsName[11];
+			digitName0 = FontManager.MainFontsName[0];
+			digitName1 = FontManager.MainFontsName[1];
+			digitName2 = FontManager.MainFontsName[2];
+			digitName3 = FontManager.MainFontsName[3];
+			digitName4 = FontManager.MainFontsName[4];
+			digitName5 = FontManager.MainFontsName[5];
+			digitName6 = FontManager.MainFontsName[6];
+			digitName7 = FontManager.MainFontsName[7];
+			digitName8 = FontManager.MainFontsName[8];
+			digitName9 = FontManager.MainFontsName[9];
+			barName = FontManager.MainFontsName[11];
 		}
 		
 		// A string that matches none of the cases leaves the sprite name unchanged but still
 		// opaque; only " " hides the digit.
 		if (str.Equals("0"))
 		{
-			sprite.spriteName = price0;
+			sprite.spriteName = digitName0;
 		}
 		else if (str.Equals("1"))
 		{
-			sprite.spriteName = price1;
+			sprite.spriteName = digitName1;
 		}
 		else if (str.Equals("2"))
 		{
-			sprite.spriteName = price2;
+			sprite.spriteName = digitName2;
 		}
 		else if (str.Equals("3"))
 		{
-			sprite.spriteName = price3;
+			sprite.spriteName = digitName3;
 		}
 		else if (str.Equals("4"))
 		{
-			sprite.spriteName = price4;
+			sprite.spriteName = digitName4;
 		}
 		else if (str.Equals("5"))
 		{
-			sprite.spriteName = price5;
+			sprite.spriteName = digitName5;
 		}
 		else if (str.Equals("6"))
 		{
-			sprite.spriteName = price6;
+			sprite.spriteName = digitName6;
 		}
 		else if (str.Equals("7"))
 		{
-			sprite.spriteName = price7;
+			sprite.spriteName = digitName7;
 		}
 		else if (str.Equals("8"))
 		{
-			sprite.spriteName = price8;
+			sprite.spriteName = digitName8;
 		}
 		else if (str.Equals("9"))
 		{
-			sprite.spriteName = price9;
+			sprite.spriteName = digitName9;
 		}
 		else if (str.Equals("-"))
 		{
-			sprite.spriteName = priceBar;
+			sprite.spriteName = barName;
 		}
 		else if (str.Equals(" "))
 		{
