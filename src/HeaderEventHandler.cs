@@ -45,8 +45,8 @@ public class HeaderEventHandler : MonoBehaviour {
 	/// [100/10/1]桁ごとのスプライトの情報を書き換える
 	/// </summary>
 	/// <param name="sprite">変更するスプライト</param>
-	/// <param name="str">書き換える数値</param>
-	public void SetOneValue(UISprite sprite, string str)
+	/// <param name="glyph">書き換える数値</param>
+	public void SetOneValue(UISprite sprite, string glyph)
 	{
 		//一旦不透明に戻しておく（空白の桁は後で透明にする）
 		sprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
@@ -71,51 +71,51 @@ public class HeaderEventHandler : MonoBehaviour {
 		
 		// A string that matches none of the cases leaves the sprite name unchanged but still
 		// opaque; only " " hides the digit.
-		if (str.Equals("0"))
+		if (glyph.Equals("0"))
 		{
 			sprite.spriteName = digitName0;
 		}
-		else if (str.Equals("1"))
+		else if (glyph.Equals("1"))
 		{
 			sprite.spriteName = digitName1;
 		}
-		else if (str.Equals("2"))
+		else if (glyph.Equals("2"))
 		{
 			sprite.spriteName = digitName2;
 		}
-		else if (str.Equals("3"))
+		else if (glyph.Equals("3"))
 		{
 			sprite.spriteName = digitName3;
 		}
-		else if (str.Equals("4"))
+		else if (glyph.Equals("4"))
 		{
 			sprite.spriteName = digitName4;
 		}
-		else if (str.Equals("5"))
+		else if (glyph.Equals("5"))
 		{
 			sprite.spriteName = digitName5;
 		}
-		else if (str.Equals("6"))
+		else if (glyph.Equals("6"))
 		{
 			sprite.spriteName = digitName6;
 		}
-		else if (str.Equals("7"))
+		else if (glyph.Equals("7"))
 		{
 			sprite.spriteName = digitName7;
 		}
-		else if (str.Equals("8"))
+		else if (glyph.Equals("8"))
 		{
 			sprite.spriteName = digitName8;
 		}
-		else if (str.Equals("9"))
+		else if (glyph.Equals("9"))
 		{
 			sprite.spriteName = digitName9;
 		}
-		else if (str.Equals("-"))
+		else if (glyph.Equals("-"))
 		{
 			sprite.spriteName = barName;
 		}
-		else if (str.Equals(" "))
+		else if (glyph.Equals(" "))
 		{
 			sprite.color = new Color(0.0f, 0f, 0f, 0f);
 		}
@@ -126,17 +126,17 @@ public class HeaderEventHandler : MonoBehaviour {
 	/// </summary>
 	public void SetStarCount()
 	{
-		int cunt = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR);
+		int starCount = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.STAR);
 		
-		if (cunt > 9999)
+		if (starCount > 9999)
 		{
 			// Clamped so the four digit slots always suffice: 12345 shows as 9999.
-			cunt = 9999;
+			starCount = 9999;
 		}
 		
 		// Right-aligned to width 4 with spaces, so 42 becomes "  42" and the leading blanks become
 		// transparent digits.
-		string starNum = string.Format("{0,4}", cunt);
+		string starNum = string.Format("{0,4}", starCount);
 		
 		SetOneValue(star1000, starNum.Substring(0, 1));
 		SetOneValue(star100, starNum.Substring(1, 1));
@@ -187,7 +187,7 @@ public class HeaderEventHandler : MonoBehaviour {
 	{
 		// This is the time until all lives are full; zero means no countdown, while the shown
 		// value is the time to the next life.
-		int life = Singleton<LifeRepositories>.Instance.GetSecondsToFull();
+		int secondsToFull = Singleton<LifeRepositories>.Instance.GetSecondsToFull();
 		
 		if (Singleton<LifeRepositories>.Instance.GetStatus() == LifeRepositories.DownloadStatus.InLoading)
 		{
@@ -203,7 +203,7 @@ public class HeaderEventHandler : MonoBehaviour {
 			SetOneValue(second10, "-");
 			SetOneValue(second1, "-");
 		}
-		else if( life == 0)
+		else if( secondsToFull == 0)
 		{
 			SetOneValue(minute10, "-");
 			SetOneValue(minute1, "-");
@@ -214,17 +214,17 @@ public class HeaderEventHandler : MonoBehaviour {
 		{
 			// For example, 754 seconds gives 12 minutes and 34 seconds, shown as "1","2","3","4";
 			// from 100 minutes the D2 string has three digits and only the first two are shown.
-			int n2fTime = Singleton<LifeRepositories>.Instance.GetSecondsToNext();
-			int resultM = n2fTime / 60;
-			int resultS = n2fTime % 60;
+			int secondsToNext = Singleton<LifeRepositories>.Instance.GetSecondsToNext();
+			int minutes = secondsToNext / 60;
+			int seconds = secondsToNext % 60;
 
-			string resultMStr = string.Format("{0:D2}", resultM);
-			string resultSStr = string.Format("{0:D2}",resultS);
+			string minutesText = string.Format("{0:D2}", minutes);
+			string secondsText = string.Format("{0:D2}",seconds);
 			
-			SetOneValue(minute10, resultMStr.Substring(0, 1));
-			SetOneValue(minute1, resultMStr.Substring(1, 1));
-			SetOneValue(second10, resultSStr.Substring(0, 1));
-			SetOneValue(second1, resultSStr.Substring(1, 1));
+			SetOneValue(minute10, minutesText.Substring(0, 1));
+			SetOneValue(minute1, minutesText.Substring(1, 1));
+			SetOneValue(second10, secondsText.Substring(0, 1));
+			SetOneValue(second1, secondsText.Substring(1, 1));
 		}
 	}
 	
@@ -312,21 +312,21 @@ public class HeaderEventHandler : MonoBehaviour {
 			return;
 		}
 		
-		GameObject notDestroyObj = GameObject.FindGameObjectWithTag("ItemBuyDialog");
+		GameObject openDialog = GameObject.FindGameObjectWithTag("ItemBuyDialog");
 		// The dialog is opened only after the tutorial, when none is already open, and when no
 		// object tagged ItemBuyDialog exists.
-		if (TutorialController.mymode != TutorialController.Tutorialmode.TUTORIAL_END || openflag || notDestroyObj != null) {
+		if (TutorialController.mymode != TutorialController.Tutorialmode.TUTORIAL_END || openflag || openDialog != null) {
 			return;
 		}
 		
 		openflag = true;
 		
-		GameObject tutoriallightobj = (GameObject)GameObject.Instantiate (itemObject.gameObject);
-		ItemBuyDialog itembuy = tutoriallightobj.GetComponent<ItemBuyDialog> ();
-		itembuy._callBackObject = gameObject;
-		itembuy.headereventhandler = gameObject;
+		GameObject dialogObject = (GameObject)GameObject.Instantiate (itemObject.gameObject);
+		ItemBuyDialog itemBuyDialog = dialogObject.GetComponent<ItemBuyDialog> ();
+		itemBuyDialog._callBackObject = gameObject;
+		itemBuyDialog.headereventhandler = gameObject;
 		// Index 0 opens the life page; onTapStar passes 1 for the star page.
-		itembuy.ItemWindow (0, ItemBuyDialog.BackAnimetionType.Shop);
+		itemBuyDialog.ItemWindow (0, ItemBuyDialog.BackAnimetionType.Shop);
 	}
 
 	
@@ -348,17 +348,17 @@ public class HeaderEventHandler : MonoBehaviour {
 			return;
 		}
 		
-		GameObject notDestroyObj = GameObject.FindGameObjectWithTag("ItemBuyDialog");
-		if (TutorialController.mymode != TutorialController.Tutorialmode.TUTORIAL_END || openflag || notDestroyObj != null) {
+		GameObject openDialog = GameObject.FindGameObjectWithTag("ItemBuyDialog");
+		if (TutorialController.mymode != TutorialController.Tutorialmode.TUTORIAL_END || openflag || openDialog != null) {
 			return;
 		}
 		
 		openflag = true;
-		GameObject tutoriallightobj = (GameObject)GameObject.Instantiate (itemObject.gameObject);
-		ItemBuyDialog itembuy = tutoriallightobj.GetComponent<ItemBuyDialog> ();
-		itembuy._callBackObject = gameObject;
-		itembuy.headereventhandler = gameObject;
-		itembuy.ItemWindow (1, ItemBuyDialog.BackAnimetionType.Shop);
+		GameObject dialogObject = (GameObject)GameObject.Instantiate (itemObject.gameObject);
+		ItemBuyDialog itemBuyDialog = dialogObject.GetComponent<ItemBuyDialog> ();
+		itemBuyDialog._callBackObject = gameObject;
+		itemBuyDialog.headereventhandler = gameObject;
+		itemBuyDialog.ItemWindow (1, ItemBuyDialog.BackAnimetionType.Shop);
 	}
 	
 	public void onTouchDownStar()
