@@ -333,13 +333,13 @@ public class HeaderEventHandler : MonoBehaviour {
 	public void onTouchDownLife()
 	{
 		lifeSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void onTouchUpLife()
 	{
 		lifeSprite.transform.localScale = new Vector3(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
     
 	public void onTapStar()
@@ -364,14 +364,14 @@ public class HeaderEventHandler : MonoBehaviour {
 	public void onTouchDownStar()
 	{
 		starSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 		
 	}
 	
 	public void onTouchUpStar()
 	{
 		starSprite.transform.localScale = new Vector3(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	/// <summary>

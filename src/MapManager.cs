@@ -853,7 +853,7 @@ public class MapManager : MonoBehaviour
 	private IEnumerator SeasonReleaseStopper()
 	{
 		yield return new WaitForSeconds(10f);
-		SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(13);
+		SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_SEASON_RELEASE_LOOP);
 	}
 	
 	private IEnumerator WorldClear()
@@ -926,7 +926,7 @@ public class MapManager : MonoBehaviour
 			//コルーチンを１フレーム呼ぶ間にアニメーション終了してしまうことがあるので一定時間待機
 			yield return new WaitForSeconds(2f);
 			
-			SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(12);
+			SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_PUZZLE_SEASON_RELEASE);
 			StartCoroutine(SeasonReleaseStopper());
 			StartCoroutine(CommemorativePhotoCoroutine());
 			
@@ -1088,7 +1088,7 @@ public class MapManager : MonoBehaviour
 	
 	private IEnumerator CommemorativePhotoCoroutine()
 	{
-		StartCoroutine(SingletonMonoBehaviour<CommonSE>.Instance.TimeoffsetChangeSE(51, 10));
+		StartCoroutine(SingletonMonoBehaviour<CommonSE>.Instance.TimeoffsetChangeSE(CommonSE.SE_CAMERA, 10));
 		yield return new WaitForSeconds(10f);
 		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = tempDepth;
 		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = tempDepth;
@@ -1307,7 +1307,7 @@ public class MapManager : MonoBehaviour
 		System.GC.Collect();
 		if (!isWorldClear)
 		{
-			SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(2); 
+			SingletonMonoBehaviour<CommonBGM>.Instance.ChangeBGM(CommonBGM.BGM_NORMAL); 
 		}
 		StartCoroutine(WorldClear());
 		StartCoroutine(SetMapActive());
@@ -2418,7 +2418,7 @@ public class MapManager : MonoBehaviour
 		{
 			return;
 		}
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 		SingletonMonoBehaviour<TutorialController>.Instance.StageSelectDialogDelete();
 		stageSelectDialogObject.SetActive(true);
 		scrollPos = worldsObject.GetComponent<UIPanel>().clipOffset.y;
