@@ -147,7 +147,7 @@ public class FooterManager : SingletonMonoBehaviour<FooterManager>
 		}
 
 		//現在選んでいるレベルを調べる
-		int newindex = buttonObject.FindIndex(delegate (GameObject index) { return index == obj; });
+		int newindex = buttonObject.FindIndex(delegate (GameObject button) { return button == obj; });
 
 		//調べたレベルが自分が持っている値と同じなら
 		if (selectedItem == newindex)
@@ -197,7 +197,6 @@ public class FooterManager : SingletonMonoBehaviour<FooterManager>
 		SceneLoadManager.Instance.LoadStart(buttonObject[newindex].name, SceneLoadManager.AnimMode.Normal);
 
 		//遷移済みの物を遷移前の物と置き換え
-		int old = selectedItem;
 		// selectedItem must track the screen being loaded so that pressing the same button again
 		// does nothing; SetFooter and InitFooter reset it from outside.
 		selectedItem = newindex;
@@ -212,8 +211,8 @@ public class FooterManager : SingletonMonoBehaviour<FooterManager>
 	}
 
 	//インデックス番号と選択されたボタンを先にセットをしておく
-	public void SetFooter (int num)
+	public void SetFooter (int index)
 	{
-		selectedItem = num;
+		selectedItem = index;
 	}
 }
