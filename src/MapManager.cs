@@ -206,27 +206,27 @@ public class MapManager : MonoBehaviour
 		Action LoadWorldValue = () =>
 		{
 			//キャラクター付近のデータを読み込む
-			int StageID;
+			int playerWorldID;
 			
 			//共通処理
 			if (Singleton<TestGlobalData>.Instance.StageID % 10 == 0 && ((Singleton<TestGlobalData>.Instance.StageID > 0 && isWorldClear) || Singleton<TestGlobalData>.Instance.StageID == (worldPrefab.Length * 10)))
 			{
-				StageID = (Singleton<TestGlobalData>.Instance.StageID / 10);
+				playerWorldID = (Singleton<TestGlobalData>.Instance.StageID / 10);
 			}
 			else
 			{
-				StageID = (Singleton<TestGlobalData>.Instance.StageID / 10) + 1;
+				playerWorldID = (Singleton<TestGlobalData>.Instance.StageID / 10) + 1;
 			}
 			//ボスステージ以外
-			maxDispWorld = StageID + 1;
-			minDispWorld = StageID - 1;
+			maxDispWorld = playerWorldID + 1;
+			minDispWorld = playerWorldID - 1;
 			// The request for the world below still goes out when minDispWorld is 0 if a world
 			// clear is in progress. The clamp to 1 only happens after the requests have been made.
 			if (minDispWorld >= 1 || isWorldClear)
 			{
 				Singleton<MapRepositories>.Instance.GetWorldData(Callback_GetWorldValue, minDispWorld);
 			}
-			Singleton<MapRepositories>.Instance.GetWorldData(Callback_GetWorldValue ,StageID);
+			Singleton<MapRepositories>.Instance.GetWorldData(Callback_GetWorldValue ,playerWorldID);
 			
 			if (maxDispWorld <= worldPrefab.Length)
 			{
