@@ -363,12 +363,10 @@ public class MapManager : MonoBehaviour
 	/// <summary>
 	/// Callback function for "Map_get" JSON API causes.
 	/// </summary>
-	/// <param name="info">World's infomation loaded from server</param>
+	/// <param name="worldInfo">World's infomation loaded from server</param>
 	/// <param name="worldID">World ID</param>
-	private void Callback_GetWorldValue(WorldInformation info, int worldID)
+	private void Callback_GetWorldValue(WorldInformation worldInfo, int worldID)
 	{
-		WorldInformation worldInfo = info;
-		
 		// A world object is built only once. Later calls for the same world reposition and refill
 		// the existing instance instead of creating a duplicate.
 		if (worldObject[worldID - 1] == null)
