@@ -407,7 +407,7 @@ public class MapManager : MonoBehaviour
 		// such as "World3/Swf" and "World3/30/ClearEffect".
 		worldObject[worldID - 1].name = worldObject[worldID - 1].name.Replace("(Clone)", string.Empty);
 		
-		if(gameObject.GetComponent<UIRoot>().activeHeight / (float) 1000 >= 1f)
+		if(gameObject.GetComponent<UIRoot>().activeHeight / 1000f >= 1f)
 		{
 			activeScale = gameObject.GetComponent<UIRoot>().activeHeight;
 		}
@@ -420,7 +420,7 @@ public class MapManager : MonoBehaviour
 			// them together.
 			activeScale = 1000f / gameObject.GetComponent<UIRoot>().activeHeight * 1000;
 		}
-		activeMag = activeScale / (float) 1000;
+		activeMag = activeScale / 1000f;
 		// World Y offsets: World 1 sits at 0, World 2 at 1.542*activeScale, and World n (n >= 3)
 		// at 1.542*s + 1.85*s*(n-2). With s = 1000, World 4 is at 1542 + 3700 = 5242. The same
 		// 1.542 and 1.85 factors are used for the scroll, streaming and banner tests, so they must
