@@ -528,7 +528,7 @@ public class MapManager : MonoBehaviour
 			if (worldID == MaxWorldID && bossStageID == worldInfo.StageID[worldInfo.StageID.Length - 1])
 			{
 				//ワールド最後のステージをクリアしたら
-				GameObject beforenext = GameObject.Find((worldID*10)+"/Halo");
+				GameObject bossHalo = GameObject.Find((worldID*10)+"/Halo");
 				//次にプレイヤーが進むステージがボスだったら
 				if (Singleton<TestGlobalData>.Instance.MaxStageID < (worldPrefab.Length * 10))
 				{
@@ -538,7 +538,7 @@ public class MapManager : MonoBehaviour
 					if (NextStageID[stageIndex + 1] % 10 == 0)
 					{
 						//次の"?"を移動させている
-						beforenext.transform.localPosition += new Vector3(115f * 1, 0f, 0f);
+						bossHalo.transform.localPosition += new Vector3(115f * 1, 0f, 0f);
 						
 						if(GameObject.Find(NextStageID[stageIndex + 1] + "/Boss") != null)
 						{
@@ -566,29 +566,29 @@ public class MapManager : MonoBehaviour
 	private void PlayerSet()
 	{
 		//プレイヤーのセット
-		Vector3 go;
+		Vector3 standPos;
 		// Start-point choice. Just after a normal clear, or with nothing cleared yet, the
 		// character stands on the current stage and then walks. When idle, it stands on the next
 		// stage. After a boss clear, it stands 25 above the cleared boss stage.
 		if (Singleton<TestGlobalData>.Instance.MaxStageID % 10 != 0 && Singleton<TestGlobalData>.Instance.NextStageFlag == 1 || Singleton<TestGlobalData>.Instance.MaxStageID == 0)
 		{
-			go = GameObject.Find(NextStageID[stageIndex].ToString()).gameObject.transform.localPosition;
+			standPos = GameObject.Find(NextStageID[stageIndex].ToString()).gameObject.transform.localPosition;
 		}
 		else if (!isWorldClear && Singleton<TestGlobalData>.Instance.NextStageFlag == 0 && Singleton<TestGlobalData>.Instance.MaxStageID < (worldPrefab.Length * 10))
 		{
-			go = GameObject.Find(NextStageID[stageIndex + 1].ToString()).gameObject.transform.localPosition;
+			standPos = GameObject.Find(NextStageID[stageIndex + 1].ToString()).gameObject.transform.localPosition;
 		}
 		else
 		{
-			go = new Vector3(GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString()).gameObject.transform.localPosition.x,
-			                 GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString()).gameObject.transform.localPosition.y + 25);
+			standPos = new Vector3(GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString()).gameObject.transform.localPosition.x,
+			                       GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString()).gameObject.transform.localPosition.y + 25);
 		}
 
 		// On the final stage the character always stands on the last stage, overriding the choice
 		// above.
 		if (Singleton<TestGlobalData>.Instance.MaxStageID == (worldPrefab.Length * 10))
 		{
-			go = GameObject.Find(NextStageID[worldPrefab.Length * 10 - 1].ToString()).gameObject.transform.localPosition;
+			standPos = GameObject.Find(NextStageID[worldPrefab.Length * 10 - 1].ToString()).gameObject.transform.localPosition;
 		}
 
 		if (MaxWorldID == 2)
@@ -597,20 +597,20 @@ public class MapManager : MonoBehaviour
 			// world's -90, which keeps the character drawn in front of its own world. World 2 uses
 			// the 1.142*s + 455 offset and World 1 uses +50, matching the special-cased layout of
 			// the first two worlds.
-			playerObject.transform.localPosition = new Vector3(go.x * activeMag, go.y * activeMag + (activeScale * 1.142f) + 455f, ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
+			playerObject.transform.localPosition = new Vector3(standPos.x * activeMag, standPos.y * activeMag + (activeScale * 1.142f) + 455f, ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
 		}
 		else if (MaxWorldID == 1)
 		{
-			playerObject.transform.localPosition = new Vector3(go.x * activeMag, go.y * activeMag + 50f, ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
+			playerObject.transform.localPosition = new Vector3(standPos.x * activeMag, standPos.y * activeMag + 50f, ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
 		}
 		else
 		{
-			playerObject.transform.localPosition = new Vector3(go.x * activeMag, go.y * activeMag + ((activeScale*1.85f)+50), ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
+			playerObject.transform.localPosition = new Vector3(standPos.x * activeMag, standPos.y * activeMag + ((activeScale*1.85f)+50), ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
 		}
 		
 		if (Singleton<TestGlobalData>.Instance.MaxStageID == (worldPrefab.Length * 10))
 		{
-			playerObject.transform.localPosition = new Vector3(go.x*activeMag, go.y*activeMag + 50f, ((9 - (MaxWorldID - 1)) * 10 + 5) * -1);
+			playerObject.transform.localPosition = new Vector3(standPos.x*activeMag, standPos.y*activeMag + 50f, ((9 - (MaxWorldID - 1)) * 10 + 5) * -1);
 		}
 		
 		//ゆるしとのセット
@@ -639,14 +639,14 @@ public class MapManager : MonoBehaviour
 		{
 			if (Singleton<TestGlobalData>.Instance.MaxStageID % 10 == 0 && Singleton<TestGlobalData>.Instance.MaxStageID != 0 && Singleton<TestGlobalData>.Instance.MaxStageID < (worldPrefab.Length * 10))
 			{
-				go = GameObject.Find(NextStageID[stageIndex + 1].ToString()).gameObject.transform.localPosition;
+				standPos = GameObject.Find(NextStageID[stageIndex + 1].ToString()).gameObject.transform.localPosition;
 				if (MaxWorldID == 2)
 				{
-					playerObject.transform.localPosition = new Vector3(go.x * activeMag, go.y * activeMag + (activeScale * 1.142f) + 455f, ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
+					playerObject.transform.localPosition = new Vector3(standPos.x * activeMag, standPos.y * activeMag + (activeScale * 1.142f) + 455f, ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
 				}
 				else
 				{
-					playerObject.transform.localPosition = new Vector3(go.x * activeMag, go.y * activeMag + ((activeScale*1.85f)+50), ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
+					playerObject.transform.localPosition = new Vector3(standPos.x * activeMag, standPos.y * activeMag + ((activeScale*1.85f)+50), ((9-(MaxWorldID - 1)) * 10 + 5) * -1);
 				}
 			}
 		}
@@ -661,10 +661,10 @@ public class MapManager : MonoBehaviour
 		{
 			//プレイヤーの移動
 			Vector3 next = GameObject.Find(NextStageID[stageIndex + 1].ToString()).gameObject.transform.localPosition;
-			GameObject nextNGUI = GameObject.Find(NextStageID[stageIndex + 1].ToString() + "/Halo");
+			GameObject nextHalo = GameObject.Find(NextStageID[stageIndex + 1].ToString() + "/Halo");
 			if (NextStageID[stageIndex + 1] % 10 == 0)
 			{
-				nextNGUI.transform.localPosition += new Vector3(115f * 1, 0f, 0f);
+				nextHalo.transform.localPosition += new Vector3(115f * 1, 0f, 0f);
 				if (GameObject.Find(NextStageID[stageIndex + 1] + "/Boss") != null)
 				{
 					GameObject.Find(NextStageID[stageIndex + 1] + "/Boss").transform.localPosition += new Vector3(115f * 1, 0f, 0f);
@@ -701,14 +701,14 @@ public class MapManager : MonoBehaviour
 				playerObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			}
 			
-			GameObject d = GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString()).gameObject;
+			GameObject clearedStage = GameObject.Find(Singleton<TestGlobalData>.Instance.MaxStageID.ToString()).gameObject;
 			if (Singleton<TestGlobalData>.Instance.MaxStageID % 10 != 0 && Singleton<TestGlobalData>.Instance.NextStageFlag == 1)
 			{
 				//ステージクリア!! を出す処理
-				d.GetComponentInChildren<Animator>().SetInteger("Motion", (int) StageMotion.ClearAfter_Immediately);
+				clearedStage.GetComponentInChildren<Animator>().SetInteger("Motion", (int) StageMotion.ClearAfter_Immediately);
 			}
 			//ステージクリア!! を出す処理
-			NGUITools.AddChild(d, stageClearPrefab);
+			NGUITools.AddChild(clearedStage, stageClearPrefab);
 
 			// While the walk is pending, scrolling and the footer are locked. PlayerMove or
 			// OpenStageDialogCoroutine unlock them.
