@@ -1553,8 +1553,8 @@ public class MapManager : MonoBehaviour
 		
 		if(isClearAnim == 3)
 		{
-			Vector3 player = GameObject.Find(NextStageID[stageIndex].ToString()).gameObject.transform.localPosition;
-			if ((player.x * activeMag) - playerObject.transform.localPosition.x < 0f)
+			Vector3 nextStagePos = GameObject.Find(NextStageID[stageIndex].ToString()).gameObject.transform.localPosition;
+			if ((nextStagePos.x * activeMag) - playerObject.transform.localPosition.x < 0f)
 			{
 				playerObject.transform.localScale = new Vector3(-1f, 1f, 1f);
 			}
@@ -1627,12 +1627,12 @@ public class MapManager : MonoBehaviour
 					GameObject.Find("World7/Swf").GetComponent<WorldBase>().LeafIdling();
 				}
 				
-				GameObject g = GameObject.Find(NextStageID[stageIndex].ToString()).gameObject;
+				GameObject arrivedStage = GameObject.Find(NextStageID[stageIndex].ToString()).gameObject;
 				
 				// Only a stage not yet cleared is switched to the arrival motion.
 				if (NextStageID[stageIndex] > Singleton<TestGlobalData>.Instance.MaxStageID)
 				{
-					g.GetComponentInChildren<Animator>().SetInteger("Motion", (int) StageMotion.ClearBefore_Arrivals);
+					arrivedStage.GetComponentInChildren<Animator>().SetInteger("Motion", (int) StageMotion.ClearBefore_Arrivals);
 				}
 				
 				if (Singleton<TestGlobalData>.Instance.NextStageFlag == 1)
