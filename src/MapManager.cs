@@ -2831,10 +2831,10 @@ public class MapManager : MonoBehaviour
 	{
 		// Texture names group worlds four to a year. World 6 gives year "002", season "2", so the
 		// path is Map/Textures/World/002y_2s_bg. The cleared variant adds "_clear".
-		string numberwaza = ((id - 1) / 4 + 1).ToString("000");
-		string numberwaza2 = ((id - 1) % 4 + 1).ToString();
+		string year = ((id - 1) / 4 + 1).ToString("000");
+		string season = ((id - 1) % 4 + 1).ToString();
 		
-		string path = "Map/Textures/World/" + numberwaza + "y_" + numberwaza2 + "s_bg";
+		string path = "Map/Textures/World/" + year + "y_" + season + "s_bg";
 		Sprite sp = (Sprite)Resources.Load(path, typeof(Sprite));
 		// Loads each background only to unload it, so the texture of the dropped variant is
 		// released from memory.
@@ -2851,10 +2851,10 @@ public class MapManager : MonoBehaviour
 	
 	private void DeleteClearSprite(int id)
 	{
-		string numberwaza = ((id - 1) / 4 + 1).ToString("000");
-		string numberwaza2 = ((id - 1) % 4 + 1).ToString();
+		string year = ((id - 1) / 4 + 1).ToString("000");
+		string season = ((id - 1) % 4 + 1).ToString();
 
-		string path = "Map/Textures/World/" + numberwaza + "y_" + numberwaza2 + "s_bg_clear";
+		string path = "Map/Textures/World/" + year + "y_" + season + "s_bg_clear";
 		Destroy(worldObject[id - 1].transform.FindChild("AfterWorld").gameObject);
 		Sprite sp = (Sprite)Resources.Load(path, typeof(Sprite));
 		Resources.UnloadAsset(sp);
