@@ -143,7 +143,7 @@ public class MapManager : MonoBehaviour
 	private int maxDispWorld;
 	private WorldBase clearWorldBase;
 	private bool isActiveYearDialog;
-	private float flickDirection;
+	private float lastMouseY;
 	private float YearDialogTimer;
 	private int _debugCount;
 	
@@ -2028,7 +2028,7 @@ public class MapManager : MonoBehaviour
 	
 	private void SetYearDialog()
 	{
-		float direct = 0f;
+		float dragDelta = 0f;
 		float scrollPos = 0f;
 		if(yearDialog.activeSelf && yearDialog.GetComponent<TweenPosition>().enabled)
 		{
@@ -2038,13 +2038,13 @@ public class MapManager : MonoBehaviour
 		// down, which moves toward the next year.
 		if(Input.GetMouseButtonDown(0))
 		{
-			flickDirection = Input.mousePosition.y;
+			lastMouseY = Input.mousePosition.y;
 			scrollPos = worldsObject.transform.localPosition.y;
 		}
 		if(Input.GetMouseButton(0))
 		{
-			direct = Input.mousePosition.y - flickDirection;
-			flickDirection = Input.mousePosition.y;
+			dragDelta = Input.mousePosition.y - lastMouseY;
+			lastMouseY = Input.mousePosition.y;
 		}
 		
 		for(int i = minDispWorld; i <= maxDispWorld; i++)
@@ -2072,11 +2072,11 @@ public class MapManager : MonoBehaviour
 			nowTarget = prevTarget;
 		}
 
-		if (direct < 0 && !isWorldClear)
+		if (dragDelta < 0 && !isWorldClear)
 		{
 			nowTarget = nextTarget;
 		}
-		else if (direct > 0 && !isWorldClear)
+		else if (dragDelta > 0 && !isWorldClear)
 		{
 			nowTarget = prevTarget;
 		}
@@ -2126,10 +2126,10 @@ public class MapManager : MonoBehaviour
 		Debug.Log("prevTarget" + prevTarget);
 		Debug.Log("nowTarget" + nowTarget);
 		Debug.Log("dispYearDialog" + dispYearDialog);
-		OnYearDialog(nowTarget,direct);
+		OnYearDialog(nowTarget,dragDelta);
 	}
 	
-	private void OnYearDialog(int nextid, float movePos)
+	private void OnYearDialog(int nextid, float dragDelta)
 	{
 		// Year index is the target world divided by 4, so target 8 shows the banner for year 2.
 		SeasonID = nextid / 4;
@@ -2146,7 +2146,7 @@ public class MapManager : MonoBehaviour
 						// world clear or when the drag direction matches, and only when no banner
 						// tween is running. The onFinished list is cleared first so old callbacks
 						// do not pile up.
-						if(isWorldClear || movePos < 0)
+						if(isWorldClear || dragDelta < 0)
 						{
 							if(!yearDialog.GetComponent<TweenPosition>().enabled)
 							{
@@ -2170,7 +2170,7 @@ public class MapManager : MonoBehaviour
 				{
 					if(!yearDialog.activeSelf)
 					{
-						if(isWorldClear || movePos > 0)
+						if(isWorldClear || dragDelta > 0)
 						{
 							if(!yearDialog.GetComponent<TweenPosition>().enabled)
 							{
@@ -2190,7 +2190,7 @@ public class MapManager : MonoBehaviour
 		}
 	}
 	
-	private void SetPrevYearDialog(int previd, float movePos)
+	private void SetPrevYearDialog(int previd, float dragDelta)
 	{
 		SeasonID = previd / 4;
 		if(dispYearDialog != SeasonID)
@@ -2199,7 +2199,7 @@ public class MapManager : MonoBehaviour
 			{
 				if (worldsObject.transform.localPosition.y <= -(activeScale * 1.542f) - (activeScale * 1.85f) * (previd-1) + activeHalf * 0.7f + 3000f)
 				{
-					if(!yearDialog.activeSelf && movePos > 0)
+					if(!yearDialog.activeSelf && dragDelta > 0)
 					{
 						if(!yearDialog.GetComponent<TweenPosition>().enabled)
 						{
@@ -2260,7 +2260,7 @@ public class MapManager : MonoBehaviour
 	{
 		int nextTarget = -1;
 		int prevTarget = -1;
-		float direct = 0f;
+		float dragDelta = 0f;
 		float scrollPos = 0f;
 		if(yearDialog.activeSelf && yearDialog.GetComponent<TweenPosition>().enabled)
 		{
@@ -2268,13 +2268,13 @@ public class MapManager : MonoBehaviour
 		}
 		if(Input.GetMouseButtonDown(0))
 		{
-			flickDirection = Input.mousePosition.y;
+			lastMouseY = Input.mousePosition.y;
 			scrollPos = worldsObject.transform.localPosition.y;
 		}
 		if(Input.GetMouseButton(0))
 		{
-			direct = Input.mousePosition.y - flickDirection;
-			flickDirection = Input.mousePosition.y;
+			dragDelta = Input.mousePosition.y - lastMouseY;
+			lastMouseY = Input.mousePosition.y;
 		}
 		for(int i = minDispWorld; i <= maxDispWorld; i++)
 		{
@@ -2291,7 +2291,7 @@ public class MapManager : MonoBehaviour
 		if(nextTarget != -1)
 		{
 			if(worldsObject.transform.localPosition.y <= -(activeScale * 1.542f) - (activeScale * 1.85f) * (nextTarget-3) - activeHalf * 1.3f && scrollPos >= -(activeScale * 1.542f) - (activeScale * 1.85f) * (nextTarget-3) - activeHalf * 1.3f
-			   && !yearDialog.activeSelf && dispYearDialog != nextTarget && direct < 0 && !yearDialog.GetComponent<TweenPosition>().enabled)
+			   && !yearDialog.activeSelf && dispYearDialog != nextTarget && dragDelta < 0 && !yearDialog.GetComponent<TweenPosition>().enabled)
 			{
 				yearDialog.transform.localPosition = new Vector3(0f, -1100f, 0f);
 				yearDialog.GetComponent<UI2DSprite>().sprite2D = Singleton<YearDialogSingleton>.Instance.GetYearDialog(nextTarget/4);
@@ -2331,7 +2331,7 @@ public class MapManager : MonoBehaviour
 		{
 			if(scrollPos <= -(activeScale * 1.542f) - (activeScale * 1.85f) * (prevTarget-1) + activeHalf * 1.3f
 			   && worldsObject.transform.localPosition.y >= -(activeScale * 1.542f) - (activeScale * 1.85f) * (prevTarget-1) + activeHalf * 1.3f
-			   && !yearDialog.activeSelf && dispYearDialog != prevTarget && direct > 0 && !yearDialog.GetComponent<TweenPosition>().enabled)
+			   && !yearDialog.activeSelf && dispYearDialog != prevTarget && dragDelta > 0 && !yearDialog.GetComponent<TweenPosition>().enabled)
 			{
 				yearDialog.transform.localPosition = new Vector3(0f, -1100f, 0f);
 				yearDialog.GetComponent<UI2DSprite>().sprite2D = Singleton<YearDialogSingleton>.Instance.GetYearDialog(prevTarget/4);
