@@ -135,7 +135,7 @@ public class MapManager : MonoBehaviour
 	private float activeScale;
 	private float activeMag;
 	
-	private int tempDepth;
+	private int clearedWorldDepth;
 	
 	private bool isDispWorldHalo;
 	private bool isStatusOpen;
@@ -950,7 +950,7 @@ public class MapManager : MonoBehaviour
 						yield return new WaitForSeconds(2f);
 						// The cleared world's depth is saved and dropped to -2 for the effect.
 						// CommemorativePhotoCoroutine puts it back ten seconds later.
-						tempDepth = worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth;
+						clearedWorldDepth = worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth;
 						worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = -2;
 						worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = -2;
 						halo.gameObject.renderer.material.renderQueue = 3023;
@@ -1088,8 +1088,8 @@ public class MapManager : MonoBehaviour
 	{
 		StartCoroutine(SingletonMonoBehaviour<CommonSE>.Instance.TimeoffsetChangeSE(CommonSE.SE_CAMERA, 10));
 		yield return new WaitForSeconds(10f);
-		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = tempDepth;
-		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = tempDepth;
+		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("BeforeWorld").GetComponent<UI2DSprite>().depth = clearedWorldDepth;
+		worldObject[Singleton<TestGlobalData>.Instance.MaxStageID / 10 - 1].transform.FindChild("AfterWorld").GetComponent<UI2DSprite>().depth = clearedWorldDepth;
 		commemorativePhotoObject.SetActive(true);
 
 		commemorativePhotoObject.GetComponent<CommemorativePhoto>().PrepareDialog(this);
