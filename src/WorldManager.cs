@@ -25,7 +25,7 @@ public class WorldManager : MonoBehaviour
                 var image = stagePrefab.GetComponent<UI2DSprite>();
                 image.SetDimensions(106, 84);
                 stageAnim = stagePrefab.GetComponent<Animator>();
-                stageAnim.SetInteger("Motion", 1);
+                stageAnim.SetInteger("Motion", (int) MapManager.StageMotion.ClearBefore_Normal);
             }
 
             var questClear = stagePrefab.transform.FindChild("QuestClear").gameObject;
@@ -49,7 +49,7 @@ public class WorldManager : MonoBehaviour
                 {
                     var image = stagePrefab.GetComponent<UI2DSprite>();
                     image.SetDimensions(116, 96);
-                    stageAnim.SetInteger("Motion", 3);
+                    stageAnim.SetInteger("Motion", (int) MapManager.StageMotion.ClearAfter_Normal);
                 }
                 // This holds one past the index of the last stage that is not above MaxStageID,
                 // e.g. 3 when indexes 0 to 2 qualify.
