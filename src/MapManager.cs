@@ -2865,8 +2865,8 @@ public class MapManager : MonoBehaviour
 	
 	private IEnumerator MaxStageClear()
 	{
-		GameObject maxdialog = Resources.Load("Wonfes/stagestopdialog") as GameObject;
-		GameObject maxdialogcopy = (GameObject)Instantiate(maxdialog);
+		GameObject stopDialogPrefab = Resources.Load("Wonfes/stagestopdialog") as GameObject;
+		Instantiate(stopDialogPrefab);
 		yield return null;
 	}
 
