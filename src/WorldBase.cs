@@ -53,12 +53,12 @@ public class WorldBase : MonoBehaviour
                     Debug.LogError("top.GetComponent<MovieClipBehaviour>().movieClip == null:" + i);
                 }
 
-                if (((DisplayObjectContainer)top.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("Obj" + i.ToString("00")) == null)
+                if (top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Obj" + i.ToString("00")) == null)
                 {
                     Debug.LogError("top.GetComponent<MovieClipBehaviour>().movieClip(Obj+) == null:" + i);
                 }
                 // The child name is zero-padded to two digits, e.g. 3 gives "Obj03".
-                topChildMovie[i - 1] = ((DisplayObjectContainer)top.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("Obj" + i.ToString("00")) as MovieClip;
+                topChildMovie[i - 1] = top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Obj" + i.ToString("00")) as MovieClip;
                 if (topChildMovie[i - 1] == null)
                 {
                     Debug.LogError("topChildMovie[i - 1]: " + i);
@@ -79,7 +79,7 @@ public class WorldBase : MonoBehaviour
             try
             {
                 Debug.LogError("01_Idling under start:" + i);
-                underChildMovie[i - 1] = ((DisplayObjectContainer)under.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("Obj" + i.ToString("00")) as MovieClip;
+                underChildMovie[i - 1] = under.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Obj" + i.ToString("00")) as MovieClip;
                 if (underChildMovie[i - 1] == null)
                 {
                     Debug.LogError("underChildMovie[i - 1]: " + i);
