@@ -124,8 +124,8 @@ public class WorldBase : MonoBehaviour
         // nothing.
         try
         {
-            var lm = top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Leaf") as pumpkin.display.MovieClip;
-            lm.gotoAndStop("move_in");
+            var leaf = top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Leaf") as pumpkin.display.MovieClip;
+            leaf.gotoAndStop("move_in");
         }
         catch { }
     }
@@ -133,8 +133,8 @@ public class WorldBase : MonoBehaviour
     {
         try
         {
-            var lm = top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Leaf") as pumpkin.display.MovieClip;
-            lm.gotoAndStop("move_out");
+            var leaf = top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Leaf") as pumpkin.display.MovieClip;
+            leaf.gotoAndStop("move_out");
         }
         catch { }
     }
@@ -142,8 +142,8 @@ public class WorldBase : MonoBehaviour
     {
         try
         {
-            var lm = top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Leaf") as pumpkin.display.MovieClip;
-            lm.gotoAndStop("Idling");
+            var leaf = top.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Leaf") as pumpkin.display.MovieClip;
+            leaf.gotoAndStop("Idling");
         }
         catch { }
     }
