@@ -49,7 +49,7 @@ public class MapRepositories : Singleton<MapRepositories>
 	/// <returns>判定結果</returns>
 	public bool CheckDataFilesIsSaved()
 	{
-		bool flag = false;
+		bool isSaved = false;
 
 		try
 		{
@@ -59,17 +59,17 @@ public class MapRepositories : Singleton<MapRepositories>
 			{
 				string save_data = PlayerPrefs.GetString("__MapRepositories__WorldData__" + i);
 
-				if (save_data == null) return flag;
-				if (save_data.Length < 10) return flag;
+				if (save_data == null) return isSaved;
+				if (save_data.Length < 10) return isSaved;
 
 				// セーブデータの文字列をオブジェクトに変換
 				MapManager.WorldInformation world_data = LitJson.JsonMapper.ToObject<MapManager.WorldInformation>(save_data);
 
-				if (world_data == null) return flag;
+				if (world_data == null) return isSaved;
 
-				// Only a run of at least eight consecutive readable worlds (IDs 1 to 8) sets the
-				// flag, which is then returned when the scan stops.
-				if (i >= 8) flag = true;
+				// Only a run of at least eight consecutive readable worlds (IDs 1 to 8) sets
+				// isSaved, which is then returned when the scan stops.
+				if (i >= 8) isSaved = true;
 			}
 		}
 		catch
