@@ -16,7 +16,7 @@ public class TextureInSwf : MonoBehaviour
     {
         // Runs every frame and pushes this camera's target texture into the top movie's texture1
         // slot.
-        RenderTexture renderTexture = ((Camera)GetComponent("Camera")).targetTexture as RenderTexture;
+        RenderTexture renderTexture = ((Camera)GetComponent("Camera")).targetTexture;
 
         SFCamera sfCamera = UnityEngine.Object.FindObjectOfType(typeof(SFCamera)) as SFCamera;
         if (sfCamera)
