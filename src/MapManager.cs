@@ -729,35 +729,35 @@ public class MapManager : MonoBehaviour
 		// end sets the scroll instead.
 		if (Singleton<TestGlobalData>.Instance.StageID >= 10 || (!isWorldClear && Singleton<TestGlobalData>.Instance.StageID == 9))//初期ステージ以降かワールドをクリアした
 		{
-			float tempPos = 0;
+			float worldOffsetY = 0;
 			if (!isWorldClear)
 			{
 				if(Singleton<TestGlobalData>.Instance.StageID < (worldPrefab.Length * 10))
 				{
 					if(Singleton<TestGlobalData>.Instance.StageID % 10 == 0 && Singleton<TestGlobalData>.Instance.IsWorldClear[(Singleton<TestGlobalData>.Instance.StageID / 10 + 1).ToString()])//クリアワールドのボスステージ
 					{
-						tempPos = (activeScale * 1.542f) + ( (activeScale * 1.85f) * ((Singleton<TestGlobalData>.Instance.StageID / 10) - 2) );
+						worldOffsetY = (activeScale * 1.542f) + ( (activeScale * 1.85f) * ((Singleton<TestGlobalData>.Instance.StageID / 10) - 2) );
 					}
 					else
 					{
-						tempPos = (activeScale * 1.542f) + ( (activeScale * 1.85f) * ((Singleton<TestGlobalData>.Instance.StageID / 10 + 1) - 2) );
+						worldOffsetY = (activeScale * 1.542f) + ( (activeScale * 1.85f) * ((Singleton<TestGlobalData>.Instance.StageID / 10 + 1) - 2) );
 					}
 				}
 				else
 				{
-					tempPos = (activeScale * 1.542f) + ( (activeScale * 1.85f) * ((Singleton<TestGlobalData>.Instance.StageID / 10 + 1) - 2) );
+					worldOffsetY = (activeScale * 1.542f) + ( (activeScale * 1.85f) * ((Singleton<TestGlobalData>.Instance.StageID / 10 + 1) - 2) );
 				}
 			}
 			// The offset is floored at 0 so world 1 and world 2 positions never go negative.
-			if(tempPos < 0)
+			if(worldOffsetY < 0)
 			{
-				tempPos = 0;
+				worldOffsetY = 0;
 			}
 			float playPos = 0;
 			//スクロール位置をプレイヤーの足元に合わせる。初期ステージ(0)の場合には合わせない。
 			if (Singleton<TestGlobalData>.Instance.StageID != 0)
 			{
-				playPos = tempPos + GameObject.Find(Singleton<TestGlobalData>.Instance.StageID.ToString()).transform.localPosition.y;
+				playPos = worldOffsetY + GameObject.Find(Singleton<TestGlobalData>.Instance.StageID.ToString()).transform.localPosition.y;
 			}
 			
 			if (Singleton<TestGlobalData>.Instance.StageID % 10 == 0)
@@ -1586,9 +1586,9 @@ public class MapManager : MonoBehaviour
 			{
 				if (worldsObject.transform.localPosition.y >= -scrollMax)
 				{
-					float ratio;
-					ratio =  (GameObject.Find(NextStageID[stageIndex].ToString()).transform.localPosition.y - GameObject.Find(stageIndex.ToString()).transform.localPosition.y) / 2 ;
-					Vector3 aim = new Vector3(worldsObject.transform.localPosition.x, worldsObject.transform.localPosition.y - ratio, 0);
+					float halfStepY;
+					halfStepY =  (GameObject.Find(NextStageID[stageIndex].ToString()).transform.localPosition.y - GameObject.Find(stageIndex.ToString()).transform.localPosition.y) / 2 ;
+					Vector3 aim = new Vector3(worldsObject.transform.localPosition.x, worldsObject.transform.localPosition.y - halfStepY, 0);
 					worldsObject.transform.localPosition = Vector3.MoveTowards(worldsObject.transform.localPosition, aim, 150f * Time.deltaTime);
 					worldsObject.GetComponent<UIPanel>().clipOffset = new Vector2(0f,Vector3.MoveTowards(worldsObject.transform.localPosition, aim, 150f * Time.deltaTime).y *-1);
 				}
