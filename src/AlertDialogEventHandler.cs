@@ -532,11 +532,11 @@ public class AlertDialogEventHandler : MonoBehaviour
 	{
 		// ラベルをオフセット分ずらす
 		GameObject target = GameObject.Find("AlertLabel");
-		UILabel targetSprite = target.GetComponent<UILabel>();
-		Vector3 pos = targetSprite.transform.localPosition;
+		UILabel targetLabel = target.GetComponent<UILabel>();
+		Vector3 pos = targetLabel.transform.localPosition;
 		// The offset adds to the current x, so repeated calls accumulate.
 		pos.x += offset;
-		targetSprite.transform.localPosition = pos;
+		targetLabel.transform.localPosition = pos;
 	}
 
 	/// 開くエフェクト開始
