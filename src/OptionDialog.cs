@@ -34,11 +34,11 @@ public class OptionDialog : SingletonMonoBehaviour<OptionDialog>
 		this._prefab = (GameObject)Instantiate( Resources.Load( "OptionDialog/OptionDialog" ) );
 
 		// プレハブ内のイベントハンドラのコールバック先に指定
-		GameObject o = GameObject.Find( "OptionDialogEventHandler" );
+		GameObject handlerObject = GameObject.Find( "OptionDialogEventHandler" );
 		// Find only works once the prefab has been instantiated above, so this has to follow the
 		// Instantiate call.
-		OptionEventHandler c = o.GetComponent<OptionEventHandler>();
-		c._callbackObject = this;
+		OptionEventHandler handler = handlerObject.GetComponent<OptionEventHandler>();
+		handler._callbackObject = this;
 
 	}
 
