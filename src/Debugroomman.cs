@@ -113,12 +113,12 @@ public class Debugroomman : MonoBehaviour {
 			}
 
 			//ボタン関係
-			EventDelegate E1 = new EventDelegate (this, "captureon");
-			EventDelegate E2 = new EventDelegate (this, "captureoff");
-			E1.parameters [0].obj = obj;
-			E2.parameters [0].obj = obj;
-			obj.transform.Find("ButtonOn" ).GetComponent<UIEventTrigger>().onClick.Add(E1);
-			obj.transform.Find("ButtonOff" ).GetComponent<UIEventTrigger>().onClick.Add(E2);
+			EventDelegate onDelegate = new EventDelegate (this, "captureon");
+			EventDelegate offDelegate = new EventDelegate (this, "captureoff");
+			onDelegate.parameters [0].obj = obj;
+			offDelegate.parameters [0].obj = obj;
+			obj.transform.Find("ButtonOn" ).GetComponent<UIEventTrigger>().onClick.Add(onDelegate);
+			obj.transform.Find("ButtonOff" ).GetComponent<UIEventTrigger>().onClick.Add(offDelegate);
 			}
 	}
 	public void captureon(GameObject obj)
