@@ -9,12 +9,12 @@ public class LanguageOfFlower : Singleton<LanguageOfFlower> {
 		private string[] FlowerLanguage = new string[16];
 		public string ReturnViewingname(int LanguageNumber){
 	
-				string viweingname;
+				string viewingName;
 				// Group is index / 4 + 1 padded to three digits and slot is index % 4 + 1, e.g. 6
 				// gives "002y_3s".
-				viweingname = ((LanguageNumber / 4 + 1).ToString ("000") + "y_" + ((LanguageNumber % 4 + 1)).ToString () + "s");
+				viewingName = ((LanguageNumber / 4 + 1).ToString ("000") + "y_" + ((LanguageNumber % 4 + 1)).ToString () + "s");
 
-		return viweingname;
+		return viewingName;
 	
 		}
 
