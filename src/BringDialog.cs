@@ -294,16 +294,16 @@ public class BringDialog : DialogBase {
 				}
 				break;
 		case AnimationStatus.ButtonMoving:		
-				TweenPosition computerFarmeTween = BringButton.GetComponent<TweenPosition>();
-				computerFarmeTween.from = new Vector3 (169, -666, 0);
-				computerFarmeTween.to = new Vector3 (169, -228, 0);
-				computerFarmeTween.ResetToBeginning ();
-				computerFarmeTween.enabled = true;
-				computerFarmeTween = CancelButton.GetComponent<TweenPosition>();
-				computerFarmeTween.from = new Vector3 (-188, -666, 0);
-				computerFarmeTween.to = new Vector3 (-188, -228, 0);
-				computerFarmeTween.ResetToBeginning ();
-				computerFarmeTween.enabled = true;
+				TweenPosition buttonTween = BringButton.GetComponent<TweenPosition>();
+				buttonTween.from = new Vector3 (169, -666, 0);
+				buttonTween.to = new Vector3 (169, -228, 0);
+				buttonTween.ResetToBeginning ();
+				buttonTween.enabled = true;
+				buttonTween = CancelButton.GetComponent<TweenPosition>();
+				buttonTween.from = new Vector3 (-188, -666, 0);
+				buttonTween.to = new Vector3 (-188, -228, 0);
+				buttonTween.ResetToBeginning ();
+				buttonTween.enabled = true;
 
 				Myanim = AnimationStatus.Ended;				
 				break;
@@ -329,16 +329,16 @@ public class BringDialog : DialogBase {
 			case AnimationStatus.MovingBefore:
 					// Closing runs the opening in reverse. First the buttons drop back to y -666.
 					Yurushito.instance.M_Idling();
-					TweenPosition computerFarmeTween = BringButton.GetComponent<TweenPosition>();
-					computerFarmeTween.from = new Vector3 (169, -228, 0);
-					computerFarmeTween.to = new Vector3 (169, -666, 0);
-					computerFarmeTween.ResetToBeginning ();
-					computerFarmeTween.enabled = true;
-					computerFarmeTween = CancelButton.GetComponent<TweenPosition>();
-					computerFarmeTween.from = new Vector3 (-188, -228, 0);
-					computerFarmeTween.to = new Vector3 (-188, -666, 0);
-					computerFarmeTween.ResetToBeginning ();
-					computerFarmeTween.enabled = true;
+					TweenPosition buttonTween = BringButton.GetComponent<TweenPosition>();
+					buttonTween.from = new Vector3 (169, -228, 0);
+					buttonTween.to = new Vector3 (169, -666, 0);
+					buttonTween.ResetToBeginning ();
+					buttonTween.enabled = true;
+					buttonTween = CancelButton.GetComponent<TweenPosition>();
+					buttonTween.from = new Vector3 (-188, -228, 0);
+					buttonTween.to = new Vector3 (-188, -666, 0);
+					buttonTween.ResetToBeginning ();
+					buttonTween.enabled = true;
 				
 					Myanim = AnimationStatus.Moving;				
 					break;
@@ -357,7 +357,7 @@ public class BringDialog : DialogBase {
 								}
 						}
 						for (int i = 0; i < allchargeStars.Count; i++) {
-								allchargeStars [i].transform.localEulerAngles = new Vector3 (0, 0, ((float)180 / ((float)allchargeStars.Count + 1)) * ((float)allchargeStars.Count - ((float)allchargeStars.Count - 1 - (float)i)) * ((float)AnimTimer / 0.5f));
+								allchargeStars [i].transform.localEulerAngles = new Vector3 (0, 0, ((float)180 / ((float)allchargeStars.Count + 1)) * ((float)allchargeStars.Count - ((float)allchargeStars.Count - 1 - (float)i)) * (AnimTimer / 0.5f));
 								allchargeStars [i].transform.GetChild (0).localEulerAngles = -allchargeStars [i].transform.localEulerAngles;
 								if (allchargeStars [i].transform.localEulerAngles.z <= 30) {
 										allchargeStars [i].transform.GetChild (0).gameObject.SetActive (false);
@@ -609,8 +609,8 @@ public class BringDialog : DialogBase {
 		powerWindow.transform.Find("Power_Math").localPosition = new Vector3(-172,-91,0);
 		chargeWindow.transform.Find("Charge_Math").localPosition = new Vector3(-206,67,0);
 		
-		List <GameObject> MoveStars = new List<GameObject> () ;
-		List <GameObject> MoveEmptyStars = new List<GameObject> () ;
+		List <GameObject> movedPowerStars = new List<GameObject> () ;
+		List <GameObject> movedChargeStars = new List<GameObject> () ;
 
 
 		// Empty stars marked NotVanish are the previewed ones. They become filled stars and are
@@ -620,7 +620,7 @@ public class BringDialog : DialogBase {
 			if (powerEmptyStars[i].GetComponentInChildren<Star> ().NotVanish) {
 				powerStars.Add(powerEmptyStars[i]);
 				
-				MoveStars.Add(powerEmptyStars[i]);
+				movedPowerStars.Add(powerEmptyStars[i]);
 			}
 		}
 		if(previewStarPower!=0){
@@ -634,13 +634,13 @@ public class BringDialog : DialogBase {
 				chargeStars.Add(chargeEmptyStars[i]);
 				
 				
-				MoveEmptyStars.Add(chargeEmptyStars[i]);
+				movedChargeStars.Add(chargeEmptyStars[i]);
 			}
 		}
-		foreach (GameObject obj in MoveStars) {
+		foreach (GameObject obj in movedPowerStars) {
 			powerEmptyStars.Remove(obj);
 		}
-		foreach (GameObject obj in MoveEmptyStars) {
+		foreach (GameObject obj in movedChargeStars) {
 			chargeEmptyStars.Remove(obj);
 		}
 		if(previewStarCharge!=0){
