@@ -575,7 +575,7 @@ public class BringDialog : DialogBase {
 		
 
 		levelChangeFlag=false;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(36);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_YRSTLVUP);
 		// The stored counts are written before the stars are consumed and before the lists change,
 		// so they still hold the old count plus the preview.
 		nowYurushito.StarCountForPower=previewStarPower+powerStars.Count;
