@@ -28,14 +28,14 @@ public class UniSuccessEffect : MonoBehaviour {
 	/// "Display_end" label.
 	/// </summary>
 	public void CheckAnim(){
-		if (((pumpkin.swf.MovieClipPlayer)gameObject.GetComponent<MovieClipBehaviour>().movieClip).currentLabel == "Display_end"){
+		if (gameObject.GetComponent<MovieClipBehaviour>().movieClip.currentLabel == "Display_end"){
             //4.	ゆるしと完成画像再生
             gameObject.GetComponent<MovieClipBehaviour>().movieClip.gotoAndStop( "Idling" );	
 		}
     }
 
 	public bool CheckEnd(){
-		if (((pumpkin.swf.MovieClipPlayer)gameObject.GetComponent<MovieClipBehaviour> ().movieClip).currentLabel == "Display_end") {
+		if (gameObject.GetComponent<MovieClipBehaviour> ().movieClip.currentLabel == "Display_end") {
 			return true;
 		}
 		return false;
