@@ -498,9 +498,9 @@ public class Shop : MonoBehaviour {
             value = string.Format("{0,6}",price);
         }
         else {
-            // int division already truncates, so the cast changes nothing; "{0:000}" pads the low
-            // part, so 1005 becomes " 1,005".
-            value = string.Format("{0,2}",((int)(price / 1000))) + "," + string.Format("{0:000}",(price % 1000));
+            // int division truncates the thousands; "{0:000}" pads the low part, so 1005 becomes
+            // " 1,005".
+            value = string.Format("{0,2}",(price / 1000)) + "," + string.Format("{0:000}",(price % 1000));
         }
         
         GameObject obj10000 = GameObject.Find(prefix + "_10000");
@@ -575,7 +575,7 @@ public class Shop : MonoBehaviour {
         else if(coinCount < 1000000) {
             // The two leading blanks pad to nine chars so the comma stays at index 5; they clear
             // both the millions spot and comma2.
-            value = "  " + string.Format("{0,3}",((int)(coinCount / 1000))) + "," + string.Format("{0:000}",(coinCount % 1000));
+            value = "  " + string.Format("{0,3}",(coinCount / 1000)) + "," + string.Format("{0:000}",(coinCount % 1000));
         }
         // 999万9999を超える場合は無理矢理999万9999にしてしまう
         else {
@@ -583,13 +583,13 @@ public class Shop : MonoBehaviour {
             if(coinCount > 9999999) {
                 coinCount = 9999999;
             }
-            int million = (int)(coinCount / 1000000);
+            int million = coinCount / 1000000;
             int man;
             int sen;
             // Splits the remainder below a million into thousands and units: 1234567 leaves
             // 234567, giving man 234 and sen 567.
             int amari = coinCount % 1000000;
-            man = (int)(amari / 1000);
+            man = amari / 1000;
             amari -= man * 1000;
             sen = amari;
             value = million + "," + string.Format("{0:000}",man) + "," + string.Format("{0:000}",sen);
