@@ -584,15 +584,15 @@ public class Shop : MonoBehaviour {
                 coinCount = 9999999;
             }
             int million = coinCount / 1000000;
-            int man;
-            int sen;
+            int thousands;
+            int units;
             // Splits the remainder below a million into thousands and units: 1234567 leaves
-            // 234567, giving man 234 and sen 567.
-            int amari = coinCount % 1000000;
-            man = amari / 1000;
-            amari -= man * 1000;
-            sen = amari;
-            value = million + "," + string.Format("{0:000}",man) + "," + string.Format("{0:000}",sen);
+            // 234567, giving thousands 234 and units 567.
+            int remainder = coinCount % 1000000;
+            thousands = remainder / 1000;
+            remainder -= thousands * 1000;
+            units = remainder;
+            value = million + "," + string.Format("{0:000}",thousands) + "," + string.Format("{0:000}",units);
         }
 
         GameObject obj1000000 = GameObject.Find(prefix + "_1000000");
