@@ -504,28 +504,28 @@ public class Shop : MonoBehaviour {
         }
         
         GameObject obj10000 = GameObject.Find(prefix + "_10000");
-        UISprite sprite1 = obj10000.GetComponent<UISprite>();
-        SetOnePrice(sprite1, value.Substring(0, 1));
+        UISprite sprite10000 = obj10000.GetComponent<UISprite>();
+        SetOnePrice(sprite10000, value.Substring(0, 1));
         
         GameObject obj1000 = GameObject.Find(prefix + "_1000");
-        UISprite sprite2 = obj1000.GetComponent<UISprite>();
-        SetOnePrice(sprite2, value.Substring(1, 1));
+        UISprite sprite1000 = obj1000.GetComponent<UISprite>();
+        SetOnePrice(sprite1000, value.Substring(1, 1));
         
         GameObject objComma = GameObject.Find(prefix + "_comma");
-        UISprite sprite3 = objComma.GetComponent<UISprite>();
-        SetOnePrice(sprite3, value.Substring(2, 1));
+        UISprite spriteComma = objComma.GetComponent<UISprite>();
+        SetOnePrice(spriteComma, value.Substring(2, 1));
         
         GameObject obj100 = GameObject.Find(prefix + "_100");
-        UISprite sprite4 = obj100.GetComponent<UISprite>();
-        SetOnePrice(sprite4, value.Substring(3, 1));
+        UISprite sprite100 = obj100.GetComponent<UISprite>();
+        SetOnePrice(sprite100, value.Substring(3, 1));
         
         GameObject obj10 = GameObject.Find(prefix + "_10");
-        UISprite sprite5 = obj10.GetComponent<UISprite>();
-        SetOnePrice(sprite5, value.Substring(4, 1));
+        UISprite sprite10 = obj10.GetComponent<UISprite>();
+        SetOnePrice(sprite10, value.Substring(4, 1));
         
         GameObject obj1 = GameObject.Find(prefix + "_1");
-        UISprite sprite6 = obj1.GetComponent<UISprite>();
-        SetOnePrice(sprite6, value.Substring(5, 1));
+        UISprite sprite1 = obj1.GetComponent<UISprite>();
+        SetOnePrice(sprite1, value.Substring(5, 1));
         
         //右詰め微調整
         float fixPosX = 0;
@@ -596,40 +596,40 @@ public class Shop : MonoBehaviour {
         }
 
         GameObject obj1000000 = GameObject.Find(prefix + "_1000000");
-        UISprite sprite1 = obj1000000.GetComponent<UISprite>();
-        SetOnePrice(sprite1, value.Substring(0, 1));
+        UISprite sprite1000000 = obj1000000.GetComponent<UISprite>();
+        SetOnePrice(sprite1000000, value.Substring(0, 1));
         
         GameObject objComma2 = GameObject.Find(prefix + "_comma2");
-        UISprite sprite8 = objComma2.GetComponent<UISprite>();
-        SetOnePrice(sprite8, value.Substring(1, 1));
+        UISprite spriteComma2 = objComma2.GetComponent<UISprite>();
+        SetOnePrice(spriteComma2, value.Substring(1, 1));
         
         GameObject obj100000 = GameObject.Find(prefix + "_100000");
-        UISprite sprite2 = obj100000.GetComponent<UISprite>();
-        SetOnePrice(sprite2, value.Substring(2, 1));
+        UISprite sprite100000 = obj100000.GetComponent<UISprite>();
+        SetOnePrice(sprite100000, value.Substring(2, 1));
         
         GameObject obj10000 = GameObject.Find(prefix + "_10000");
-        UISprite sprite3 = obj10000.GetComponent<UISprite>();
-        SetOnePrice(sprite3, value.Substring(3, 1));
+        UISprite sprite10000 = obj10000.GetComponent<UISprite>();
+        SetOnePrice(sprite10000, value.Substring(3, 1));
         
         GameObject obj1000 = GameObject.Find(prefix + "_1000");
-        UISprite sprite4 = obj1000.GetComponent<UISprite>();
-        SetOnePrice(sprite4, value.Substring(4, 1));
+        UISprite sprite1000 = obj1000.GetComponent<UISprite>();
+        SetOnePrice(sprite1000, value.Substring(4, 1));
 
         GameObject objComma = GameObject.Find(prefix + "_comma");
-        UISprite sprite5 = objComma.GetComponent<UISprite>();
-        SetOnePrice(sprite5, value.Substring(5, 1));
+        UISprite spriteComma = objComma.GetComponent<UISprite>();
+        SetOnePrice(spriteComma, value.Substring(5, 1));
         
         GameObject obj100 = GameObject.Find(prefix + "_100");
-        UISprite sprite6 = obj100.GetComponent<UISprite>();
-        SetOnePrice(sprite6, value.Substring(6, 1));
+        UISprite sprite100 = obj100.GetComponent<UISprite>();
+        SetOnePrice(sprite100, value.Substring(6, 1));
         
         GameObject obj10 = GameObject.Find(prefix + "_10");
-        UISprite sprite7 = obj10.GetComponent<UISprite>();
-        SetOnePrice(sprite7, value.Substring(7, 1));
+        UISprite sprite10 = obj10.GetComponent<UISprite>();
+        SetOnePrice(sprite10, value.Substring(7, 1));
         
         GameObject obj1 = GameObject.Find(prefix + "_1");
-        UISprite sprite9 = obj1.GetComponent<UISprite>();
-        SetOnePrice(sprite9, value.Substring(8, 1));
+        UISprite sprite1 = obj1.GetComponent<UISprite>();
+        SetOnePrice(sprite1, value.Substring(8, 1));
     }
     
     /// <summary>
