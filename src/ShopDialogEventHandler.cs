@@ -261,17 +261,17 @@ public class ShopDialogEventHandler : MonoBehaviour
 	/// </summary>
 	public void OnTouchDownCoin100()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button1");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = this._reverseColor;
+		GameObject button = GameObject.Find("shop_dialog_button1");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = this._reverseColor;
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoin100()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button1");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = new Color(1f, 1f, 1f);
+		GameObject button = GameObject.Find("shop_dialog_button1");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = new Color(1f, 1f, 1f);
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -299,17 +299,17 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownCoin600()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button2");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = this._reverseColor;
+		GameObject button = GameObject.Find("shop_dialog_button2");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = this._reverseColor;
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoin600()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button2");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = new Color(1f, 1f, 1f);
+		GameObject button = GameObject.Find("shop_dialog_button2");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = new Color(1f, 1f, 1f);
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -332,17 +332,17 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownCoin1200()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button3");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = this._reverseColor;
+		GameObject button = GameObject.Find("shop_dialog_button3");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = this._reverseColor;
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoin1200()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button3");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = new Color(1f, 1f, 1f);
+		GameObject button = GameObject.Find("shop_dialog_button3");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = new Color(1f, 1f, 1f);
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -365,17 +365,17 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownCoin3000()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button4");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = this._reverseColor;
+		GameObject button = GameObject.Find("shop_dialog_button4");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = this._reverseColor;
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoin3000()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button4");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = new Color(1f, 1f, 1f);
+		GameObject button = GameObject.Find("shop_dialog_button4");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = new Color(1f, 1f, 1f);
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -398,17 +398,17 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownCoin6000()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button5");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = this._reverseColor;
+		GameObject button = GameObject.Find("shop_dialog_button5");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = this._reverseColor;
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoin6000()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button5");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = new Color(1f, 1f, 1f);
+		GameObject button = GameObject.Find("shop_dialog_button5");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = new Color(1f, 1f, 1f);
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -431,17 +431,17 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownCoin8500()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button6");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = this._reverseColor;
+		GameObject button = GameObject.Find("shop_dialog_button6");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = this._reverseColor;
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoin8500()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button6");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = new Color(1f, 1f, 1f);
+		GameObject button = GameObject.Find("shop_dialog_button6");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = new Color(1f, 1f, 1f);
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -464,17 +464,17 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownCoinDelBanner()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button7");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = this._reverseColor;
+		GameObject button = GameObject.Find("shop_dialog_button7");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = this._reverseColor;
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoinDelBanner()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_button7");
-		UI2DSprite component = gameObject.GetComponent<UI2DSprite>();
-		component.color = new Color(1f, 1f, 1f);
+		GameObject button = GameObject.Find("shop_dialog_button7");
+		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
+		buttonSprite.color = new Color(1f, 1f, 1f);
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -499,15 +499,15 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownClose()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_close");
-		gameObject.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Over");
+		GameObject button = GameObject.Find("shop_dialog_close");
+		button.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Over");
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
 	}
 
 	public void OnTouchUpCoinClose()
 	{
-		GameObject gameObject = GameObject.Find("shop_dialog_close");
-		gameObject.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Out");
+		GameObject button = GameObject.Find("shop_dialog_close");
+		button.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Out");
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
 	}
 
@@ -528,14 +528,14 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownKiyaku()
 	{
-		GameObject gameObject = GameObject.Find("sprite_dialog_kiyaku");
-		gameObject.GetComponent<UniBtn>().OverAnim();
+		GameObject button = GameObject.Find("sprite_dialog_kiyaku");
+		button.GetComponent<UniBtn>().OverAnim();
 	}
 
 	public void OnTouchUpKiyaku()
 	{
-		GameObject gameObject = GameObject.Find("sprite_dialog_kiyaku");
-		gameObject.GetComponent<UniBtn>().OutAnim();
+		GameObject button = GameObject.Find("sprite_dialog_kiyaku");
+		button.GetComponent<UniBtn>().OutAnim();
 	}
 
 	public void OnTapKiyaku()
@@ -549,14 +549,14 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	public void OnTouchDownRestore()
 	{
-		GameObject gameObject = GameObject.Find("sprite_dialog_restore");
-		gameObject.GetComponent<UniBtn>().OverAnim();
+		GameObject button = GameObject.Find("sprite_dialog_restore");
+		button.GetComponent<UniBtn>().OverAnim();
 	}
 
 	public void OnTouchUpRestore()
 	{
-		GameObject gameObject = GameObject.Find("sprite_dialog_restore");
-		gameObject.GetComponent<UniBtn>().OutAnim();
+		GameObject button = GameObject.Find("sprite_dialog_restore");
+		button.GetComponent<UniBtn>().OutAnim();
 	}
 
 	public void OnTapRestore()
