@@ -78,22 +78,22 @@ public class ShopDialogEventHandler : MonoBehaviour
 	{
 		try
 		{
-			GameObject gameObject = GameObject.Find("shop_scroll_view");
-			UIScrollView component = gameObject.GetComponent<UIScrollView>();
+			GameObject target = GameObject.Find("shop_scroll_view");
+			UIScrollView scrollView = target.GetComponent<UIScrollView>();
 			// Saved before the scroll view is moved up.
-			this._savedScrollPos = gameObject.transform.localPosition;
-			Transform transform = gameObject.transform;
+			this._savedScrollPos = target.transform.localPosition;
+			Transform transform = target.transform;
 			Vector3 localPosition = transform.localPosition;
 			// Parks the scroll view above the screen. UpdateScrollViewAnimation brings it back
 			// from frame 30.
 			localPosition.y = 1150f;
 			transform.localPosition = localPosition;
 			// Lets NGUI recompute the scroll bounds after the move.
-			component.ResetPosition();
-			gameObject = GameObject.Find("shop_dialog_halftone");
-			if (gameObject != null)
+			scrollView.ResetPosition();
+			target = GameObject.Find("shop_dialog_halftone");
+			if (target != null)
 			{
-				this._dialogBg = gameObject.GetComponent<UI2DSprite>();
+				this._dialogBg = target.GetComponent<UI2DSprite>();
 				// Starts hidden. Update fades it in while opening.
 				this._dialogBg.alpha = 0f;
 			}
@@ -105,15 +105,15 @@ public class ShopDialogEventHandler : MonoBehaviour
 			// positions.
 			localPosition.y = 1200f;
 			transform.localPosition = localPosition;
-			AddScaleform component2 = this._shopAnimation.GetComponent<AddScaleform>();
-			component2.enabled = true;
+			AddScaleform addScaleform = this._shopAnimation.GetComponent<AddScaleform>();
+			addScaleform.enabled = true;
 			if (Application.loadedLevelName == "Shop")
 			{
-				component2.SetRenderQueue(3000);
+				addScaleform.SetRenderQueue(3000);
 			}
 			else
 			{
-				component2.SetRenderQueue(3000);
+				addScaleform.SetRenderQueue(3000);
 			}
 			this._closeButton = GameObject.Find("shop_dialog_close");
 			transform = this._closeButton.transform;
@@ -122,58 +122,58 @@ public class ShopDialogEventHandler : MonoBehaviour
 			// Digits are filled in before the sprites are moved, so the balance is already correct
 			// when they fall in.
 			this.UpdateCoin();
-			gameObject = GameObject.Find("d_coin_1");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_1");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_10");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_10");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_100");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_100");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_1000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_1000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_10000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_10000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_100000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_100000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_1000000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_1000000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_comma");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_comma");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_comma2");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_comma2");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("sprite_dialog_kiyaku");
-			transform = gameObject.transform;
+			target = GameObject.Find("sprite_dialog_kiyaku");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("sprite_dialog_restore");
-			transform = gameObject.transform;
+			target = GameObject.Find("sprite_dialog_restore");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y += 1200f;
 			transform.localPosition = localPosition;
@@ -615,24 +615,24 @@ public class ShopDialogEventHandler : MonoBehaviour
 	{
 		if (isEnable)
 		{
-			GameObject gameObject = GameObject.Find("shop_dialog_label7_1");
-			UILabel component = gameObject.GetComponent<UILabel>();
-			component.text = "[000000]" + NGUIText.StripSymbols(component.text);
-			gameObject = GameObject.Find("shop_dialog_label7_2");
-			component = gameObject.GetComponent<UILabel>();
-			component.text = "[000000]" + NGUIText.StripSymbols(component.text);
+			GameObject target = GameObject.Find("shop_dialog_label7_1");
+			UILabel label = target.GetComponent<UILabel>();
+			label.text = "[000000]" + NGUIText.StripSymbols(label.text);
+			target = GameObject.Find("shop_dialog_label7_2");
+			label = target.GetComponent<UILabel>();
+			label.text = "[000000]" + NGUIText.StripSymbols(label.text);
 		}
 		else
 		{
-			GameObject gameObject2 = GameObject.Find("shop_dialog_label7_1");
-			UILabel component2 = gameObject2.GetComponent<UILabel>();
-			component2.text = "[afafaf]" + NGUIText.StripSymbols(component2.text);
-			gameObject2 = GameObject.Find("shop_dialog_label7_2");
-			component2 = gameObject2.GetComponent<UILabel>();
-			component2.text = "[afafaf]" + NGUIText.StripSymbols(component2.text);
-			gameObject2 = GameObject.Find("shop_dialog_button7");
-			Collider component3 = gameObject2.GetComponent<Collider>();
-			component3.enabled = false;
+			GameObject target = GameObject.Find("shop_dialog_label7_1");
+			UILabel label = target.GetComponent<UILabel>();
+			label.text = "[afafaf]" + NGUIText.StripSymbols(label.text);
+			target = GameObject.Find("shop_dialog_label7_2");
+			label = target.GetComponent<UILabel>();
+			label.text = "[afafaf]" + NGUIText.StripSymbols(label.text);
+			target = GameObject.Find("shop_dialog_button7");
+			Collider buttonCollider = target.GetComponent<Collider>();
+			buttonCollider.enabled = false;
 		}
 	}
 
@@ -670,66 +670,66 @@ public class ShopDialogEventHandler : MonoBehaviour
 				transform.localPosition = localPosition;
 				// Falling is called on each of the eight frames, not once.
 				CoinDialog.instance.Falling();
-				GameObject gameObject = GameObject.Find("d_coin_1");
-				transform = gameObject.transform;
+				GameObject target = GameObject.Find("d_coin_1");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_10");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_10");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_100");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_100");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_1000");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_1000");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_10000");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_10000");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_100000");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_100000");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_1000000");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_1000000");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_comma");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_comma");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("d_coin_comma2");
-				transform = gameObject.transform;
+				target = GameObject.Find("d_coin_comma2");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("sprite_dialog_kiyaku");
-				transform = gameObject.transform;
+				target = GameObject.Find("sprite_dialog_kiyaku");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
-				gameObject = GameObject.Find("sprite_dialog_restore");
-				transform = gameObject.transform;
+				target = GameObject.Find("sprite_dialog_restore");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
 				// The close button was not raised in Start, so from here it ends up 1200 below its
 				// scene position. UpdateCloseButtonAnimation lowers it a further 100 per frame
 				// from frame 30.
-				gameObject = GameObject.Find("shop_dialog_close");
-				transform = gameObject.transform;
+				target = GameObject.Find("shop_dialog_close");
+				transform = target.transform;
 				localPosition = transform.localPosition;
 				localPosition.y -= 150f;
 				transform.localPosition = localPosition;
@@ -955,63 +955,63 @@ public class ShopDialogEventHandler : MonoBehaviour
 			Vector3 localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			GameObject gameObject = GameObject.Find("shop_scroll_view");
-			transform = gameObject.transform;
+			GameObject target = GameObject.Find("shop_scroll_view");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_1");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_1");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_10");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_10");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_100");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_100");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_1000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_1000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_10000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_10000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_100000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_100000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_1000000");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_1000000");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_comma");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_comma");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("d_coin_comma2");
-			transform = gameObject.transform;
+			target = GameObject.Find("d_coin_comma2");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("sprite_dialog_kiyaku");
-			transform = gameObject.transform;
+			target = GameObject.Find("sprite_dialog_kiyaku");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
-			gameObject = GameObject.Find("sprite_dialog_restore");
-			transform = gameObject.transform;
+			target = GameObject.Find("sprite_dialog_restore");
+			transform = target.transform;
 			localPosition = transform.localPosition;
 			localPosition.y -= 150f;
 			transform.localPosition = localPosition;
