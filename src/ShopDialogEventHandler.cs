@@ -781,66 +781,66 @@ public class ShopDialogEventHandler : MonoBehaviour
 		{
 			if (this._currentFrame == 56)
 			{
-				GameObject gameObject = GameObject.Find("shop_scroll_view");
-				Vector3 localPosition = gameObject.transform.localPosition;
-				Vector3 localPosition2 = localPosition;
-				UIScrollView component = gameObject.GetComponent<UIScrollView>();
-				UIPanel component2 = component.GetComponent<UIPanel>();
-				localPosition.y = -176f;
-				component2.clipOffset = localPosition;
-				localPosition2.y = -localPosition.y - 20f;
-				gameObject.transform.localPosition = localPosition2;
+				GameObject scrollViewObject = GameObject.Find("shop_scroll_view");
+				Vector3 clipOffset = scrollViewObject.transform.localPosition;
+				Vector3 position = clipOffset;
+				UIScrollView scrollView = scrollViewObject.GetComponent<UIScrollView>();
+				UIPanel panel = scrollView.GetComponent<UIPanel>();
+				clipOffset.y = -176f;
+				panel.clipOffset = clipOffset;
+				position.y = -clipOffset.y - 20f;
+				scrollViewObject.transform.localPosition = position;
 			}
 			else if (this._currentFrame == 55)
 			{
-				GameObject gameObject2 = GameObject.Find("shop_scroll_view");
-				Vector3 localPosition3 = gameObject2.transform.localPosition;
-				Vector3 localPosition4 = localPosition3;
-				UIScrollView component3 = gameObject2.GetComponent<UIScrollView>();
-				UIPanel component4 = component3.GetComponent<UIPanel>();
-				localPosition3.y = -156f;
-				component4.clipOffset = localPosition3;
-				localPosition4.y = -localPosition3.y - 20f;
-				gameObject2.transform.localPosition = localPosition4;
+				GameObject scrollViewObject = GameObject.Find("shop_scroll_view");
+				Vector3 clipOffset = scrollViewObject.transform.localPosition;
+				Vector3 position = clipOffset;
+				UIScrollView scrollView = scrollViewObject.GetComponent<UIScrollView>();
+				UIPanel panel = scrollView.GetComponent<UIPanel>();
+				clipOffset.y = -156f;
+				panel.clipOffset = clipOffset;
+				position.y = -clipOffset.y - 20f;
+				scrollViewObject.transform.localPosition = position;
 			}
 			else if (this._currentFrame == 54)
 			{
-				GameObject gameObject3 = GameObject.Find("shop_scroll_view");
-				Vector3 localPosition5 = gameObject3.transform.localPosition;
-				Vector3 localPosition6 = localPosition5;
-				UIScrollView component5 = gameObject3.GetComponent<UIScrollView>();
-				UIPanel component6 = component5.GetComponent<UIPanel>();
-				localPosition5.y = -130f;
-				component6.clipOffset = localPosition5;
-				localPosition6.y = -localPosition5.y - 20f;
-				gameObject3.transform.localPosition = localPosition6;
+				GameObject scrollViewObject = GameObject.Find("shop_scroll_view");
+				Vector3 clipOffset = scrollViewObject.transform.localPosition;
+				Vector3 position = clipOffset;
+				UIScrollView scrollView = scrollViewObject.GetComponent<UIScrollView>();
+				UIPanel panel = scrollView.GetComponent<UIPanel>();
+				clipOffset.y = -130f;
+				panel.clipOffset = clipOffset;
+				position.y = -clipOffset.y - 20f;
+				scrollViewObject.transform.localPosition = position;
 			}
 			else if (this._currentFrame <= 49)
 			{
 				if (this._currentFrame > 30)
 				{
-					GameObject gameObject4 = GameObject.Find("shop_scroll_view");
-					Vector3 localPosition7 = gameObject4.transform.localPosition;
-					Vector3 localPosition8 = localPosition7;
-					UIScrollView component7 = gameObject4.GetComponent<UIScrollView>();
-					UIPanel component8 = component7.GetComponent<UIPanel>();
+					GameObject scrollViewObject = GameObject.Find("shop_scroll_view");
+					Vector3 clipOffset = scrollViewObject.transform.localPosition;
+					Vector3 position = clipOffset;
+					UIScrollView scrollView = scrollViewObject.GetComponent<UIScrollView>();
+					UIPanel panel = scrollView.GetComponent<UIPanel>();
 					// Example: frame 40 gives clip -(880 - 10 × 40) = -480 and position 460.
-					localPosition7.y = (float)(-(float)(880 - (this._currentFrame - 30) * 40));
-					component8.clipOffset = localPosition7;
-					localPosition8.y = -localPosition7.y - 20f;
-					gameObject4.transform.localPosition = localPosition8;
+					clipOffset.y = (float)(-(float)(880 - (this._currentFrame - 30) * 40));
+					panel.clipOffset = clipOffset;
+					position.y = -clipOffset.y - 20f;
+					scrollViewObject.transform.localPosition = position;
 				}
 				else if (this._currentFrame == 30)
 				{
-					GameObject gameObject5 = GameObject.Find("shop_scroll_view");
-					Vector3 localPosition9 = gameObject5.transform.localPosition;
-					Vector3 localPosition10 = localPosition9;
-					UIScrollView component9 = gameObject5.GetComponent<UIScrollView>();
-					UIPanel component10 = component9.GetComponent<UIPanel>();
-					localPosition9.y = -880f;
-					component10.clipOffset = localPosition9;
-					localPosition10.y = -localPosition9.y - 20f;
-					gameObject5.transform.localPosition = localPosition10;
+					GameObject scrollViewObject = GameObject.Find("shop_scroll_view");
+					Vector3 clipOffset = scrollViewObject.transform.localPosition;
+					Vector3 position = clipOffset;
+					UIScrollView scrollView = scrollViewObject.GetComponent<UIScrollView>();
+					UIPanel panel = scrollView.GetComponent<UIPanel>();
+					clipOffset.y = -880f;
+					panel.clipOffset = clipOffset;
+					position.y = -clipOffset.y - 20f;
+					scrollViewObject.transform.localPosition = position;
 				}
 			}
 		}
