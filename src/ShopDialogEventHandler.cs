@@ -825,7 +825,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 					UIScrollView scrollView = scrollViewObject.GetComponent<UIScrollView>();
 					UIPanel panel = scrollView.GetComponent<UIPanel>();
 					// Example: frame 40 gives clip -(880 - 10 × 40) = -480 and position 460.
-					clipOffset.y = (float)(-(float)(880 - (this._currentFrame - 30) * 40));
+					clipOffset.y = -(880 - (this._currentFrame - 30) * 40);
 					panel.clipOffset = clipOffset;
 					position.y = -clipOffset.y - 20f;
 					scrollViewObject.transform.localPosition = position;
