@@ -873,48 +873,47 @@ public class ShopDialogEventHandler : MonoBehaviour
 			{
 				coinCount = 9999999;
 			}
-			int num = coinCount / 1000000;
-			int num2 = coinCount % 1000000;
-			int num3 = num2 / 1000;
-			int num4 = num2 - num3 * 1000;
-			int num5 = num4;
+			int millions = coinCount / 1000000;
+			int remainder = coinCount % 1000000;
+			int thousands = remainder / 1000;
+			int units = remainder - thousands * 1000;
 			// Example: 1234567 becomes "1,234,567", with the millions digit at index 0.
 			text = string.Concat(new object[]
 			{
-				num,
+				millions,
 				",",
-				string.Format("{0:000}", num3),
+				string.Format("{0:000}", thousands),
 				",",
-				string.Format("{0:000}", num5)
+				string.Format("{0:000}", units)
 			});
 		}
-		GameObject gameObject = GameObject.Find(prefix + "_1000000");
-		UISprite component = gameObject.GetComponent<UISprite>();
-		this.SetOnePrice(component, text.Substring(0, 1));
-		GameObject gameObject2 = GameObject.Find(prefix + "_comma2");
-		UISprite component2 = gameObject2.GetComponent<UISprite>();
-		this.SetOnePrice(component2, text.Substring(1, 1));
-		GameObject gameObject3 = GameObject.Find(prefix + "_100000");
-		UISprite component3 = gameObject3.GetComponent<UISprite>();
-		this.SetOnePrice(component3, text.Substring(2, 1));
-		GameObject gameObject4 = GameObject.Find(prefix + "_10000");
-		UISprite component4 = gameObject4.GetComponent<UISprite>();
-		this.SetOnePrice(component4, text.Substring(3, 1));
-		GameObject gameObject5 = GameObject.Find(prefix + "_1000");
-		UISprite component5 = gameObject5.GetComponent<UISprite>();
-		this.SetOnePrice(component5, text.Substring(4, 1));
-		GameObject gameObject6 = GameObject.Find(prefix + "_comma");
-		UISprite component6 = gameObject6.GetComponent<UISprite>();
-		this.SetOnePrice(component6, text.Substring(5, 1));
-		GameObject gameObject7 = GameObject.Find(prefix + "_100");
-		UISprite component7 = gameObject7.GetComponent<UISprite>();
-		this.SetOnePrice(component7, text.Substring(6, 1));
-		GameObject gameObject8 = GameObject.Find(prefix + "_10");
-		UISprite component8 = gameObject8.GetComponent<UISprite>();
-		this.SetOnePrice(component8, text.Substring(7, 1));
-		GameObject gameObject9 = GameObject.Find(prefix + "_1");
-		UISprite component9 = gameObject9.GetComponent<UISprite>();
-		this.SetOnePrice(component9, text.Substring(8, 1));
+		GameObject obj1000000 = GameObject.Find(prefix + "_1000000");
+		UISprite sprite1000000 = obj1000000.GetComponent<UISprite>();
+		this.SetOnePrice(sprite1000000, text.Substring(0, 1));
+		GameObject objComma2 = GameObject.Find(prefix + "_comma2");
+		UISprite spriteComma2 = objComma2.GetComponent<UISprite>();
+		this.SetOnePrice(spriteComma2, text.Substring(1, 1));
+		GameObject obj100000 = GameObject.Find(prefix + "_100000");
+		UISprite sprite100000 = obj100000.GetComponent<UISprite>();
+		this.SetOnePrice(sprite100000, text.Substring(2, 1));
+		GameObject obj10000 = GameObject.Find(prefix + "_10000");
+		UISprite sprite10000 = obj10000.GetComponent<UISprite>();
+		this.SetOnePrice(sprite10000, text.Substring(3, 1));
+		GameObject obj1000 = GameObject.Find(prefix + "_1000");
+		UISprite sprite1000 = obj1000.GetComponent<UISprite>();
+		this.SetOnePrice(sprite1000, text.Substring(4, 1));
+		GameObject objComma = GameObject.Find(prefix + "_comma");
+		UISprite spriteComma = objComma.GetComponent<UISprite>();
+		this.SetOnePrice(spriteComma, text.Substring(5, 1));
+		GameObject obj100 = GameObject.Find(prefix + "_100");
+		UISprite sprite100 = obj100.GetComponent<UISprite>();
+		this.SetOnePrice(sprite100, text.Substring(6, 1));
+		GameObject obj10 = GameObject.Find(prefix + "_10");
+		UISprite sprite10 = obj10.GetComponent<UISprite>();
+		this.SetOnePrice(sprite10, text.Substring(7, 1));
+		GameObject obj1 = GameObject.Find(prefix + "_1");
+		UISprite sprite1 = obj1.GetComponent<UISprite>();
+		this.SetOnePrice(sprite1, text.Substring(8, 1));
 	}
 
 	/// <summary>
