@@ -145,100 +145,100 @@ public class ShopPage : MonoBehaviour
 
 		// The order of buttons.Add defines the indices setItemMath uses. Indices 0 to 8 are the
 		// fixed items, then each button2_x that was found, in order.
-		GameObject g1 = GameObject.Find("life_button");
-		lifeSprite = g1.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g1);
+		GameObject lifeButton = GameObject.Find("life_button");
+		lifeSprite = lifeButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(lifeButton);
 		
-		GameObject g2 = GameObject.Find("star_button");
-		starSprite = g2.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g2);
+		GameObject starButton = GameObject.Find("star_button");
+		starSprite = starButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(starButton);
 		
-		GameObject g4 = GameObject.Find("turn_count_button");
-		turnCountSprite = g4.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g4);
+		GameObject turnCountButton = GameObject.Find("turn_count_button");
+		turnCountSprite = turnCountButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(turnCountButton);
 		
-		GameObject g5 = GameObject.Find("turn_time_button");
-		turnTimeSprite = g5.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g5);
+		GameObject turnTimeButton = GameObject.Find("turn_time_button");
+		turnTimeSprite = turnTimeButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(turnTimeButton);
 		
-		GameObject g6 = GameObject.Find("long_button");
-		longSprite = g6.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g6);
+		GameObject longButton = GameObject.Find("long_button");
+		longSprite = longButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(longButton);
 		
-		GameObject g7 = GameObject.Find("beam_button");
-		beamSprite = g7.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g7);
+		GameObject beamButton = GameObject.Find("beam_button");
+		beamSprite = beamButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(beamButton);
 		
-		GameObject g8 = GameObject.Find("ball_button");
-		ballSprite = g8.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g8);
+		GameObject ballButton = GameObject.Find("ball_button");
+		ballSprite = ballButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(ballButton);
 		
-		GameObject g9 = GameObject.Find("super_ball_button");
-		superBallSprite = g9.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g9);
+		GameObject superBallButton = GameObject.Find("super_ball_button");
+		superBallSprite = superBallButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(superBallButton);
 		
-		GameObject g10 = GameObject.Find("angel_ball_button");
-		angelBallSprite = g10.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-		buttons.Add(g10);
+		GameObject angelBallButton = GameObject.Find("angel_ball_button");
+		angelBallSprite = angelBallButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		buttons.Add(angelBallButton);
 		
 		buyButtonObj = GameObject.Find("buybutton");
 		buySprite = buyButtonObj.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
 
-		GameObject g11 = GameObject.Find("coin_right");
-		coinRightSprite = g11.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+		GameObject coinRightButton = GameObject.Find("coin_right");
+		coinRightSprite = coinRightButton.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
 		
-		GameObject g12_1 = GameObject.Find("button2_1");
-		if( g12_1 != null ){
-			extSprite2_1 = g12_1.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_1);
+		GameObject extButton2_1 = GameObject.Find("button2_1");
+		if( extButton2_1 != null ){
+			extSprite2_1 = extButton2_1.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_1);
 		}
 		
-		GameObject g12_2 = GameObject.Find("button2_2");
-		if( g12_2 != null ){
-			extSprite2_2 = g12_2.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_2);
+		GameObject extButton2_2 = GameObject.Find("button2_2");
+		if( extButton2_2 != null ){
+			extSprite2_2 = extButton2_2.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_2);
 		}
 		
-		GameObject g12_3 = GameObject.Find("button2_3");
-		if( g12_3 != null ){
-			extSprite2_3 = g12_3.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_3);
+		GameObject extButton2_3 = GameObject.Find("button2_3");
+		if( extButton2_3 != null ){
+			extSprite2_3 = extButton2_3.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_3);
 		}
 		
-		GameObject g12_4 = GameObject.Find("button2_4");
-		if( g12_4 != null ){
-			extSprite2_4 = g12_4.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_4);
+		GameObject extButton2_4 = GameObject.Find("button2_4");
+		if( extButton2_4 != null ){
+			extSprite2_4 = extButton2_4.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_4);
 		}
 		
-		GameObject g12_5 = GameObject.Find("button2_5");
-		if( g12_5 != null ){
-			extSprite2_5 = g12_5.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_5);
+		GameObject extButton2_5 = GameObject.Find("button2_5");
+		if( extButton2_5 != null ){
+			extSprite2_5 = extButton2_5.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_5);
 		}
 		
-		GameObject g12_6 = GameObject.Find("button2_6");
-		if( g12_6 != null ){
-			extSprite2_6 = g12_6.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_6);
+		GameObject extButton2_6 = GameObject.Find("button2_6");
+		if( extButton2_6 != null ){
+			extSprite2_6 = extButton2_6.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_6);
 		}
 		
-		GameObject g12_7 = GameObject.Find("button2_7");
-		if( g12_7 != null ){
-			extSprite2_7 = g12_7.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_7);
+		GameObject extButton2_7 = GameObject.Find("button2_7");
+		if( extButton2_7 != null ){
+			extSprite2_7 = extButton2_7.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_7);
 		}
 		
-		GameObject g12_8 = GameObject.Find("button2_8");
-		if( g12_8 != null ){
-			extSprite2_8 = g12_8.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_8);
+		GameObject extButton2_8 = GameObject.Find("button2_8");
+		if( extButton2_8 != null ){
+			extSprite2_8 = extButton2_8.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_8);
 		}
 		
-		GameObject g12_9 = GameObject.Find("button2_9");
-		if( g12_9 != null ){
-			extSprite2_9 = g12_9.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
-			buttons.Add(g12_9);
+		GameObject extButton2_9 = GameObject.Find("button2_9");
+		if( extButton2_9 != null ){
+			extSprite2_9 = extButton2_9.GetComponent<UI2DSprite>(); 	//UI2DSpriteコンポーネントを取得し変数に格納
+			buttons.Add(extButton2_9);
 		}
 
 		// Vertical rest position of the buy button, taken before any touch scaling.
@@ -262,8 +262,8 @@ public class ShopPage : MonoBehaviour
 		_panel1 = GameObject.Find("Panel1");
 		_panel2 = GameObject.Find("Panel2");
 		
-		GameObject g13 = GameObject.Find("ItemsScrollView");
-		_scrollView = g13.GetComponent<UIScrollView>();
+		GameObject scrollViewObject = GameObject.Find("ItemsScrollView");
+		_scrollView = scrollViewObject.GetComponent<UIScrollView>();
 
 		// Started last, because it indexes the buttons list filled above.
 		StartCoroutine(setItemMath());
@@ -438,9 +438,9 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void OnNotifyCloseItemDialog() {
-		GameObject g9 = GameObject.Find("ShopCamera");
-		Shop sc = g9.GetComponent<Shop>();
-		sc.OnNotifyCloseShopDialog();
+		GameObject shopCamera = GameObject.Find("ShopCamera");
+		Shop shop = shopCamera.GetComponent<Shop>();
+		shop.OnNotifyCloseShopDialog();
 	}
 	
 	/// <summary>
@@ -448,9 +448,9 @@ public class ShopPage : MonoBehaviour
 	/// after a delay. The coroutine is started by name, so it can be stopped by name.
 	/// </summary>
 	public void OnNotifyBuyCoin(){
-		GameObject g9 = GameObject.Find("ShopCamera");
-		Shop sc = g9.GetComponent<Shop>();
-		sc.OnNotifyCloseShopDialog();
+		GameObject shopCamera = GameObject.Find("ShopCamera");
+		Shop shop = shopCamera.GetComponent<Shop>();
+		shop.OnNotifyCloseShopDialog();
 		StartCoroutine("TapBuyAndWait");
 	}
 	
@@ -466,8 +466,8 @@ public class ShopPage : MonoBehaviour
 	//アイテム購入ダイアログを開く処理
 	public void StartBuyItem( int index ){
 
-		GameObject g1 = (GameObject)Instantiate( itemObject.gameObject );
-		ItemBuyDialog itemBuyDialog = g1.GetComponent<ItemBuyDialog>();
+		GameObject dialogObject = (GameObject)Instantiate( itemObject.gameObject );
+		ItemBuyDialog itemBuyDialog = dialogObject.GetComponent<ItemBuyDialog>();
 		itemBuyDialog._callBackObject = this.gameObject;
 		itemBuyDialog._callBackObjectForShop = this.gameObject;
 		itemBuyDialog._shopItemDataList = _shopItemDataList;
@@ -807,9 +807,9 @@ public class ShopPage : MonoBehaviour
 	/// position passes the threshold.
 	/// </summary>
 	public void onTouchPrevButton(){
-		GameObject g = GameObject.Find("ItemGrid");
-		UICenterOnChild sc = g.GetComponent<UICenterOnChild>();
-		sc.CenterOn( _panel1.transform );
+		GameObject itemGrid = GameObject.Find("ItemGrid");
+		UICenterOnChild centerOnChild = itemGrid.GetComponent<UICenterOnChild>();
+		centerOnChild.CenterOn( _panel1.transform );
 	}
 	
 	public void onTouchPrevDown(){
@@ -820,9 +820,9 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchNextButton(){
-		GameObject g = GameObject.Find("ItemGrid");
-		UICenterOnChild sc = g.GetComponent<UICenterOnChild>();
-		sc.CenterOn( _panel2.transform );
+		GameObject itemGrid = GameObject.Find("ItemGrid");
+		UICenterOnChild centerOnChild = itemGrid.GetComponent<UICenterOnChild>();
+		centerOnChild.CenterOn( _panel2.transform );
 	}
 	
 	public void onTouchNextDown(){
@@ -925,9 +925,9 @@ public class ShopPage : MonoBehaviour
 	/// scene.
 	/// </summary>
 	public void OnNotifyBuyItem( string item ) {
-		GameObject g9 = GameObject.Find("ShopCamera");
-		Shop sc = g9.GetComponent<Shop>();
-		sc.OnNotifyBuyItem( item );
+		GameObject shopCamera = GameObject.Find("ShopCamera");
+		Shop shop = shopCamera.GetComponent<Shop>();
+		shop.OnNotifyBuyItem( item );
 	}
 	
 	public void OnNotifyCloseEffectIsFin() {
@@ -937,9 +937,9 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void OnNotifyShopDialogClose() {
-		GameObject g9 = GameObject.Find("ShopCamera");
-		Shop sc = g9.GetComponent<Shop>();
-		sc.OnNotifyCloseShopDialog();
+		GameObject shopCamera = GameObject.Find("ShopCamera");
+		Shop shop = shopCamera.GetComponent<Shop>();
+		shop.OnNotifyCloseShopDialog();
 	}
 	
 	public void onTapBuy(){
