@@ -341,16 +341,16 @@ public class ShopPage : MonoBehaviour
 						// digits at x = 0 and x = 3. Each character goes through int.Parse, so any
 						// non-digit throws FormatException and ends the coroutine.
 						for(int k = 0;k<data.item_count.Length;k++){
-							GameObject num = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-							num.transform.localPosition = new Vector3(3f * k,0f,5f);
-							num.name = "Number"+k;
+							GameObject digit = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+							digit.transform.localPosition = new Vector3(3f * k,0f,5f);
+							digit.name = "Number"+k;
 							// Layer 14 and render queue 6000 keep the digits drawn above the
 							// button sprite.
-							num.layer = 14;
-							num.renderer.material.renderQueue = 6000;
-							num.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
-							num.GetComponent<UISprite>().MakePixelPerfect();
-							num.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
+							digit.layer = 14;
+							digit.renderer.material.renderQueue = 6000;
+							digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
+							digit.GetComponent<UISprite>().MakePixelPerfect();
+							digit.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
 						}
 						itemgrid.GetComponent<UIGrid>().enabled = true;
 					}else if(j==1){
@@ -360,14 +360,14 @@ public class ShopPage : MonoBehaviour
 						batsufont.transform.localPosition = itemgridpos(j,datas.item_set_id.Count,true);
 						batsufont.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 						for(int k = 0;k<data.item_count.Length;k++){
-							GameObject num = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-							num.transform.localPosition = new Vector3(3f * k,0f,5f);
-							num.name = "Number"+k;
-							num.layer = 14;
-							num.renderer.material.renderQueue = 6000;
-							num.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
-							num.GetComponent<UISprite>().MakePixelPerfect();
-							num.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
+							GameObject digit = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+							digit.transform.localPosition = new Vector3(3f * k,0f,5f);
+							digit.name = "Number"+k;
+							digit.layer = 14;
+							digit.renderer.material.renderQueue = 6000;
+							digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
+							digit.GetComponent<UISprite>().MakePixelPerfect();
+							digit.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
 						}
 						itemgrid.GetComponent<UIGrid>().enabled = true;
 					}else if(j==2){
@@ -377,14 +377,14 @@ public class ShopPage : MonoBehaviour
 						batsufont.transform.localPosition = itemgridpos(j,datas.item_set_id.Count,true);
 						batsufont.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 						for(int k = 0;k<data.item_count.Length;k++){
-							GameObject num = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-							num.transform.localPosition = new Vector3(3f * k,0f,5f);
-							num.name = "Number"+k;
-							num.layer = 14;
-							num.renderer.material.renderQueue = 6000;
-							num.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
-							num.GetComponent<UISprite>().MakePixelPerfect();
-							num.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
+							GameObject digit = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+							digit.transform.localPosition = new Vector3(3f * k,0f,5f);
+							digit.name = "Number"+k;
+							digit.layer = 14;
+							digit.renderer.material.renderQueue = 6000;
+							digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
+							digit.GetComponent<UISprite>().MakePixelPerfect();
+							digit.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
 						}
 						itemgrid.GetComponent<UIGrid>().enabled = true;
 					}else if(j==3){
@@ -394,14 +394,14 @@ public class ShopPage : MonoBehaviour
 						batsufont.transform.localPosition = itemgridpos(j,datas.item_set_id.Count,true);
 						batsufont.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 						for(int k = 0;k<data.item_count.Length;k++){
-							GameObject num = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-							num.transform.localPosition = new Vector3(3f * k,0f,5f);
-							num.name = "Number"+k;
-							num.layer = 14;
-							num.renderer.material.renderQueue = 6000;
-							num.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
-							num.GetComponent<UISprite>().MakePixelPerfect();
-							num.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
+							GameObject digit = NGUITools.AddChild(itemgrid, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+							digit.transform.localPosition = new Vector3(3f * k,0f,5f);
+							digit.name = "Number"+k;
+							digit.layer = 14;
+							digit.renderer.material.renderQueue = 6000;
+							digit.GetComponent<UISprite>().spriteName = FontManager.ItemMathFontsName[int.Parse(data.item_count.Substring(k,1))];
+							digit.GetComponent<UISprite>().MakePixelPerfect();
+							digit.GetComponent<UISprite>().transform.localScale = new Vector3(0.6f,0.6f,0.7f);
 						}
 						itemgrid.GetComponent<UIGrid>().enabled = true;
 					}
