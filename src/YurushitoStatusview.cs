@@ -308,9 +308,9 @@ public class YurushitoStatusview : SingletonMonoBehaviour<YurushitoStatusview>
 			ShitoPower = new List<GameObject>();
 		}else
 		{
-			foreach( GameObject num in ShitoPower )
+			foreach( GameObject digit in ShitoPower )
 			{
-				Destroy(num);
+				Destroy(digit);
 			}
 			ShitoPower.Clear();
 		}
@@ -321,9 +321,9 @@ public class YurushitoStatusview : SingletonMonoBehaviour<YurushitoStatusview>
 
 		}else
 		{
-			foreach( GameObject num in ShitoCharge )
+			foreach( GameObject digit in ShitoCharge )
 			{
-				Destroy(num);
+				Destroy(digit);
 			}
 			ShitoCharge.Clear();
 
