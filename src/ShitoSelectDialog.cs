@@ -356,7 +356,7 @@ public class ShitoSelectDialog : DialogBase
 		GameObject selectContent;
 		foreach (var item in selectData) {
 			if(item.YurushitoCapturedType==YurushitoData.YurushitoCapturedType.Captured){
-				selectContent = NGUITools.AddChild(selectGrid.gameObject, selectContentPrefab) as GameObject;
+				selectContent = NGUITools.AddChild(selectGrid.gameObject, selectContentPrefab);
 				selectContent.name = selectContentPrefab.name + item.YurushitoID.ToString();
 				// Captured cards are spaced 200 per ID, others 500; the grid enabled at the end of
 				// the method lays them out again.
@@ -377,7 +377,7 @@ public class ShitoSelectDialog : DialogBase
 //数値用動的UIの生成
 				for(int i = 0; i < item.Power.ToString().Length; i++)
 				{
-					var Uisprite = NGUITools.AddChild(selectContent.transform.Find("Power_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase) as GameObject;
+					var Uisprite = NGUITools.AddChild(selectContent.transform.Find("Power_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 					// Each power digit becomes its own sprite, e.g. power 125 makes three digits
 					// with sprite indices 1, 2 and 5.
 					Uisprite.transform.localPosition = new Vector3 (-3f * i, 0f, 5f);
@@ -389,7 +389,7 @@ public class ShitoSelectDialog : DialogBase
 				}
 				selectContent.transform.Find("Power_Math").GetComponent<UIGrid>().enabled = true;
 
-				var symbolSprite = NGUITools.AddChild(selectContent.gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase) as GameObject;
+				var symbolSprite = NGUITools.AddChild(selectContent.gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 				// Index 11 picks the symbol sprite placed between power and charge.
 				symbolSprite.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (item.YurushitoType,11).name;
 				symbolSprite.GetComponent<UISprite>().MakePixelPerfect();
@@ -398,7 +398,7 @@ public class ShitoSelectDialog : DialogBase
 				
 				for(int i = 0; i < item.Charge.ToString(CultureInfo.InvariantCulture).Length; i++)
 				{
-					var Uisprite = NGUITools.AddChild(selectContent.transform.Find("Charge_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase) as GameObject;
+					var Uisprite = NGUITools.AddChild(selectContent.transform.Find("Charge_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 					Uisprite.transform.localPosition = new Vector3 (26f * i, 0f, 5f);
 					Uisprite.name = "Number" + i.ToString();
 					Uisprite.layer = 14;
@@ -426,7 +426,7 @@ public class ShitoSelectDialog : DialogBase
 				selectContent.GetComponent<UIEventTrigger>().onClick.Add(ed);
 			}
 			else if(item.YurushitoCapturedType==YurushitoData.YurushitoCapturedType.Meeted){//出会っているが仲間ではない時
-				selectContent = NGUITools.AddChild(selectGrid.gameObject, selectContentPrefab) as GameObject;
+				selectContent = NGUITools.AddChild(selectGrid.gameObject, selectContentPrefab);
 				selectContent.name = selectContentPrefab.name + item.YurushitoID.ToString();
 				selectContent.transform.localPosition = new Vector3(item.YurushitoID * 500.0f, 0.0f, 0.0f);
 				selectContent.transform.Find("PlayerObject").GetComponent<UISprite>().alpha = 0.5f;
@@ -440,7 +440,7 @@ public class ShitoSelectDialog : DialogBase
 				selectContentList.Add(selectContent);
 			}
 			else{
-				selectContent = NGUITools.AddChild(selectGrid.gameObject, selectContentPrefab) as GameObject;
+				selectContent = NGUITools.AddChild(selectGrid.gameObject, selectContentPrefab);
 				selectContent.name = selectContentPrefab.name + item.YurushitoID.ToString();
 				selectContent.transform.localPosition = new Vector3(item.YurushitoID * 500.0f, 0.0f, 0.0f);
 				selectContent.transform.Find("PlayerObject").GetComponent<UISprite>().spriteName = "00_no_question";
