@@ -186,16 +186,16 @@ public class ShitoSelectDialog : DialogBase
 		case AnimState.ended:
 			// Buttons slide to y -225 only after the bag has arrived; Phase becomes Showing here,
 			// which is what Receive and ChangeButton wait for.
-			var tmp = CancelObject.GetComponent<TweenPosition> ();
-			tmp.from = CancelObject.transform.localPosition;
-			tmp.to = new Vector3(CancelObject.transform.localPosition.x,-225,0);
-			tmp.ResetToBeginning();
-			tmp.enabled = true;
-			tmp = ChangeObject.GetComponent<TweenPosition> ();
-			tmp.from = ChangeObject.transform.localPosition;
-			tmp.to = new Vector3(ChangeObject.transform.localPosition.x,-225,0);
-			tmp.ResetToBeginning();
-			tmp.enabled = true;
+			var buttonTween = CancelObject.GetComponent<TweenPosition> ();
+			buttonTween.from = CancelObject.transform.localPosition;
+			buttonTween.to = new Vector3(CancelObject.transform.localPosition.x,-225,0);
+			buttonTween.ResetToBeginning();
+			buttonTween.enabled = true;
+			buttonTween = ChangeObject.GetComponent<TweenPosition> ();
+			buttonTween.from = ChangeObject.transform.localPosition;
+			buttonTween.to = new Vector3(ChangeObject.transform.localPosition.x,-225,0);
+			buttonTween.ResetToBeginning();
+			buttonTween.enabled = true;
 			Phase = DialogPhase.Showing;
 			break;
 		}
@@ -216,16 +216,16 @@ public class ShitoSelectDialog : DialogBase
 		switch (mystate) {
 		//折りたたみ展開アニメーション
 		case AnimState.Start:		
-			var tmp = CancelObject.GetComponent<TweenPosition> ();
-			tmp.from = CancelObject.transform.localPosition;
-			tmp.to = new Vector3(CancelObject.transform.localPosition.x,-1097,0);
-			tmp.ResetToBeginning();
-			tmp.enabled = true;
-			tmp = ChangeObject.GetComponent<TweenPosition> ();
-			tmp.from = ChangeObject.transform.localPosition;
-			tmp.to = new Vector3(ChangeObject.transform.localPosition.x,-1102,0);
-			tmp.ResetToBeginning();
-			tmp.enabled = true;
+			var buttonTween = CancelObject.GetComponent<TweenPosition> ();
+			buttonTween.from = CancelObject.transform.localPosition;
+			buttonTween.to = new Vector3(CancelObject.transform.localPosition.x,-1097,0);
+			buttonTween.ResetToBeginning();
+			buttonTween.enabled = true;
+			buttonTween = ChangeObject.GetComponent<TweenPosition> ();
+			buttonTween.from = ChangeObject.transform.localPosition;
+			buttonTween.to = new Vector3(ChangeObject.transform.localPosition.x,-1102,0);
+			buttonTween.ResetToBeginning();
+			buttonTween.enabled = true;
 			// The bag slides back out from x 0 to 861 while the buttons drop off screen.
 			bag.from =new Vector3(0,selectBag.transform.localPosition.y,0);
 			bag.to = new Vector3(861,selectBag.transform.localPosition.y,0);
@@ -377,15 +377,15 @@ public class ShitoSelectDialog : DialogBase
 //数値用動的UIの生成
 				for(int i = 0; i < item.Power.ToString().Length; i++)
 				{
-					var Uisprite = NGUITools.AddChild(selectContent.transform.Find("Power_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+					var digit = NGUITools.AddChild(selectContent.transform.Find("Power_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
 					// Each power digit becomes its own sprite, e.g. power 125 makes three digits
 					// with sprite indices 1, 2 and 5.
-					Uisprite.transform.localPosition = new Vector3 (-3f * i, 0f, 5f);
-					Uisprite.name = "Number" + i.ToString();
-					Uisprite.layer = 14;
-					Uisprite.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (item.YurushitoType,int.Parse(item.Power.ToString().Substring(i,1))).name;
-					Uisprite.GetComponent<UISprite>().MakePixelPerfect();
-					Uisprite.GetComponent<UISprite>().transform.localScale = new Vector3(0.5f,0.5f,0.5f);
+					digit.transform.localPosition = new Vector3 (-3f * i, 0f, 5f);
+					digit.name = "Number" + i.ToString();
+					digit.layer = 14;
+					digit.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (item.YurushitoType,int.Parse(item.Power.ToString().Substring(i,1))).name;
+					digit.GetComponent<UISprite>().MakePixelPerfect();
+					digit.GetComponent<UISprite>().transform.localScale = new Vector3(0.5f,0.5f,0.5f);
 				}
 				selectContent.transform.Find("Power_Math").GetComponent<UIGrid>().enabled = true;
 
@@ -398,23 +398,23 @@ public class ShitoSelectDialog : DialogBase
 				
 				for(int i = 0; i < item.Charge.ToString(CultureInfo.InvariantCulture).Length; i++)
 				{
-					var Uisprite = NGUITools.AddChild(selectContent.transform.Find("Charge_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
-					Uisprite.transform.localPosition = new Vector3 (26f * i, 0f, 5f);
-					Uisprite.name = "Number" + i.ToString();
-					Uisprite.layer = 14;
+					var digit = NGUITools.AddChild(selectContent.transform.Find("Charge_Math").gameObject, SingletonMonoBehaviour<FontManager>.Instance.numberBase);
+					digit.transform.localPosition = new Vector3 (26f * i, 0f, 5f);
+					digit.name = "Number" + i.ToString();
+					digit.layer = 14;
 
 					// Charge is formatted in the invariant culture, so a decimal point shows up as "."
 					// and uses sprite index 10 instead of being parsed as a digit.
 					if(item.Charge.ToString(CultureInfo.InvariantCulture).Substring(i,1) == "."){
-						Uisprite.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (
+						digit.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (
 							item.YurushitoType,10).name;
-						Uisprite.transform.localPosition = new Vector3(Uisprite.transform.localPosition.x,0f,Uisprite.transform.localPosition.z);
+						digit.transform.localPosition = new Vector3(digit.transform.localPosition.x,0f,digit.transform.localPosition.z);
 					}else{
-						Uisprite.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (
+						digit.GetComponent<UISprite>().spriteName = SingletonMonoBehaviour<FontManager>.Instance.returnsprite (
 							item.YurushitoType,int.Parse(item.Charge.ToString(CultureInfo.InvariantCulture).Substring(i,1))).name;
 					}
-					Uisprite.GetComponent<UISprite>().MakePixelPerfect();
-					Uisprite.GetComponent<UISprite>().transform.localScale = new Vector3(0.5f,0.5f,0.5f);
+					digit.GetComponent<UISprite>().MakePixelPerfect();
+					digit.GetComponent<UISprite>().transform.localScale = new Vector3(0.5f,0.5f,0.5f);
 				}
 				
 				selectContent.transform.Find("Charge_Math").GetComponent<UIGrid>().enabled = true;
@@ -519,11 +519,11 @@ public class ShitoSelectDialog : DialogBase
 
 		// Removing the prefab-name prefix leaves the ID text, e.g. prefix "Card" and name "Card7"
 		// gives "7".
-		var tmpShitoID = obj.name.Remove(0, this.selectContentPrefab.name.Length);
+		var idText = obj.name.Remove(0, this.selectContentPrefab.name.Length);
 		// Exactly the matching card shows its selection window; every other card's window is
 		// hidden.
 		for (int i = selectData.Count - 1; i >= 0; i--) {
-				if(selectData[i].YurushitoID == int.Parse( tmpShitoID )){
+				if(selectData[i].YurushitoID == int.Parse( idText )){
 					SelectYurushito = selectData[i];		
 					selectContentList[i].transform.Find("SelectWindow").gameObject.SetActive(true);
 					selectBag.transform.Find("SelectIndex").GetComponent<UILabel>().text = (i+1).ToString()+"/"+Singleton<YurushitoRepositories>.Instance.GetUserYurushitoPlayerDataList().Count;			
