@@ -110,7 +110,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		GameObject yesButton = GameObject.Find("YesButton");
 		UI2DSprite yesButtonSprite = yesButton.GetComponent<UI2DSprite>();
 		yesButtonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	/// <summary>「はい」をTouchUp
@@ -123,7 +123,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		// tap has been taken.
 		yesButtonSprite.transform.localScale = new Vector3(1f,1f,1f);
 		// Sound 5 plays on every release and sound 4 on every press, for all buttons.
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	/// 「はい」をタップした
@@ -155,7 +155,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		GameObject noButton = GameObject.Find("NoButton");
 		UI2DSprite noButtonSprite = noButton.GetComponent<UI2DSprite>();
 		noButtonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	/// <summary>「いいえ」をTouchUp
@@ -165,7 +165,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		GameObject noButton = GameObject.Find("NoButton");
 		UI2DSprite noButtonSprite = noButton.GetComponent<UI2DSprite>();
 		noButtonSprite.transform.localScale = new Vector3(1f,1f,1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	/// 「いいえ」をタップした
@@ -195,7 +195,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		GameObject closeButton = GameObject.Find("closeButton");
 		UI2DSprite closeButtonSprite = closeButton.GetComponent<UI2DSprite>();
 		closeButtonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 	
 	/// <summary>「閉じる」をTouchUp
@@ -205,7 +205,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		GameObject closeButton = GameObject.Find("closeButton");
 		UI2DSprite closeButtonSprite = closeButton.GetComponent<UI2DSprite>();
 		closeButtonSprite.transform.localScale = new Vector3(1f,1f,1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 	
 	/// 「閉じる」をタップした
@@ -235,7 +235,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		GameObject okButton = GameObject.Find("OkButton");
 		UI2DSprite okButtonSprite = okButton.GetComponent<UI2DSprite>();
 		okButtonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 	
 	/// <summary>「OK」をTouchUp
@@ -245,7 +245,7 @@ public class AlertDialogEventHandler : MonoBehaviour
 		GameObject okButton = GameObject.Find("OkButton");
 		UI2DSprite okButtonSprite = okButton.GetComponent<UI2DSprite>();
 		okButtonSprite.transform.localScale = new Vector3(1f,1f,1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 	
 	/// 「OK」をタップした
