@@ -93,7 +93,7 @@ public class MenuEventHandler : MonoBehaviour
     {
         // The onTouchUp handler restores the scale to 1, so each Down needs a matching Up.
         this._noticeButton.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-        CommonSE.Instance.ChangeSE(4);
+        CommonSE.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchUpNotice()
     {
         this._noticeButton.transform.localScale = new Vector3(1f, 1f, 1f);
-		CommonSE.Instance.ChangeSE (5);
+		CommonSE.Instance.ChangeSE (CommonSE.SE_BTNRELEASE);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchDownPost()
     {
         this._postButton.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-		CommonSE.Instance.ChangeSE (4);
+		CommonSE.Instance.ChangeSE (CommonSE.SE_BTNPUSH);
     }
 
     /// <summary>
@@ -128,7 +128,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchUpPost()
     {
         this._postButton.transform.localScale = new Vector3(1f, 1f, 1f);
-		CommonSE.Instance.ChangeSE (5);
+		CommonSE.Instance.ChangeSE (CommonSE.SE_BTNRELEASE);
     }
 
     /// <summary>
@@ -140,7 +140,7 @@ public class MenuEventHandler : MonoBehaviour
         // Up handlers.
         this.PostDialog.GetComponent<Post>().ShowDialog();
 
-		CommonSE.Instance.ChangeSE(4);
+		CommonSE.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
     }
 
     /// <summary>
@@ -149,7 +149,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchDownHelp()
     {
         this._helpButton.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-        CommonSE.Instance.ChangeSE(4);
+        CommonSE.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
     }
 
     /// <summary>
@@ -158,7 +158,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchUpHelp()
     {
         this._helpButton.transform.localScale = new Vector3(1f, 1f, 1f);
-		CommonSE.Instance.ChangeSE (5);
+		CommonSE.Instance.ChangeSE (CommonSE.SE_BTNRELEASE);
     }
 
     /// <summary>
@@ -175,7 +175,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchDownBonus()
     {
         this._bonusButton.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-        CommonSE.Instance.ChangeSE(4);
+        CommonSE.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
     }
 
     /// <summary>
@@ -184,7 +184,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchUpBonus()
     {
         this._bonusButton.transform.localScale = new Vector3(1f, 1f, 1f);
-		CommonSE.Instance.ChangeSE (5);
+		CommonSE.Instance.ChangeSE (CommonSE.SE_BTNRELEASE);
     }
 
     /// <summary>
@@ -202,7 +202,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchDownOption()
     {
         this._optionButton.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-        CommonSE.Instance.ChangeSE(4);
+        CommonSE.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
     }
 
     /// <summary>
@@ -211,7 +211,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchUpOption()
     {
         this._optionButton.transform.localScale = new Vector3(1f, 1f, 1f);
-		CommonSE.Instance.ChangeSE (5);
+		CommonSE.Instance.ChangeSE (CommonSE.SE_BTNRELEASE);
     }
 
     /// <summary>
@@ -228,7 +228,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchDownStart()
     {
         this._startButton.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-        CommonSE.Instance.ChangeSE(4);
+        CommonSE.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
     }
 
     /// <summary>
@@ -237,7 +237,7 @@ public class MenuEventHandler : MonoBehaviour
     public void onTouchUpStart()
     {
         this._startButton.transform.localScale = new Vector3(1f, 1f, 1f);
-		CommonSE.Instance.ChangeSE (5);
+		CommonSE.Instance.ChangeSE (CommonSE.SE_BTNRELEASE);
     }
 
     /// <summary>
