@@ -264,7 +264,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button1");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = this._reverseColor;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoin100()
@@ -272,7 +272,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button1");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = new Color(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoin100()
@@ -302,7 +302,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button2");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = this._reverseColor;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoin600()
@@ -310,7 +310,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button2");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = new Color(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoin600()
@@ -335,7 +335,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button3");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = this._reverseColor;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoin1200()
@@ -343,7 +343,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button3");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = new Color(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoin1200()
@@ -368,7 +368,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button4");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = this._reverseColor;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoin3000()
@@ -376,7 +376,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button4");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = new Color(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoin3000()
@@ -401,7 +401,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button5");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = this._reverseColor;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoin6000()
@@ -409,7 +409,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button5");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = new Color(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoin6000()
@@ -434,7 +434,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button6");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = this._reverseColor;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoin8500()
@@ -442,7 +442,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button6");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = new Color(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoin8500()
@@ -467,7 +467,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button7");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = this._reverseColor;
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoinDelBanner()
@@ -475,7 +475,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 		GameObject button = GameObject.Find("shop_dialog_button7");
 		UI2DSprite buttonSprite = button.GetComponent<UI2DSprite>();
 		buttonSprite.color = new Color(1f, 1f, 1f);
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoinDelBanner()
@@ -501,14 +501,14 @@ public class ShopDialogEventHandler : MonoBehaviour
 	{
 		GameObject button = GameObject.Find("shop_dialog_close");
 		button.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Over");
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(4);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNPUSH);
 	}
 
 	public void OnTouchUpCoinClose()
 	{
 		GameObject button = GameObject.Find("shop_dialog_close");
 		button.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Out");
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(5);
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE(CommonSE.SE_BTNRELEASE);
 	}
 
 	public void OnTapCoinClose()
