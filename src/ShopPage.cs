@@ -458,7 +458,7 @@ public class ShopPage : MonoBehaviour
 	/// The touch sound starts 0.2 s before the buy dialog opens.
 	/// </summary>
 	IEnumerator TapBuyAndWait() {
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		yield return new WaitForSeconds(.2f);
 		onTapBuy();
 	}
@@ -490,12 +490,12 @@ public class ShopPage : MonoBehaviour
 	/// scale 1, as in every pair below.
 	/// </summary>
 	public void onTouchDownLife(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		lifeSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpLife(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		lifeSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 
@@ -507,12 +507,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownStar(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		starSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpStar(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		starSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 	
@@ -524,12 +524,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownTurnCount(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		turnCountSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpTurnCount(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		turnCountSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 	
@@ -541,12 +541,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownTurnTime(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		turnTimeSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpTurnTime(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		turnTimeSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 	
@@ -558,12 +558,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownLong(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		longSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpLong(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		longSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 	
@@ -575,12 +575,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownTurnBeam(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		beamSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpTurnBeam(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		beamSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 
@@ -593,12 +593,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownBall(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		ballSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpBall(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		ballSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 	
@@ -610,12 +610,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownSuperBall(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		superBallSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpSuperBall(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		superBallSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 	
@@ -627,12 +627,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownAngelBall(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		angelBallSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpAngelBall(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		angelBallSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 
@@ -649,12 +649,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_1(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_1.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_1(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -667,12 +667,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_2(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_2.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_2(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_2.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -685,12 +685,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_3(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_3.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_3(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_3.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -703,12 +703,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_4(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_4.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_4(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_4.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -721,12 +721,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_5(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_5.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_5(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_5.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -739,12 +739,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_6(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_6.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_6(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_6.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -757,12 +757,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_7(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_7.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_7(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_7.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -775,12 +775,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_8(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_8.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_8(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_8.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -793,12 +793,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDown2_9(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		extSprite2_9.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUp2_9(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		extSprite2_9.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 	
@@ -947,13 +947,13 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownBuy(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		
 		buySprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpBuy(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		buySprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 
@@ -963,12 +963,12 @@ public class ShopPage : MonoBehaviour
 	}
 	
 	public void onTouchDownCoin(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 4 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNPUSH );
 		coinRightSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 	}
 	
 	public void onTouchUpCoin(){
-		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( 5 );
+		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE( CommonSE.SE_BTNRELEASE );
 		coinRightSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 	
