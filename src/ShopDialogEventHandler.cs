@@ -760,8 +760,7 @@ public class ShopDialogEventHandler : MonoBehaviour
 
 	private void UpdateCoin()
 	{
-		int count = Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN);
-		this.SetHaveCoin("d_coin", count);
+		this.SetHaveCoin("d_coin", Singleton<ItemDataRepositories>.Instance.GetItemCount(ItemDataRepositories.COIN));
 	}
 
 	private void UpdateCoinAnimation()
