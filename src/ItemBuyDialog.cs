@@ -998,20 +998,20 @@ public class ItemBuyDialog : DialogBase {
     private void SelectbuttonsAnim(int AnimNumber)
     {
         GameObject target = GameObject.Find("SelectButtons");
-        TweenScale tp = target.GetComponent<TweenScale>();
+        TweenScale ts = target.GetComponent<TweenScale>();
         if (AnimNumber == 0)
         {
-            tp.from = new Vector3(2.31f, 1f, 1f);
-            tp.to = new Vector3(1, 1, 1);
-            tp.ResetToBeginning();
-            tp.enabled = true;
+            ts.from = new Vector3(2.31f, 1f, 1f);
+            ts.to = new Vector3(1, 1, 1);
+            ts.ResetToBeginning();
+            ts.enabled = true;
         }
         else
         {
-            tp.from = new Vector3(1, 1, 1);
-            tp.to = new Vector3(2.31f, 1, 1);
-            tp.ResetToBeginning();
-            tp.enabled = true;
+            ts.from = new Vector3(1, 1, 1);
+            ts.to = new Vector3(2.31f, 1, 1);
+            ts.ResetToBeginning();
+            ts.enabled = true;
         }
     }
 
