@@ -756,42 +756,42 @@ public class AlertDialogEventHandler : MonoBehaviour
 			target = null;
 			target = GameObject.Find ("AlertReceiveButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
 				// The uniSWF buttons are faded through their movie clip alpha because they are not
 				// NGUI widgets.
-				targetMesh.movieClip.alpha = col.a;
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// スキップボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("SkipButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// リトライボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("RetryButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// あきらめるボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("AlertGiveUpButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// 続けるボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("NeverGiveUpButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 		}
 		// 閉じるエフェクト開始直後
@@ -873,40 +873,40 @@ public class AlertDialogEventHandler : MonoBehaviour
 			target = null;
 			target = GameObject.Find ("AlertReceiveButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// スキップボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("SkipButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// リトライボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("RetryButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// あきらめるボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("AlertGiveUpButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 			
 			// 続けるボタンのアルファ変更
 			target = null;
 			target = GameObject.Find ("NeverGiveUpButton");
 			if(target != null){
-				MovieClipBehaviour targetMesh = target.GetComponent<MovieClipBehaviour>();
-				targetMesh.movieClip.alpha = col.a;
+				MovieClipBehaviour targetClip = target.GetComponent<MovieClipBehaviour>();
+				targetClip.movieClip.alpha = col.a;
 			}
 		}
 	}
