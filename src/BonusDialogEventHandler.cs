@@ -112,8 +112,8 @@ public class BonusDialogEventHandler : MonoBehaviour
 
 		Debug.LogWarning("BonusDialogEventHandler!!");
 
-		GameObject gameObject = GameObject.Find("bonus_dialog_halftone");
-		_dialogBg		  = gameObject.GetComponent<UI2DSprite>();
+		GameObject halftone = GameObject.Find("bonus_dialog_halftone");
+		_dialogBg		  = halftone.GetComponent<UI2DSprite>();
 		_dialogBg.alpha   = 1.0f;
 		
 	    _bonusAnimation = GameObject.Find("BonusAnimation");
@@ -451,9 +451,9 @@ public class BonusDialogEventHandler : MonoBehaviour
 			Debug.LogWarning("remuneration_check user id:"+BonusManager.Instance.GetUserId());
 			StartCoroutine(PostId(CONNECT_URL,wwwForm,CONNECT_PARAM.CONNECT_CHECK));
 		}
-		GameObject gameObject = GameObject.Find("bonus_dialog_your_id");
-		UILabel UILabel = gameObject.GetComponent<UILabel>();
-		UILabel.text = MakeUserIdString();
+		GameObject yourId = GameObject.Find("bonus_dialog_your_id");
+		UILabel yourIdLabel = yourId.GetComponent<UILabel>();
+		yourIdLabel.text = MakeUserIdString();
 
 	}
 
@@ -495,8 +495,8 @@ public class BonusDialogEventHandler : MonoBehaviour
 			pos.y         = 0.0f;
 			myTransform.localPosition = pos;
 
-			UI2DSprite UI2DSprite = ConnectionBg.GetComponent<UI2DSprite>();
-			UI2DSprite.alpha  = 1.0f;
+			UI2DSprite connectionBgSprite = ConnectionBg.GetComponent<UI2DSprite>();
+			connectionBgSprite.alpha  = 1.0f;
 		}
 		else if(_currentFrameForConnecting == 1)
 		{
@@ -526,7 +526,7 @@ public class BonusDialogEventHandler : MonoBehaviour
 		else if(_currentFrameForConnecting < 104)
 		{
 			GameObject ConnectionBg = GameObject.Find(	"connecting_background");
-			UI2DSprite UI2DSprite  = ConnectionBg.GetComponent<UI2DSprite>();
+			UI2DSprite connectionBgSprite  = ConnectionBg.GetComponent<UI2DSprite>();
 		}
 		else if(_currentFrameForConnecting == 104)
 		{
@@ -1009,15 +1009,15 @@ public class BonusDialogEventHandler : MonoBehaviour
 	public void OnTouchDownCopy()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		UI2DSprite UI2DSprite  = _copyButton.GetComponent<UI2DSprite>();
-		UI2DSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);	
+		UI2DSprite buttonSprite  = _copyButton.GetComponent<UI2DSprite>();
+		buttonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);	
 	}
 
 	public void OnTouchUpCopy()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		UI2DSprite UI2DSprite  = _copyButton.GetComponent<UI2DSprite>();
-		UI2DSprite.transform.localScale = new Vector3(1.0f,1.0f,1.0f);	
+		UI2DSprite buttonSprite  = _copyButton.GetComponent<UI2DSprite>();
+		buttonSprite.transform.localScale = new Vector3(1.0f,1.0f,1.0f);	
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE((int)CommonSE.Kind.BACK);
 	}
 	
@@ -1031,15 +1031,15 @@ public class BonusDialogEventHandler : MonoBehaviour
 	public void OnTouchDownBonus()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		UI2DSprite UI2DSprite  = _sendBonusButton.GetComponent<UI2DSprite>();
-		UI2DSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);	
+		UI2DSprite buttonSprite  = _sendBonusButton.GetComponent<UI2DSprite>();
+		buttonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);	
 	}
 
 	public void OnTouchUpBonus()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		UI2DSprite UI2DSprite  = _sendBonusButton.GetComponent<UI2DSprite>();
-		UI2DSprite.transform.localScale = new Vector3(1.0f,1.0f,1.0f);	
+		UI2DSprite buttonSprite  = _sendBonusButton.GetComponent<UI2DSprite>();
+		buttonSprite.transform.localScale = new Vector3(1.0f,1.0f,1.0f);	
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE((int)CommonSE.Kind.BACK);
 	}
 	
@@ -1061,15 +1061,15 @@ public class BonusDialogEventHandler : MonoBehaviour
 	public void OnTouchDownFriend()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		UI2DSprite UI2DSprite  = _sendFriendIdButton.GetComponent<UI2DSprite>();
-		UI2DSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);	
+		UI2DSprite buttonSprite  = _sendFriendIdButton.GetComponent<UI2DSprite>();
+		buttonSprite.transform.localScale = new Vector3(1.2f,1.2f,1.2f);	
 	}
 	
 	public void OnTouchUpFriend()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		UI2DSprite UI2DSprite  = _sendFriendIdButton.GetComponent<UI2DSprite>();
-		UI2DSprite.transform.localScale = new Vector3(1.0f,1.0f,1.0f);	
+		UI2DSprite buttonSprite  = _sendFriendIdButton.GetComponent<UI2DSprite>();
+		buttonSprite.transform.localScale = new Vector3(1.0f,1.0f,1.0f);	
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE((int)CommonSE.Kind.BACK);
 	}
 
