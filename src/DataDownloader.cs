@@ -52,27 +52,27 @@ public class DataDownloader : Singleton <DataDownloader>
 			}
 
 			// 進行状況を取得
-			String statusd = Singleton<PluginManager>.Instance.GetDownloaderStatus();
+			String statusText = Singleton<PluginManager>.Instance.GetDownloaderStatus();
 
 			// The plugin reports "state.total.current"; fewer than three parts counts as an error.
-			String[] ss = statusd.Split('.');
+			String[] statusParts = statusText.Split('.');
 
-			if(ss.Length<3)
+			if(statusParts.Length<3)
 			{
 				_downloadInfo._currentStatus = DownloadStatus.Error;
 
 				return _downloadInfo;
 			}
 
-			int a = 0;
-			int b = 0;
-			int c = 0;
+			int state = 0;
+			int totalBytes = 0;
+			int currentBytes = 0;
 
 			// A non-numeric part is treated as an error rather than as zero progress.
 			try {
-				a = int.Parse (ss [0]);
-				b = int.Parse (ss [1]);
-				c = int.Parse (ss [2]);
+				state = int.Parse (statusParts [0]);
+				totalBytes = int.Parse (statusParts [1]);
+				currentBytes = int.Parse (statusParts [2]);
 			} 
 			catch {
 				_downloadInfo._currentStatus = DownloadStatus.Error;
@@ -83,16 +83,16 @@ public class DataDownloader : Singleton <DataDownloader>
 			// State codes: 3 nothing to download, 4 error, 2 done, 1 unzipping, anything else
 			// downloading. For example "0.5000.1200" gives InDownloading with 5000 total and 1200
 			// received bytes.
-			if (a == 3) {
+			if (state == 3) {
 
 				_downloadInfo._currentStatus = DownloadStatus.NoNeedDownloads;
-			} else if (a == 4) {
+			} else if (state == 4) {
 
 				_downloadInfo._currentStatus = DownloadStatus.Error;
-			} else if (a == 2) {
+			} else if (state == 2) {
 
 				_downloadInfo._currentStatus = DownloadStatus.Success;
-			} else if(a==1){
+			} else if(state==1){
 
 				_downloadInfo._currentStatus = DownloadStatus.InUnZipping;
 			}
@@ -101,8 +101,8 @@ public class DataDownloader : Singleton <DataDownloader>
 				_downloadInfo._currentStatus = DownloadStatus.InDownloading;
 				// Byte counts are filled in only while downloading; in every other state they keep
 				// their defaults.
-				_downloadInfo._totalBytes = b;
-				_downloadInfo._currentBytes = c;
+				_downloadInfo._totalBytes = totalBytes;
+				_downloadInfo._currentBytes = currentBytes;
 			}
 		} catch(Exception ex) {
 			Debug.LogError("Catch Exception:" + ex.ToString());
@@ -181,17 +181,17 @@ public class DataDownloader : Singleton <DataDownloader>
 		Debug.LogError ("fileList count:" + fileList.Length);
 
 		//1
-		foreach (String t in fileList)
+		foreach (String fileName in fileList)
 		{
 			// Only the first base data entry is loaded; the loop stops there.
-			if ( t.Equals("YurushitoBaseData.json"))
+			if ( fileName.Equals("YurushitoBaseData.json"))
 			{
 				Debug.LogError( "YurushitoBaseData.json in");
 
 				// file
-				String th = Singleton<PluginManager>.Instance.GetContents(t);
+				String contents = Singleton<PluginManager>.Instance.GetContents(fileName);
 
-				AddYurushitoBaseData(th);
+				AddYurushitoBaseData(contents);
 				// file
 				break;
 			}
@@ -200,13 +200,13 @@ public class DataDownloader : Singleton <DataDownloader>
 		fileList = fileListstring.Split (new char[]{ ',' });
 		// Every matching file in this pass is loaded, so a duplicated name is set twice, the later
 		// one last.
-		foreach (String t in fileList) {
+		foreach (String fileName in fileList) {
 
-			if (t.Equals ("YurushitoEnemyData.json"))
+			if (fileName.Equals ("YurushitoEnemyData.json"))
 			{
 				// file
-				String th = Singleton<PluginManager>.Instance.GetContents(t);
-				byte[] bytes = System.Text.Encoding.ASCII.GetBytes(th);
+				String contents = Singleton<PluginManager>.Instance.GetContents(fileName);
+				byte[] bytes = System.Text.Encoding.ASCII.GetBytes(contents);
 			
 				
 				
@@ -214,74 +214,74 @@ public class DataDownloader : Singleton <DataDownloader>
 				// non-ASCII character into '?', so this also strips a byte-order mark.
 				if(bytes.Length > 0 && bytes[0] == 0x3F )
 				{
-					th = th.Substring(1);
+					contents = contents.Substring(1);
 				}
 
-				AddYurushitoEnemyData(th);
+				AddYurushitoEnemyData(contents);
 				// file
 			}
-			 else if (t.Equals ("YurushitoPlayerData.json"))
+			 else if (fileName.Equals ("YurushitoPlayerData.json"))
 			{
 				// file
-				String th = Singleton<PluginManager>.Instance.GetContents(t);
-				byte[] bytes = System.Text.Encoding.ASCII.GetBytes(th);
+				String contents = Singleton<PluginManager>.Instance.GetContents(fileName);
+				byte[] bytes = System.Text.Encoding.ASCII.GetBytes(contents);
 			
 				
 				
 				if(bytes.Length > 0 && bytes[0] == 0x3F )
 				{
-					th = th.Substring(1);
+					contents = contents.Substring(1);
 				}
-				AddYurushitoPlayerData(th);
+				AddYurushitoPlayerData(contents);
 				// file
 			}
-			 else if (t.Length > 9 && t.Substring (0, 9).Equals ("WorldData")) {
+			 else if (fileName.Length > 9 && fileName.Substring (0, 9).Equals ("WorldData")) {
 
 				// A bad World file is skipped silently so the other files still load.
 				try
 				{
 				
 					// file
-					String th = Singleton <PluginManager>.Instance.GetContents (t);
-					byte[] bytes = System.Text.Encoding.ASCII.GetBytes (th);
+					String contents = Singleton <PluginManager>.Instance.GetContents (fileName);
+					byte[] bytes = System.Text.Encoding.ASCII.GetBytes (contents);
 					
 					
 					
 					if (bytes [0] == 0x3F) {
-						th = th.Substring (1);
+						contents = contents.Substring (1);
 					}
 					
 					// The number after the nine-letter prefix, up to the first dot, picks the
 					// slot. For example "WorldData12.json" gives 12.
-					String[] ts = t.Split (new char[]{ '.' });
-					String tss = ts [0];
-					String tsss = tss.Substring (9);
-					AddWorldData (th, int.Parse (tsss));
+					String[] nameParts = fileName.Split (new char[]{ '.' });
+					String baseName = nameParts [0];
+					String numberText = baseName.Substring (9);
+					AddWorldData (contents, int.Parse (numberText));
 					// file
 				}catch{
 					
 				}
 			 }
-			 else if (t.Length > 9 && t.Substring (0, 9).Equals ("StageData")) {
+			 else if (fileName.Length > 9 && fileName.Substring (0, 9).Equals ("StageData")) {
 
 				// A bad Stage file is skipped silently, like World files.
 				try
 				{
 					
 					// file
-					String th = Singleton <PluginManager>.Instance.GetContents (t);
-					byte[] bytes = System.Text.Encoding.ASCII.GetBytes (th);
+					String contents = Singleton <PluginManager>.Instance.GetContents (fileName);
+					byte[] bytes = System.Text.Encoding.ASCII.GetBytes (contents);
 					
 					
 					
 					if (bytes [0] == 0x3F) {
-						th = th.Substring (1);
+						contents = contents.Substring (1);
 					}
 
-					String[] ts = t.Split (new char[]{ '.' });
-					String tss = ts [0];
-					String tsss = tss.Substring (9);
-					AddStageData (th, int.Parse (tsss));
+					String[] nameParts = fileName.Split (new char[]{ '.' });
+					String baseName = nameParts [0];
+					String numberText = baseName.Substring (9);
+					AddStageData (contents, int.Parse (numberText));
 					// file
 				}catch{
 					
