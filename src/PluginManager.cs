@@ -108,9 +108,8 @@ public class PluginManager : Singleton<PluginManager>
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
-		bool isDownlaoded = cls_Unity.CallStatic<bool>("isDownloadedObb", currentActivity, Application.dataPath);
+		return cls_Unity.CallStatic<bool>("isDownloadedObb", currentActivity, Application.dataPath);
 
-		return isDownlaoded;
 	}
 
 	public bool IsExtractedObb()
@@ -118,9 +117,8 @@ public class PluginManager : Singleton<PluginManager>
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
-		bool b = cls_Unity.CallStatic<bool>("isExtractedObb", currentActivity);
+		return cls_Unity.CallStatic<bool>("isExtractedObb", currentActivity);
 
-		return b;
 	}
 
 	/// <summary>
@@ -138,9 +136,8 @@ public class PluginManager : Singleton<PluginManager>
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
-		bool b = cls_Unity.CallStatic<bool>("unzipObb", currentActivity, folderName, fileName);
+		return cls_Unity.CallStatic<bool>("unzipObb", currentActivity, folderName, fileName);
 
-		return b;
 	}
 
 	public string GetSwfFilePath()
@@ -148,9 +145,8 @@ public class PluginManager : Singleton<PluginManager>
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
-		string s = cls_Unity.CallStatic<string>("getSwfFilePath", currentActivity);
+		return cls_Unity.CallStatic<string>("getSwfFilePath", currentActivity);
 	
-		return s;
 	}
 	
 	public void MoveToStore()
@@ -163,10 +159,10 @@ public class PluginManager : Singleton<PluginManager>
 	
 	public string GetAppVersion()
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		// The application context is used to reach the package manager; versionName is the
 		// user-visible version string, not the integer version code.
-		AndroidJavaObject context = jc.GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getApplicationContext");
+		AndroidJavaObject context = player.GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getApplicationContext");
 		AndroidJavaObject packageManager = context.Call<AndroidJavaObject> ("getPackageManager");
 		// GET_ACTIVITIES is read from the Java PackageManager class at run time instead of being
 		// hard-coded, so the flag always matches the platform value.
@@ -182,9 +178,8 @@ public class PluginManager : Singleton<PluginManager>
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
-		string s = cls_Unity.CallStatic<string>("getHeapInfo", currentActivity);
+		return cls_Unity.CallStatic<string>("getHeapInfo", currentActivity);
 	
-		return s;
 	}
 	
 	/// <summary>
@@ -194,9 +189,8 @@ public class PluginManager : Singleton<PluginManager>
 	public string GetOutputPath()
 	{
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
-		string s = cls_Unity.CallStatic<string>("getOutputPath");
+		return cls_Unity.CallStatic<string>("getOutputPath");
 	
-		return s;
 	}
 	
 	public void SetGallery(string fileName)
@@ -262,8 +256,7 @@ public class PluginManager : Singleton<PluginManager>
 	public string GetDownloaderStatus()
 	{
 		AndroidJavaClass cls_DataDownloader = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
-	    string result = cls_DataDownloader.CallStatic<string>("getCurrentStatus");
-		return result;
+	    return cls_DataDownloader.CallStatic<string>("getCurrentStatus");
 	}
 
 	public void StartDownload()
@@ -291,8 +284,7 @@ public class PluginManager : Singleton<PluginManager>
 	public string GetShopItemDataJsonContents()
 	{
 		AndroidJavaClass cls_ShopItemDataDownloader = new AndroidJavaClass("jp.co.talbelia.angeldrop.ShopItemDataDownloader");
-		string result = cls_ShopItemDataDownloader.CallStatic<string>("getContents");
-		return result;
+		return cls_ShopItemDataDownloader.CallStatic<string>("getContents");
 	}
 	
 	public void ClearShopItemDataCache()
@@ -306,17 +298,15 @@ public class PluginManager : Singleton<PluginManager>
 	public string GetContents(string fileName)
 	{
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
-		string s = cls_Unity.CallStatic<string>("getContents", fileName);
+		return cls_Unity.CallStatic<string>("getContents", fileName);
 	
-		return s;
 	}
 	
 	public string GetAllFileNames()
 	{
 		AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
-	    string names = cls_Unity.CallStatic<string>("getAllFiles");
+	    return cls_Unity.CallStatic<string>("getAllFiles");
 
-		return names;
 	}
 
 	public void StartDownloadPostDataImage(string id)
@@ -340,8 +330,7 @@ public class PluginManager : Singleton<PluginManager>
 	public string GetPostDataJsonContents()
 	{
 	    AndroidJavaClass cls_PostDataDownloader = new AndroidJavaClass("jp.co.talbelia.angeldrop.PostDataDownloader");
-		string s = cls_PostDataDownloader.CallStatic<string>("getJsonContents");
-		return s;
+		return cls_PostDataDownloader.CallStatic<string>("getJsonContents");
 	}
 	
 	public string GetPostDownloaderStatus()
@@ -353,9 +342,8 @@ public class PluginManager : Singleton<PluginManager>
 	public string GetPostDataBannerImageFilePath(string id)
 	{
 	    AndroidJavaClass cls_PostDataDownloader = new AndroidJavaClass("jp.co.talbelia.angeldrop.PostDataDownloader");
-		string s = cls_PostDataDownloader.CallStatic<string>("getFilename", id);
+		return cls_PostDataDownloader.CallStatic<string>("getFilename", id);
 	
-		return s;
 	}
 
 	/// <summary>
