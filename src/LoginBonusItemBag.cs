@@ -21,9 +21,9 @@ public class LoginBonusItemBag : MonoBehaviour
     void Start()
     {
         LoginContent = this.gameObject;
-        LoginNumMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginContent.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("NumMC");
-        LoginBagMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginContent.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("ItemBagMC");
-        LoginSilMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginContent.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("Silhouette_NormalMC");
+        LoginNumMC = (pumpkin.display.MovieClip)LoginContent.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("NumMC");
+        LoginBagMC = (pumpkin.display.MovieClip)LoginContent.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("ItemBagMC");
+        LoginSilMC = (pumpkin.display.MovieClip)LoginContent.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Silhouette_NormalMC");
         CountMCs = new List<pumpkin.display.MovieClip>(); //カウントMCのリスト
         ItemIconMCs = new List<pumpkin.display.MovieClip>(); //アイテムアイコンMCのリスト
     }
@@ -49,10 +49,10 @@ public class LoginBonusItemBag : MonoBehaviour
         {
             foreach(string Unit in UnitBonus.Keys)
             {
-                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginBagMC).getChildByName("ItemIconMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + ContentMath.ToString());
                 IconMC.gotoAndStop(Unit);
 
-                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginNumMC).getChildByName("CountMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + ContentMath.ToString());
                 // The count shows as a frame label, so a count of 3 needs a "Num3" frame in
                 // CountMC.
                 CountMC.gotoAndStop("Num" + UnitBonus[Unit].ToString());
@@ -69,8 +69,8 @@ public class LoginBonusItemBag : MonoBehaviour
     {
         // Same slot numbering as GetAnim, but the clip ends on the "TurnUp_NotGet" label.
         int ContentMath = 1;
-        LoginNumMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("NumMC");
-        LoginBagMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("ItemBagMC");
+        LoginNumMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("NumMC");
+        LoginBagMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("ItemBagMC");
         LoginNumMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
         LoginBagMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
 
@@ -80,10 +80,10 @@ public class LoginBonusItemBag : MonoBehaviour
             foreach (string Unit in UnitBonus.Keys)
             {
                 Debug.Log(Unit);
-                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginBagMC).getChildByName("ItemIconMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + ContentMath.ToString());
                 IconMC.gotoAndStop(Unit);
 
-                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginNumMC).getChildByName("CountMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + ContentMath.ToString());
                 CountMC.gotoAndStop("Num" + UnitBonus[Unit].ToString());
 
                 ContentMath++;
@@ -126,7 +126,7 @@ public class LoginBonusItemBag : MonoBehaviour
         // afterwards.
         LoginContent.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Silhouette_" + bagType);
         Debug.Log("Silhouette_" + bagType + "MC");
-        pumpkin.display.MovieClip LoginSilMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginContent.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("Silhouette_" + bagType + "MC");
+        pumpkin.display.MovieClip LoginSilMC = (pumpkin.display.MovieClip)LoginContent.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Silhouette_" + bagType + "MC");
 
         // DayMath is a day number written in decimal. Its length picks the pattern, and each digit
         // drives one counter. For example, "12" gives Pattern2, with CountMC1 on Num1 and CountMC2
@@ -135,7 +135,7 @@ public class LoginBonusItemBag : MonoBehaviour
 
         for (int i = 0; i < DayMath.Length; i++)
         {
-            pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginSilMC).getChildByName("CountMC" + (i + 1).ToString());
+            pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginSilMC.getChildByName("CountMC" + (i + 1).ToString());
             CountMC.gotoAndStop("Num" + DayMath.Substring(i, 1));
         }
     }
@@ -147,8 +147,8 @@ public class LoginBonusItemBag : MonoBehaviour
         // numbering as GetAnim.
         LoginContent.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Idling02");
         int ContentMath = 1;
-        LoginNumMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("NumMC");
-        LoginBagMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip).getChildByName("ItemBagMC");
+        LoginNumMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("NumMC");
+        LoginBagMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("ItemBagMC");
         LoginNumMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
         LoginBagMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
 
@@ -158,10 +158,10 @@ public class LoginBonusItemBag : MonoBehaviour
             foreach (string Unit in UnitBonus.Keys)
             {
                 Debug.Log(Unit);
-                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginBagMC).getChildByName("ItemIconMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + ContentMath.ToString());
                 IconMC.gotoAndStop(Unit);
 
-                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)((pumpkin.display.DisplayObjectContainer)LoginNumMC).getChildByName("CountMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + ContentMath.ToString());
                 CountMC.gotoAndStop("Num" + UnitBonus[Unit].ToString());
 
                 ContentMath++;
