@@ -33,31 +33,31 @@ public class LoginBonusItemBag : MonoBehaviour
     }
 
     //アイテムの個数、種類を受け取って各MCにセットするアニメーション
-    public void GetAnim(List<Dictionary<string,int>> ItemName, int ItemKindMath)
+    public void GetAnim(List<Dictionary<string,int>> ItemCounts, int ItemKindCount)
     {
         // Slots are numbered from 1 and run on across every key of every dictionary in the list.
         // For example, [{a:2},{b:1,c:3}] fills ItemIconMC1..3 and CountMC1..3. The callers shown
-        // pass the list's Count as ItemKindMath, which is the number of dictionaries, not the
+        // pass the list's Count as ItemKindCount, which is the number of dictionaries, not the
         // number of keys.
-        int ContentMath = 1;
+        int SlotNumber = 1;
         // Both clips must use the same "PatternN" frame, so that the icon slots and the count
         // slots line up.
-        LoginNumMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
-        LoginBagMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
+        LoginNumMC.gotoAndStop("Pattern" + ItemKindCount.ToString());
+        LoginBagMC.gotoAndStop("Pattern" + ItemKindCount.ToString());
 
-        foreach (Dictionary<string, int> UnitBonus in ItemName)
+        foreach (Dictionary<string, int> UnitBonus in ItemCounts)
         {
             foreach(string Unit in UnitBonus.Keys)
             {
-                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + SlotNumber.ToString());
                 IconMC.gotoAndStop(Unit);
 
-                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + SlotNumber.ToString());
                 // The count shows as a frame label, so a count of 3 needs a "Num3" frame in
                 // CountMC.
                 CountMC.gotoAndStop("Num" + UnitBonus[Unit].ToString());
 
-                ContentMath++;
+                SlotNumber++;
             }
         }
         //袋とか数字とかのアニメーション
@@ -65,28 +65,28 @@ public class LoginBonusItemBag : MonoBehaviour
     }
 
     //未選択 アイテムの個数、種類を受け取って各MCにセットするアニメーション
-    public void NotGetAnim(List<Dictionary<string, int>> ItemName, int ItemKindMath)
+    public void NotGetAnim(List<Dictionary<string, int>> ItemCounts, int ItemKindCount)
     {
         // Same slot numbering as GetAnim, but the clip ends on the "TurnUp_NotGet" label.
-        int ContentMath = 1;
+        int SlotNumber = 1;
         LoginNumMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("NumMC");
         LoginBagMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("ItemBagMC");
-        LoginNumMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
-        LoginBagMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
+        LoginNumMC.gotoAndStop("Pattern" + ItemKindCount.ToString());
+        LoginBagMC.gotoAndStop("Pattern" + ItemKindCount.ToString());
 
 
-        foreach (Dictionary<string, int> UnitBonus in ItemName)
+        foreach (Dictionary<string, int> UnitBonus in ItemCounts)
         {
             foreach (string Unit in UnitBonus.Keys)
             {
                 Debug.Log(Unit);
-                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + SlotNumber.ToString());
                 IconMC.gotoAndStop(Unit);
 
-                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + SlotNumber.ToString());
                 CountMC.gotoAndStop("Num" + UnitBonus[Unit].ToString());
 
-                ContentMath++;
+                SlotNumber++;
             }    
         }
         //袋とか数字とかのアニメーション
@@ -119,7 +119,7 @@ public class LoginBonusItemBag : MonoBehaviour
     }
     
     //アイテムパック種類と日付を受け取ってシルエット
-    public void ItemBagsilhouette(string bagType, string DayMath)
+    public void ItemBagsilhouette(string bagType, string DayNumber)
     {
         Debug.Log("Silhouette_" + bagType);
         // The silhouette label is played first, and the matching child clip is looked up
@@ -128,43 +128,43 @@ public class LoginBonusItemBag : MonoBehaviour
         Debug.Log("Silhouette_" + bagType + "MC");
         pumpkin.display.MovieClip LoginSilMC = (pumpkin.display.MovieClip)LoginContent.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("Silhouette_" + bagType + "MC");
 
-        // DayMath is a day number written in decimal. Its length picks the pattern, and each digit
+        // DayNumber is the day written in decimal. Its length picks the pattern, and each digit
         // drives one counter. For example, "12" gives Pattern2, with CountMC1 on Num1 and CountMC2
         // on Num2.
-        LoginSilMC.gotoAndStop("Pattern" + DayMath.Length);
+        LoginSilMC.gotoAndStop("Pattern" + DayNumber.Length);
 
-        for (int i = 0; i < DayMath.Length; i++)
+        for (int i = 0; i < DayNumber.Length; i++)
         {
             pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginSilMC.getChildByName("CountMC" + (i + 1).ToString());
-            CountMC.gotoAndStop("Num" + DayMath.Substring(i, 1));
+            CountMC.gotoAndStop("Num" + DayNumber.Substring(i, 1));
         }
     }
 
     //とりあえずアニメーションだけループさせました
-    public void Idling2Anim(List<Dictionary<string, int>> ItemName, int ItemKindMath)
+    public void Idling2Anim(List<Dictionary<string, int>> ItemCounts, int ItemKindCount)
     {
         // The loop animation starts here; the contents below are then set with the same slot
         // numbering as GetAnim.
         LoginContent.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Idling02");
-        int ContentMath = 1;
+        int SlotNumber = 1;
         LoginNumMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("NumMC");
         LoginBagMC = (pumpkin.display.MovieClip)this.gameObject.GetComponent<MovieClipBehaviour>().movieClip.getChildByName("ItemBagMC");
-        LoginNumMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
-        LoginBagMC.gotoAndStop("Pattern" + ItemKindMath.ToString());
+        LoginNumMC.gotoAndStop("Pattern" + ItemKindCount.ToString());
+        LoginBagMC.gotoAndStop("Pattern" + ItemKindCount.ToString());
 
 
-        foreach (Dictionary<string, int> UnitBonus in ItemName)
+        foreach (Dictionary<string, int> UnitBonus in ItemCounts)
         {
             foreach (string Unit in UnitBonus.Keys)
             {
                 Debug.Log(Unit);
-                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip IconMC = (pumpkin.display.MovieClip)LoginBagMC.getChildByName("ItemIconMC" + SlotNumber.ToString());
                 IconMC.gotoAndStop(Unit);
 
-                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + ContentMath.ToString());
+                pumpkin.display.MovieClip CountMC = (pumpkin.display.MovieClip)LoginNumMC.getChildByName("CountMC" + SlotNumber.ToString());
                 CountMC.gotoAndStop("Num" + UnitBonus[Unit].ToString());
 
-                ContentMath++;
+                SlotNumber++;
             }
         }
     }
