@@ -280,16 +280,16 @@ public class LoginBonusManager : MonoBehaviour
                     // reference with getitem) is handed to the next bag in order, and the chosen
                     // bag is skipped. This needs no more leftover entries than there are other
                     // bags.
-                    int UnitSelectBonusIndexMath = 0;
+                    int bagIndex = 0;
                     //ここで、それぞれの箱の中身をセットしていく
-                    foreach (LoginBonusData itemstuct in bonusList.item)
+                    foreach (LoginBonusData bonusData in bonusList.item)
                     {
-                        if (selectedBonus == SelectBonus[UnitSelectBonusIndexMath])
-                            UnitSelectBonusIndexMath++;
-                        if (getitem != itemstuct.itemtype)
+                        if (selectedBonus == SelectBonus[bagIndex])
+                            bagIndex++;
+                        if (getitem != bonusData.itemtype)
                         {
-                            SelectBonus[UnitSelectBonusIndexMath].transform.Find("Picture").GetComponent<LoginBonusItemBag>().NotGetAnim(itemstuct.itemtype, itemstuct.itemtype.Count);
-                            UnitSelectBonusIndexMath++;
+                            SelectBonus[bagIndex].transform.Find("Picture").GetComponent<LoginBonusItemBag>().NotGetAnim(bonusData.itemtype, bonusData.itemtype.Count);
+                            bagIndex++;
                         }
                     }
                     MyStatus = CurrentStatus.SELECT_ALL;
@@ -463,7 +463,7 @@ public class LoginBonusManager : MonoBehaviour
         {
             // RateMax adds up without being reset, so the weights are correct only if SetBonus
             // runs once per enabled object.
-            RateMax += (int)unit.itemrate;
+            RateMax += unit.itemrate;
         }
 
         //箱の数気にしないを挿入メソッドの数だけ設定する 
@@ -500,26 +500,26 @@ public class LoginBonusManager : MonoBehaviour
         // After the first pick the state is no longer SELECT, so further taps are ignored.
         if (MyStatus != CurrentStatus.SELECT)
             return;
-        int UnitBonusOverMath = 0;
+        int rateTotal = 0;
         foreach (var unit in SelectBonus)
         {
             if (unit.name == obj.name)
             {
                 selectedBonus = unit;
 
-                foreach (var itemstzuct in bonusList.item)
+                foreach (var bonusData in bonusList.item)
                 {
 
                     // Items are granted and the history is added before anything is saved.
-                    UnitBonusOverMath += (int)itemstzuct.itemrate;
+                    rateTotal += bonusData.itemrate;
 
-                    if (randomRange < UnitBonusOverMath)
+                    if (randomRange < rateTotal)
                     {
-                        getitem = itemstzuct.itemtype;
+                        getitem = bonusData.itemtype;
                         selectedBonus.transform.Find("Picture").GetComponent<LoginBonusItemBag>().GetAnim(getitem,getitem.Count);
 
                         //今日手に入れたアイテムを履歴に入る
-                        LoginEventHendler.GetComponent<LoginBonusRepositories>().AddLoginBonusHistoryList(itemstzuct);
+                        LoginEventHendler.GetComponent<LoginBonusRepositories>().AddLoginBonusHistoryList(bonusData);
 
                         foreach (Dictionary<string, int> Unititem in getitem)
                         {
