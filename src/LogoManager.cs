@@ -166,7 +166,7 @@ public class LogoManager : MonoBehaviour
 				
 				// Versions are compared part by part, so "1.10" is newer than "1.9".
 				if (new System.Version (versioncontroller.GetVersion ()) > new System.Version (PluginManager.Instance.GetAppVersion ())) {	
-					SceneManagerAlertPlaceholder();
+					OpenUpdateAlert();
 					yield break;
 				} else {
 					versioncheckflag = true;
@@ -181,7 +181,7 @@ public class LogoManager : MonoBehaviour
 		}
 	}
 
-	void SceneManagerAlertPlaceholder()
+	void OpenUpdateAlert()
 	{
 		AlertDialog.Instance.OpenDialog(
 			new AlertDialog.AlertDialogCallback(AlertDialogCloseCallback),
