@@ -26,25 +26,25 @@ namespace YurushitoData
 
 		public bool	isSpring(int type)	    
 		{
-			if(0x01 == ( 0x01 & type )){return true;}
+			if(Spring == ( Spring & type )){return true;}
 			else{return false;}
 		}
 		
 		public bool	isSummer(int type)	    
 		{
-			if(0x02 == ( 0x02& type )){return true;}
+			if(Summer == ( Summer& type )){return true;}
 			else{return false;}
 		}
 		
 		public bool	isAutumn(int type)	    
 		{
-			if(0x04 == ( 0x04 & type )){return true;}
+			if(Autumn == ( Autumn & type )){return true;}
 			else{return false;}
 		}
 		
 		public bool	isWinter(int type)	    
 		{
-			if(0x08 == ( 0x08 & type )){return true;}
+			if(Winter == ( Winter & type )){return true;}
 			else{return false;}
 		}
 		
