@@ -20,7 +20,7 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
     /// Bit set of LoadFlags; each Load method ORs in its bit only after its JSON parsed
     /// successfully.
     /// </summary>
-    private byte loadFlag = (byte)(0x0); // どのファイルがロードされたかを判別するフラグ
+    private byte loadFlag = 0; // どのファイルがロードされたかを判別するフラグ
 
 	private enum LoadFlags : byte{
         BaseData = 1,
@@ -30,9 +30,9 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
     }
 	
 	public bool IsAllDataLoad(){
-        // 7 is BaseData | PlayerData | EnemyData, so all three master lists must have loaded in
+        // AllLoad is BaseData | PlayerData | EnemyData, so all three master lists must have loaded in
         // this run.
-        return (this.loadFlag == 7);
+        return (this.loadFlag == (byte)LoadFlags.AllLoad);
     }
 	
 	public bool HasAllData(){
@@ -181,14 +181,14 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
         // every other entry starts as UnKnown.
         bool once = false;
         foreach( YurushitoPlayerData data in this.YurushitoPlayerDataList ) {
-            YurushitoPlayerData tmp = new YurushitoPlayerData( data );
-            tmp.YurushitoCapturedType = YurushitoCapturedType.UnKnown;
+            YurushitoPlayerData userData = new YurushitoPlayerData( data );
+            userData.YurushitoCapturedType = YurushitoCapturedType.UnKnown;
             if( !once ) {
                 once = true;
-                tmp.YurushitoCapturedType = YurushitoCapturedType.Captured;
-                tmp.IsSelected = true;
+                userData.YurushitoCapturedType = YurushitoCapturedType.Captured;
+                userData.IsSelected = true;
             }
-            list.Add( tmp );
+            list.Add( userData );
         }
 
         this.MergeUserYurushitoPlayerDataList(list);
@@ -209,13 +209,13 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
     	}
 
     	foreach( YurushitoPlayerData data in list ) {
-    		YurushitoPlayerData tmp = this.GetYurushitoPlayerData( data.YurushitoID );
-    		if( tmp != null ) {
+    		YurushitoPlayerData masterData = this.GetYurushitoPlayerData( data.YurushitoID );
+    		if( masterData != null ) {
                 // The stat lists are shared by reference with the master entries, not copied, so a
                 // change on either side shows on both; stats always come from master data, never
                 // from saved user data.
-                data.ChargeList = tmp.ChargeList;
-    			data.PowerList = tmp.PowerList;
+                data.ChargeList = masterData.ChargeList;
+    			data.PowerList = masterData.PowerList;
     		}
     	}
     }
@@ -320,12 +320,12 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
 
 	public YurushitoBaseData GetYurushitoBaseData(int yurushitoID)
 	{
-		return this.YurushitoBaseDataList.Find( index => index.YurushitoID == yurushitoID );
+		return this.YurushitoBaseDataList.Find( entry => entry.YurushitoID == yurushitoID );
 	}
 
 	public YurushitoPlayerData GetYurushitoPlayerData(int yurushitoID)
 	{
-		return this.YurushitoPlayerDataList.Find( index => index.YurushitoID == yurushitoID );
+		return this.YurushitoPlayerDataList.Find( entry => entry.YurushitoID == yurushitoID );
 	}
 	
 	public void LoadYurushitoPlayerDataList( System.Action callback ) {
@@ -384,7 +384,7 @@ public class YurushitoRepositories : Singleton<YurushitoRepositories> {
 			return null;
 		}
 		
-		YurushitoEnemyData enemyData = this.YurushitoEnemyDataList.Find( index => index.ID == ID );
+		YurushitoEnemyData enemyData = this.YurushitoEnemyDataList.Find( entry => entry.ID == ID );
 		// A type of 0 means it was never filled in; it is copied from base data on first lookup
 		// and then kept on the cached entry.
 		if( enemyData != null && enemyData.YurushitoType == 0 )
