@@ -69,7 +69,7 @@ public class TestGlobalData : Singleton<TestGlobalData>
 			return _stageID;
 		}
 		set{
-			_stageID = (int)value;
+			_stageID = value;
 
 			PlayerPrefs.SetInt("__TestGlobalData__StageID__", _stageID);
 			PlayerPrefs.Save();
@@ -96,7 +96,7 @@ public class TestGlobalData : Singleton<TestGlobalData>
 			return _maxStageID;
 		}
 		set{
-			_maxStageID = (int)value;
+			_maxStageID = value;
 			PlayerPrefs.SetInt("__TestGlobalData__MaxStageID__", _maxStageID);
 			PlayerPrefs.Save();
 		}
@@ -225,9 +225,7 @@ public class TestGlobalData : Singleton<TestGlobalData>
 			return null;
 		}
 
-		Dictionary<string, int> ret = JsonMapper.ToObject<Dictionary<string,int>>(jsonStr);
-
-		return ret;
+		return JsonMapper.ToObject<Dictionary<string,int>>(jsonStr);
 
 	}
 
@@ -280,9 +278,7 @@ public class TestGlobalData : Singleton<TestGlobalData>
 			return null;
 		}
 		
-		Dictionary<string, bool[]> ret = JsonMapper.ToObject<Dictionary<string,bool[]>>(jsonStr);
-		
-		return ret;
+		return JsonMapper.ToObject<Dictionary<string,bool[]>>(jsonStr);
 	}
 	
 	/// <summary>
@@ -324,9 +320,7 @@ public class TestGlobalData : Singleton<TestGlobalData>
 			return null;
 		}
 		
-		Dictionary<string, bool> ret = JsonMapper.ToObject<Dictionary<string,bool>>(jsonStr);
-		
-		return ret;
+		return JsonMapper.ToObject<Dictionary<string,bool>>(jsonStr);
 		
 	}
 	
