@@ -22,10 +22,10 @@ public class ItemDataRepositories : Singleton<ItemDataRepositories>
 	private static int _turnCountPrice = 100;
 	private static int _turnTimePrice = 100;
 	private static int _longPrice = 200;
-	private static int _inpactPeace = 200;
+	private static int _impactPrice = 200;
 	private static int _ballPrice = 500;
 	private static int _superBallPrice = 1300;
-	private static int _angelBallCoin = 3200;
+	private static int _angelBallPrice = 3200;
 
 	private bool _isBoughtDeleteBanner;
 
@@ -59,7 +59,7 @@ public class ItemDataRepositories : Singleton<ItemDataRepositories>
 		}else if( itemKind.Equals( ADD_TIME ) ){
 			_turnTimePrice = int.Parse( price );	
 		}else if( itemKind.Equals( INPACT_PIECE ) ){
-			_inpactPeace = int.Parse( price );	
+			_impactPrice = int.Parse( price );	
 		}else if( itemKind.Equals( DELETE_ONE_PIECE ) ){
 			_longPrice = int.Parse( price );	
 		}else if( itemKind.Equals( CAPTURE_BALL ) ){
@@ -67,7 +67,7 @@ public class ItemDataRepositories : Singleton<ItemDataRepositories>
 		}else if( itemKind.Equals( SUPER_CAPTURE_BALL ) ){
 			_superBallPrice = int.Parse( price );	
 		}else if( itemKind.Equals( ANGEL_BALL ) ){
-			_angelBallCoin = int.Parse( price );	
+			_angelBallPrice = int.Parse( price );	
 		}
 	}
 	
@@ -100,7 +100,7 @@ public class ItemDataRepositories : Singleton<ItemDataRepositories>
 		}else if( itemKind.Equals( ADD_TIME ) ){
 			return _turnTimePrice;	
 		}else if( itemKind.Equals( INPACT_PIECE ) ){
-			return _inpactPeace;	
+			return _impactPrice;	
 		}else if( itemKind.Equals( DELETE_ONE_PIECE ) ){
 			return _longPrice;	
 		}else if( itemKind.Equals( CAPTURE_BALL ) ){
@@ -108,14 +108,13 @@ public class ItemDataRepositories : Singleton<ItemDataRepositories>
 		}else if( itemKind.Equals( SUPER_CAPTURE_BALL ) ){
 			return _superBallPrice;	
 		}else{
-			return _angelBallCoin;	
+			return _angelBallPrice;	
 		}
 	}
 	
 	public int GetItemCount(string itemKind){
 		if( ItemDataDictionary.ContainsKey( itemKind ) ){
-			int value = ItemDataDictionary[itemKind];
-			return value;
+			return ItemDataDictionary[itemKind];
 		}else{
 			return 0;
 		}
@@ -195,8 +194,7 @@ public class ItemDataRepositories : Singleton<ItemDataRepositories>
 		if( jsonString == null || jsonString.Length<=0 ){
 			return null;
 		}else{
-			Dictionary<string,int> dictionary = JsonMapper.ToObject<Dictionary<string,int>>(jsonString); 
-		    return dictionary;
+		    return JsonMapper.ToObject<Dictionary<string,int>>(jsonString);
 		}
 	}
 	
