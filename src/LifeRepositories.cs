@@ -141,10 +141,9 @@ public class LifeRepositories: Singleton<LifeRepositories>
 
 			_startDateTime = new System.DateTime( year,  month,  day,  hour,  minute,  sec);
 			if( beforeTimeYear  != 0 ){
-				System.DateTime dt = new System.DateTime( beforeTimeYear, beforeTimeMonth, beforeTimeDay, beforeTimeHour, beforeTimeMinute, beforeTimeSecond);
-				System.TimeSpan ts = ( _startDateTime - dt );
+				System.DateTime savedDateTime = new System.DateTime( beforeTimeYear, beforeTimeMonth, beforeTimeDay, beforeTimeHour, beforeTimeMinute, beforeTimeSecond);
 				
-				double secDiff = ts.TotalSeconds;
+				double secDiff = ( _startDateTime - savedDateTime ).TotalSeconds;
 				if( secDiff >= 0){
 					RecoverTime( (float)secDiff, secondsToFull );
 				}
