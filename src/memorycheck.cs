@@ -17,8 +17,8 @@ public class memorycheck : MonoBehaviour {
 		// kb(75.0%).
 		var message = string.Format(
 		"mono:{0}/{1} kb({2:f1}%)\n" +"total:{3}/{4} kb({5:f1}%)\n",
-		usedHeap / 1024, totalHeap / 1024, 100.0d * (double)usedHeap / (double)totalHeap,
-		totalAlloc / 1024, reservedAlloc / 1024, 100.0d * (double)totalAlloc / (double)reservedAlloc
+		usedHeap / 1024, totalHeap / 1024, 100.0d * usedHeap / totalHeap,
+		totalAlloc / 1024, reservedAlloc / 1024, 100.0d * totalAlloc / reservedAlloc
 		);
 		// Needs a UILabel on the same object.
 		gameObject.GetComponent<UILabel>().text = message;
