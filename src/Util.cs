@@ -77,10 +77,10 @@ public class Util
         int height = 0;
         int byteCount = 0;
         IntPtr byteArray = IntPtr.Zero;
-        byte[] tByes = null; // avoid GC
+        byte[] swfBytes = null; // avoid GC
         // A render target turns on render-to-texture: the movie fills the whole texture, for
         // example 512x512 from 0,0, with automatic placement off.
-        if ((UnityEngine.Object)renderTarget != (UnityEngine.Object)null)
+        if (renderTarget != null)
         {
             startX = 0;
             startY = 0;
@@ -100,14 +100,14 @@ public class Util
         // or empty file creates nothing.
         if (fromByteStream)
         {
-            tByes = LoadFileToMemory(swfName);
-            if (tByes != null && tByes.Length > 0)
+            swfBytes = LoadFileToMemory(swfName);
+            if (swfBytes != null && swfBytes.Length > 0)
             {
                 loadFromStreamslave = true;
-                byteCount = tByes.Length;
+                byteCount = swfBytes.Length;
                 byteArray = new IntPtr(); // set to zero's
                 byteArray = Marshal.AllocCoTaskMem(byteCount);
-                Marshal.Copy(tByes, 0, byteArray, byteCount);
+                Marshal.Copy(swfBytes, 0, byteArray, byteCount);
             }
             else
             {
