@@ -146,9 +146,9 @@ public class ShopItemDataRepositories : Singleton<ShopItemDataRepositories>
     /// </summary>
     public ShopItemDataRepositories.DownloadStatus GetDownloaderStatus()
     {
-		string result = Singleton<PluginManager>.Instance.GetShopItemDataDownloaderStatus();
-	    string[] token = result.Split('.');
-		if (token.Length < 3)
+		string statusText = Singleton<PluginManager>.Instance.GetShopItemDataDownloaderStatus();
+	    string[] statusParts = statusText.Split('.');
+		if (statusParts.Length < 3)
 		{
 			return DownloadStatus.Error;
 		}
@@ -156,7 +156,7 @@ public class ShopItemDataRepositories : Singleton<ShopItemDataRepositories>
 		int status;
 		try
 		{
-			status = int.Parse(token[0]);
+			status = int.Parse(statusParts[0]);
 		}
 		catch
 		{
