@@ -60,8 +60,7 @@ public class ErrorLogDrawer : MonoBehaviour
 
         // スタックトレースと　LogType　にはよく使う分析用のデータが入ってるので、
         // それを文字列に追記する。
-        string result = string.Format(log, condition, stackTrace, type.ToString());
-        errorLog = result;
+        errorLog = string.Format(log, condition, stackTrace, type.ToString());
     }
 
     // GUI を表示する@OnGUI()
