@@ -11,22 +11,22 @@ public class YurushitoBringupRepositories :  Singleton<YurushitoBringupRepositor
 	
 	public void GetUserData( Action<YurushitoBringManager.UserInformation> callback )
 	{
-		string str=null;
+		string json=null;
 		TextAsset textAsset = (TextAsset)Resources.Load("Tests/Map/TestUserData", typeof(TextAsset));
-		str = textAsset.text;
-		YurushitoBringManager.UserInformation decodeDatas = JsonMapper.ToObject<YurushitoBringManager.UserInformation> (str);
-		callback.Invoke (decodeDatas);		
+		json = textAsset.text;
+		YurushitoBringManager.UserInformation userInformation = JsonMapper.ToObject<YurushitoBringManager.UserInformation> (json);
+		callback.Invoke (userInformation);		
 	}
 	
 	public void GetWorldData( Action<YurushitoBringManager.WorldInformation, int> callback, int worldID )
 	{
-		string str=null;
+		string json=null;
 		// The path takes the world number directly, e.g. worldID 2 loads "TestWorldData2". A
 		// missing asset makes textAsset null and the next line throws.
 		TextAsset textAsset = (TextAsset)Resources.Load("Tests/Map/TestWorldData/TestWorldData" + worldID , typeof(TextAsset));
-		str = textAsset.text;
-		YurushitoBringManager.WorldInformation decodeDatas = JsonMapper.ToObject<YurushitoBringManager.WorldInformation> (str);
-		callback.Invoke (decodeDatas, worldID);		
+		json = textAsset.text;
+		YurushitoBringManager.WorldInformation worldInformation = JsonMapper.ToObject<YurushitoBringManager.WorldInformation> (json);
+		callback.Invoke (worldInformation, worldID);		
 	}
 	
 }
