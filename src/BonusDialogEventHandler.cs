@@ -1076,15 +1076,15 @@ public class BonusDialogEventHandler : MonoBehaviour
 	public void OnTouchDownClose()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		GameObject obj = GameObject.Find("bonus_dialog_close");
-		obj.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Over");
+		GameObject closeButton = GameObject.Find("bonus_dialog_close");
+		closeButton.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Over");
 	}
 
 	public void OnTouchUpClose()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		GameObject obj = GameObject.Find("bonus_dialog_close");
-		obj.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Out");
+		GameObject closeButton = GameObject.Find("bonus_dialog_close");
+		closeButton.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Out");
 		SingletonMonoBehaviour<CommonSE>.Instance.ChangeSE((int)CommonSE.Kind.BACK);
 
 	}
@@ -1092,8 +1092,8 @@ public class BonusDialogEventHandler : MonoBehaviour
 	public void OnTapClose()
 	{
 		if (_currentStatus == (int)Status.IN_END_SHOW_DIALOG) {return;}
-		GameObject obj = GameObject.Find("bonus_dialog_close");
-		obj.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Click");
+		GameObject closeButton = GameObject.Find("bonus_dialog_close");
+		closeButton.GetComponent<MovieClipBehaviour>().movieClip.gotoAndPlay("Click");
 		_currentFrame = 0;
 		_currentStatus = (int)Status.IN_END_SHOW_DIALOG;
 		Debug.LogWarning("OnTapCloseButton  OnTapCloseButton");
