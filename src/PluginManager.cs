@@ -109,7 +109,6 @@ public class PluginManager : Singleton<PluginManager>
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
 		return cls_Unity.CallStatic<bool>("isDownloadedObb", currentActivity, Application.dataPath);
-
 	}
 
 	public bool IsExtractedObb()
@@ -118,7 +117,6 @@ public class PluginManager : Singleton<PluginManager>
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
 		return cls_Unity.CallStatic<bool>("isExtractedObb", currentActivity);
-
 	}
 
 	/// <summary>
@@ -137,7 +135,6 @@ public class PluginManager : Singleton<PluginManager>
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
 		return cls_Unity.CallStatic<bool>("unzipObb", currentActivity, folderName, fileName);
-
 	}
 
 	public string GetSwfFilePath()
@@ -146,7 +143,6 @@ public class PluginManager : Singleton<PluginManager>
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
 		return cls_Unity.CallStatic<string>("getSwfFilePath", currentActivity);
-	
 	}
 	
 	public void MoveToStore()
@@ -179,7 +175,6 @@ public class PluginManager : Singleton<PluginManager>
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
 		return cls_Unity.CallStatic<string>("getHeapInfo", currentActivity);
-	
 	}
 	
 	/// <summary>
@@ -190,7 +185,6 @@ public class PluginManager : Singleton<PluginManager>
 	{
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 		return cls_Unity.CallStatic<string>("getOutputPath");
-	
 	}
 	
 	public void SetGallery(string fileName)
@@ -299,14 +293,12 @@ public class PluginManager : Singleton<PluginManager>
 	{
 	    AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 		return cls_Unity.CallStatic<string>("getContents", fileName);
-	
 	}
 	
 	public string GetAllFileNames()
 	{
 		AndroidJavaClass cls_Unity = new AndroidJavaClass("jp.co.talbelia.angeldrop.DataDownloader");
 	    return cls_Unity.CallStatic<string>("getAllFiles");
-
 	}
 
 	public void StartDownloadPostDataImage(string id)
@@ -343,7 +335,6 @@ public class PluginManager : Singleton<PluginManager>
 	{
 	    AndroidJavaClass cls_PostDataDownloader = new AndroidJavaClass("jp.co.talbelia.angeldrop.PostDataDownloader");
 		return cls_PostDataDownloader.CallStatic<string>("getFilename", id);
-	
 	}
 
 	/// <summary>
